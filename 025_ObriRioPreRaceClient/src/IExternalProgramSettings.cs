@@ -1,0 +1,12 @@
+namespace ObriRio.PreRaceClient
+{
+    public enum CompetitionNumberOrderType { startOrder, clubOrder, alphabeticalOrder, keepPreviousDays}
+
+    /// <summary>
+    /// Declared without an access modifier, so visible only within this assembly.
+    /// </summary>
+    interface ImportObserver
+    {
+        void RegisterImported();
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections;
+
+namespace ObriRio.PrintingEngine
+{
+    /// <summary>
+    /// Adds a check-card primitive built from the index list; nothing is written as text and both
+    /// methods return an empty string.
+    /// </summary>
+    public class CheckCardPrintObject : IPrintable
+    {
+        ArrayList printIndexes;
+        public CheckCardPrintObject(ArrayList indexes)
+        {
+            printIndexes = indexes;
+        }
+        #region IPrintable Members
+
+        public String PrintText()
+        {
+            return "";
+        }
+
+        /// <summary>
+        /// The list is passed on as held, not copied here.
+        /// </summary>
+        public String Print(PrintElement element)
+        {
+            element.AddPrimitive(new PrintPrimitiveCheckCard(printIndexes));
+            return "";
+        }
+
+        #endregion
+    }
+}
