@@ -1852,6 +1852,57 @@ namespace ObriRio.UtilityClasses
             return parsed;
         }
 
+		/// <summary>
+		/// Joins the numbers with commas for an SQL IN list. An empty sequence gives "", which the
+		/// caller must not place in "IN ()".
+		/// </summary>
+		public static string CommaSeparateForSql(IEnumerable<int> numbers) {
+			
+			string returnValue = "";
+			foreach (int number in numbers) {
+				if (returnValue == "") {
+					returnValue = number.ToString();	
+				}
+				else {
+					returnValue = returnValue + "," + number.ToString();
+				}
+			}
+			
+			return returnValue;
+
+		}	
+		
+		/// <summary>
+		/// Builds startup\folderName\YYYYMMDD followed by the identifier, with the identifier not
+		/// padded, so 2013-05-04 with identifier 3 gives "201305043". Returns false only when
+		/// creation throws.
+		/// </summary>
+		public static bool CreateCompetitionFolder(string applicationStartupPath, string folderName, DateTime competitionDate, int identifier, out string resultsFolder) 
+		{
+			
+			resultsFolder = applicationStartupPath;
+    		if (!applicationStartupPath.EndsWith("\\"))
+    		{
+    			resultsFolder = resultsFolder + "\\";
+    		}
+			resultsFolder = resultsFolder + folderName + "\\";
+			
+			string resFolder = String.Format("{0}{1:00}{2:00}{3}", competitionDate.Year, competitionDate.Month, competitionDate.Day, identifier);
+			resultsFolder = resultsFolder + resFolder + "\\";
+					
+    		try {
+    			if (!Directory.Exists(resultsFolder)) {
+    				Directory.CreateDirectory(resultsFolder);
+    			}
+    		}
+    		catch {
+    			return false;
+    		}
+    		
+    		return true;
+			
+		}
+
         /// <summary>
         /// Builds the path startup\clientFolder\yyyyMMdd_hash\, where the hash covers the
         /// competition date, name, start time and id. The date and time are formatted as en-US text
