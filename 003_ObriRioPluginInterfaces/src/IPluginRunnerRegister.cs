@@ -37,4 +37,13 @@ namespace ObriRio.PluginInterfaces
         licenseNumber = 1,
         surnameAndFirstnameAndClub = 2
     }
+
+    /// <summary>
+    /// Gender numbers of PluginRunnerRegisterPerson.gender: 0 unknown, 1 male, 2 female, as
+    /// Utilities.genderAsInt gives them.
+    /// </summary>
+    public enum PluginGender {
+        Male = 1,
+        Female = 2
+    }
 }

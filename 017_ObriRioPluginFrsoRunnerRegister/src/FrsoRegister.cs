@@ -52,7 +52,7 @@ namespace ObriRio.PluginFrsoRunnerRegister
     {
       CreateLanguageHandler();
 
-      return PersonUniqueKey.LIC;
+      return PersonUniqueKey.licenseNumber;
     }
 
     public void start(string languageCode, string existingDbCreationDate, EventSaveRunnersToRegister eventSaveRunnersToRegister)

@@ -35,6 +35,11 @@ namespace ObriRio.UtilityClasses
     /// </summary>
     public class DownloadController
     {
+        /// <summary>
+        /// The codes handed to EventFilesDownloaded.
+        /// </summary>
+        public enum DOWNLOADSTATES { Completed = 0, Failed = 1, Cancelled = 2 }
+
         public string CaptionText
         {
             get { return captionText; }

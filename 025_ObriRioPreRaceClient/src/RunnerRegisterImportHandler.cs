@@ -287,11 +287,11 @@ namespace ObriRio.PreRaceClient {
             Dictionary<int, bool> allPersonsLicenseKeys = null;
             Dictionary<string, bool> persDict = null;
 
-            if (plugin.getPersonUniqueKey() == PersonUniqueKey.LICENSE_NR_CLUB_AND_LICENSE_KEY)
+            if (plugin.getPersonUniqueKey() == PersonUniqueKey.licenseNumber)
             {
                 allPersonsLicenseKeys = runnerRegisterDatabase.GetPersonsLicenseKeyDictionary();
             }
-            else if (plugin.getPersonUniqueKey() == PersonUniqueKey.NAME_CLUBNAME_AND_LICENSNR)
+            else if (plugin.getPersonUniqueKey() == PersonUniqueKey.surnameAndFirstnameAndClub)
             {
                 persDict = runnerRegisterDatabase.GetPersonsNameAndClubKeyDictionary();
             }

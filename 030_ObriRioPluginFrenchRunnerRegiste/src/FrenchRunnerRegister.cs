@@ -83,7 +83,7 @@ namespace ObriRio.PluginFrenchRunnerRegister
         public PersonUniqueKey getPersonUniqueKey()
         {
             this.CreateLanguageHandler();
-            return PersonUniqueKey.LICENSENO; 
+            return PersonUniqueKey.licenseNumber; 
         }
 
 

@@ -117,7 +117,7 @@ namespace ObriRio.PluginRunnerRegisterSSL
             CreateLanguageHandler();
             // Matches ProcessFiles, which keys persons by licence number, so the host merges
             // runners on that key.
-            return PersonUniqueKey.LICENSE_NO;
+            return PersonUniqueKey.licenseNumber;
         }
 
         /// <summary>
