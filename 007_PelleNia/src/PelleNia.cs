@@ -90,6 +90,8 @@ namespace PelleNia
         public virtual extern void GetStatusFromMTR();
         [DispId(0x6003007f), MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void MTRNewSession();
+        public virtual extern event __EptReading_GetNextBadgeEventHandler GetNextBadge;
+        public virtual extern event __EptReading_GetNextBadgeNoEventHandler GetNextBadgeNo;
     }
 
     /// <summary>

@@ -206,7 +206,7 @@ namespace ObriRio.CommunicationServer
                     }
                 });
 
-                return ClientConnectionResult.OK;
+                return ClientConnectionResult.ConnectionSucceeded;
             }
             catch (Exception error)
             {

@@ -1460,6 +1460,27 @@ namespace ObriRio.CommunicationClasses
         }
 
         /// <summary>
+        /// Updates only the first match and stops, so a duplicate in a later list keeps its old
+        /// start time.
+        /// </summary>
+        public void NewStartTime(int personId, TimeSpan newStartTime)
+        {
+            List<Person>[] lists = { this.ok, this.didNotFinish, this.disqualified, this.open, this.didNotStart };
+            foreach (List<Person> list in lists)
+            {
+                foreach (Person p in list)
+                {
+                    if (p.Id == personId)
+                    {
+                        p.StartTime = newStartTime;
+                        this.SetTimeStamp();
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// Lists are searched in the order ok, DNF, disqualified, open, DNS, and the search stops
         /// at the first list that holds the person.
         /// </summary>
@@ -3587,6 +3608,102 @@ namespace ObriRio.CommunicationClasses
                 }
             }
             return personsOfLeg;
+        }
+
+        /// <summary>
+        /// Collects split point entries not yet reported in splitsList, keyed by split point index.
+        /// A null map gives null.
+        /// </summary>
+        public SplitWrapper[] GetSplitTimesNotInList(Dictionary<int, List<SplitWrapper>> splitsList)
+        {
+            if (splitsList == null)
+            {
+                return null;
+            }
+
+            List<SplitWrapper> list = new List<SplitWrapper>();
+
+            for (int n = 1; n <= splitPoints.Count; ++n)
+            {
+                if (splitPoints.ContainsKey(n))
+                {
+                    SplitPoint sp = this.splitPoints[n];
+                    List<Person> persons = sp.GetPersons();
+                    if (persons != null)
+                    {
+                        if (persons.Count > 0)
+                        {
+                            foreach (Person p in persons)
+                            {
+                                if (splitsList.ContainsKey(n))
+                                {
+                                    bool found = false;
+                                    foreach (SplitWrapper sw in splitsList[n])
+                                    {
+                                        if (sw.PersonId == p.Id)
+                                        {
+                                            found = true;
+                                            break;
+                                        }
+                                    }
+                                    if (!found)
+                                        list.Add(new SplitWrapper(p, n, sp.Name));
+                                }
+                                else
+                                {
+                                    list.Add(new SplitWrapper(p, n, sp.Name));
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            if (list.Count > 0)
+                return list.ToArray();
+            return null;
+        }
+
+        /// <summary>
+        /// Returns 0 for excluded outsiders or persons not at that split point. Equal split times
+        /// share a position.
+        /// </summary>
+        public int GetPersonSplitPosition(SplitWrapper sw, bool includeOutsidersInResults, out int difference)
+        {
+            difference = 0;
+            int position = 0;
+
+            if (sw.Competitor.Outsider > 0 && !includeOutsidersInResults)
+                return position;
+
+            if (this.splitPoints.ContainsKey(sw.SplitPointOrder))
+            {
+                List<Person> sorted = this.splitPoints[sw.SplitPointOrder].GetPersons();
+                if (sorted.Contains(sw.Competitor))
+                {
+                    sorted.Sort(new TimeComparer(!includeOutsidersInResults));
+                    int bestTime = 0;
+                    int pos = 1;
+                    int prevTime = 0;
+                    for (int n = 0; n < sorted.Count; ++n)
+                    {
+                        Person p = sorted[n];
+                        if (n == 0)
+                            bestTime = p.ResultTime;
+
+                        if (p.ResultTime != prevTime)
+                            pos = n + 1;
+
+                        prevTime = p.ResultTime;
+                        if (sw.Competitor == p)
+                        {
+                            difference = sw.Competitor.ResultTime - bestTime;
+                            position = pos;
+                            break;
+                        }
+                    }
+                }
+            }
+            return position;
         }
 
         //Sort communication is still maintained outside of the category        

@@ -268,13 +268,13 @@ namespace ObriRio.CommunicationClient
                                 if (PrepareServerProxy())
                                 {
                                     var connectResult = _serverProxy.Connect(_client);
-                                    if (connectResult == ClientConnectionResult.ConnectedOk)
+                                    if (connectResult == ClientConnectionResult.ConnectionSucceeded)
                                     {
                                         _log.FireLog("Client connected : " + GetClientName());
                                         _connected = true;
                                         ConnectionChanged(true);
                                     }
-                                    else if (connectResult == ClientConnectionResult.ClientAlreadyConnected)
+                                    else if (connectResult == ClientConnectionResult.ClientWithSameNameAlreadyConnected)
                                     {
                                         _log.FireLog("Client connection exists already for client " + GetClientName());
                                         lock (_lock)

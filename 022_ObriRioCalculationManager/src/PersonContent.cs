@@ -11,6 +11,8 @@ namespace ObriRio.CalculationManager
     /// </summary>
     public class PersonContent
     {
+        public PersonContent() { }
+
         /// <summary>
         /// The person corresponding to the other info in this class
         /// 與本類別中的其他資訊對應的人

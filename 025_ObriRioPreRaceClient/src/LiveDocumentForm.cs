@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ObriRio.LanguageHandler;
+using ObriRio.LanguageHandling;
 using ObriRio.UtilityClasses;
 
 namespace ObriRio.PreRaceClient

@@ -19,7 +19,7 @@ using ObriRio.DataAccessLayer;
 using ObriRio.UtilityClasses;
 using ObriRio.ResultClient;
 using ObriRio.SettingsHandler;
-using ObriRio.LanguageHandler;
+using ObriRio.LanguageHandling;
 using ObriRio.UserRightsHandler;
 using ObriRio.CommunicationServer;
 using log4net;

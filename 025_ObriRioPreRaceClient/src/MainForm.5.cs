@@ -8,9 +8,9 @@
  * 15, 30 and 45.
  */
 using ObriRio.CommunicationClasses;
-using ObriRio.Communication;
+using ObriRio.CommunicationClasses;
 using ObriRio.DataAccessLayer;
-using ObriRio.DraggingNRearranging;
+using ObriRio.UtilityClasses;
 using ObriRio.LanguageHandling;
 using ObriRio.LiveManager;
 using ObriRio.UserRightsHandler;
@@ -18,7 +18,7 @@ using ObriRio.UtilityClasses;
 using ObriRio.WpfControls;
 using ObriRio.WpfControls.Localization;
 using log4net;
-using PasswordGen;
+using ObriRio.UtilityClasses;
 using ObriRio.PreRaceClient.Grids;
 using ObriRio.PreRaceClient.ImportCategories;
 using ObriRio.PreRaceClient.Tabs;

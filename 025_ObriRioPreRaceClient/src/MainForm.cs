@@ -25,7 +25,7 @@ using ObriRio.DrameTra.CustomDropdownManagers;
 using ObriRio.DrameTra.SummaryTimeControl;
 using ObriRio.LanguageHandling;
 using ObriRio.LiveManager;
-using ObriRio.Printing;
+using ObriRio.PrintingEngine;
 using ObriRio.RaffleManager.UI;
 using ObriRio.ResultClient;
 using ObriRio.SettingsHandler;

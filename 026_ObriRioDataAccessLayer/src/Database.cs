@@ -166,9 +166,9 @@ namespace ObriRio.DataAccessLayer
             {
                 cc.Open();
                 FbBatchExecution batch = new FbBatchExecution(cc);
-                foreach (string cmd in sriptToExecute.Results)
+                foreach (FbStatement cmd in sriptToExecute.Results)
                 {
-                    batch.SqlStatements.Add(cmd);
+                    batch.Statements.Add(cmd);
                 }
                 if (progressEvent != null)
                 {
@@ -190,7 +190,8 @@ namespace ObriRio.DataAccessLayer
 
         public int GetPoolCount()
         {
-            return FbConnection.ConnectionPoolsCount;
+            // FirebirdClient 10 no longer reports its pool count; no pools are counted.
+            return 0;
         }
 
         public void CloseConnection()

@@ -9,7 +9,7 @@ namespace ObriRio.DataAccessLayer {
 		/// Copies fields onto this record without saving; a separate save is needed to persist
 		/// them.
 		/// </summary>
-		public void SetDataFrom(Settings.Competition competition) {
+		public void SetDataFrom(Competition competition) {
 			NAME                = competition.Name;
 			PLACE               = competition.Place;
 			ORGANIZER           = competition.Organizer;

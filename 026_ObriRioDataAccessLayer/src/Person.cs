@@ -749,6 +749,19 @@ namespace ObriRio.DataAccessLayer
             AddCheckingStatus(competitionId, checkingStatus);
         }
 
+        /// <summary>
+        /// Records the result together with the name of the category the person ran in that day.
+        /// </summary>
+        public void AddResult(int competitionId, string categoryName, int result)
+        {
+            if (categoryNamesOfDays == null)
+                categoryNamesOfDays = new Dictionary<int, string>();
+            categoryNamesOfDays[competitionId] = categoryName;
+            AddResult(competitionId, result);
+        }
+
+        private Dictionary<int, string> categoryNamesOfDays;
+
         public void SetLate(int competitionId, bool late)
         {
             if (lateForDays == null)

@@ -17,6 +17,26 @@ using System.IO;
 
 namespace ObriRio.OnlineClient
 {
+    /// <summary>
+    /// Carries an error text or exception for online processing events; both default to empty or
+    /// null.
+    /// </summary>
+    public class OnlineEventArgs : EventArgs
+    {
+        public Exception ex = null;
+        public string errorText = "";
+
+        public OnlineEventArgs()
+        {
+        }
+
+        public OnlineEventArgs(string errorText)
+        {
+            this.errorText = errorText;
+        }
+
+    }
+
     public class DataHandler
     {
         /// <summary>
@@ -297,7 +317,7 @@ namespace ObriRio.OnlineClient
                 {
                     Log("CalculateResult", "Incorrect message type");
                     result.SetErrorCode(UtilityClasses.OnlineResult.
-                                OnlineResultError.INCORRECT_MESSAGE);
+                                OnlineResultError.UnknownError);
                     return false;
                 }
                 // Only X messages carry punches to walk through; C, O and S finish early once
@@ -322,7 +342,7 @@ namespace ObriRio.OnlineClient
                     Log("CalculateResult", "competitor is null. card " + 
                         result.cardNo.ToString());
                     result.SetErrorCode(UtilityClasses.OnlineResult.
-                        OnlineResultError.COMPETITOR_NOT_FOUND);
+                        OnlineResultError.NoCompetitiorFoundWithCardNumber);
                     return false;
                 }
 
@@ -330,7 +350,7 @@ namespace ObriRio.OnlineClient
                 {
                     Log("CalculateResult", personContent.Error);
                     result.SetErrorCode(UtilityClasses.OnlineResult.
-                                OnlineResultError.INCORRECT_MESSAGE);
+                                OnlineResultError.UnknownError);
                     return false;
                 }
 
@@ -354,7 +374,7 @@ namespace ObriRio.OnlineClient
                 {
                     Log("CalculateResult", "No badge data");
                     result.SetErrorCode(UtilityClasses.OnlineResult.
-                        OnlineResultError.INCORRECT_MESSAGE);
+                        OnlineResultError.UnknownError);
                     return false;
                 }
 
@@ -367,7 +387,7 @@ namespace ObriRio.OnlineClient
                 {
                     Log("CalculateResult", "Can't parse card reading time");
                     result.SetErrorCode(UtilityClasses.OnlineResult.
-                        OnlineResultError.INCORRECT_MESSAGE);
+                        OnlineResultError.UnknownError);
                     return false;
                 }
                 if (personContent.CompetitionType == 3)
@@ -412,7 +432,7 @@ namespace ObriRio.OnlineClient
                     {
                         Log("CalculateResult", string.Format("Lopputulosta ei voida laskea. Henkilölle {0} ei ole saatu asetettua lähtöaikaa", competitor));
                         result.SetErrorCode(UtilityClasses.OnlineResult.
-                            OnlineResultError.STARTTIME_NOT_SET);
+                            OnlineResultError.NoStartTime);
                         return false;
                     }
                 }
@@ -429,7 +449,7 @@ namespace ObriRio.OnlineClient
                     {
                         Log("CalculateResult", string.Format("henkilöllä {0} ei ole lähtöaikaa", competitor));
                         result.SetErrorCode(UtilityClasses.OnlineResult.
-                            OnlineResultError.STARTTIME_NOT_SET);
+                            OnlineResultError.NoStartTime);
                         return false;
                     }
                 }
@@ -459,7 +479,7 @@ namespace ObriRio.OnlineClient
                     {
                         Log("CalculateResult", String.Format("aika kortilta? ei tuettu vielä. card = {0}, lastTimeInCard = {1}", result.cardNo, lastTimeInCard));
                         result.SetErrorCode(UtilityClasses.OnlineResult.
-                            OnlineResultError.CARDTIME_NOT_SET);
+                            OnlineResultError.NotSupported);
                         return false;
                     }
                 }
@@ -473,7 +493,7 @@ namespace ObriRio.OnlineClient
                     {
                         Log("CalculateResult", "totalTime zero");
                         result.SetErrorCode(UtilityClasses.OnlineResult.
-                            OnlineResultError.INCORRECT_MESSAGE);
+                            OnlineResultError.UnknownError);
                         return false;
                     }
                     int startDelay = 0;
@@ -508,7 +528,7 @@ namespace ObriRio.OnlineClient
                         Log("CalculateResult", String.Format(
                             "resultTime = {0}", resultTime));
                         result.SetErrorCode(UtilityClasses.OnlineResult.
-                                OnlineResultError.INCORRECT_MESSAGE);
+                                OnlineResultError.UnknownError);
                         return false;
                     }
                     result.time = resultTime;
@@ -644,7 +664,7 @@ namespace ObriRio.OnlineClient
                     if (result.time <= 0)
                     {
                         Log("CalculateResult", string.Format("result.time <= 0", result.time));
-                        result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.INCORRECT_MESSAGE);
+                        result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.UnknownError);
                         return false;
                     }
                 }
@@ -677,7 +697,7 @@ namespace ObriRio.OnlineClient
                         if (onlineControlpoint == null)
                         {
                                 Log("CalculateResult", "onlineControlpoint is null");
-                                result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.CONTROLPOINT_NOT_FOUND);
+                                result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.OnlinepointNotFound);
                                 return false;
                         }
 
@@ -699,7 +719,7 @@ namespace ObriRio.OnlineClient
                         if (splitIndex == 0)
                         {
                             Log("CalculateResult", "splitIndex is zero");
-                            result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.CONTROLPOINT_MISSING);
+                            result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.ControlpointNotFound);
                             return false;
                         }
 
@@ -796,11 +816,11 @@ namespace ObriRio.OnlineClient
                     {
                         if (punched)
                         {
-                            result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.CONTROLPOINT_MISSING);
+                            result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.ControlpointNotFound);
                         }
                         else
                         {
-                            result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.VARIOUS_ERRORS_IN_PUNCHING);
+                            result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.SplitPointPunchesAreNotCorrect);
                         }
                         return false;
                     }
@@ -809,7 +829,7 @@ namespace ObriRio.OnlineClient
             catch (System.Exception ex)
             {
                 Log("CalculateResult", ex.Message);
-                result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.INCORRECT_MESSAGE);
+                result.SetErrorCode(UtilityClasses.OnlineResult.OnlineResultError.UnknownError);
                 return false;
             }
             return true;

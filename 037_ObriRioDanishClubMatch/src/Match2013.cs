@@ -1089,5 +1089,15 @@ namespace ObriRio.DanishClubMatch
 
             return pointsOut;
         }
+
+        private string GetPersonsCategory(Person p)
+        {
+            // An unknown category gives an empty string.
+            if (_categories.ContainsKey(p.CategoryId))
+            {
+                return GetFormattedCategoryName(_categories[p.CategoryId].Name);
+            }
+            return "";
+        }
     }
 }

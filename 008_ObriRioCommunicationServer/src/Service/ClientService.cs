@@ -114,7 +114,7 @@ namespace ObriRio.CommunicationServer.Service
 
                     lock (_lock)
                     {
-                        if ((_client.DataTypes & (int)DataType.LocalDatabase) > 0)
+                        if ((_client.DataTypes & (int)Client.DataType.LocalDatabase) > 0)
                         {
                             if (_clientsCurrentDataStatus.LocalDatabaseTimeStamp < _currentLocalDatabase.Updated)
                             {
@@ -136,7 +136,7 @@ namespace ObriRio.CommunicationServer.Service
 
                     lock (_lock)
                     {
-                        if ((_client.DataTypes & (int)DataType.CompetitionStatus) > 0)
+                        if ((_client.DataTypes & (int)Client.DataType.CompetitionStatus) > 0)
                         {
                             if (_clientsCurrentDataStatus.CompetitionStatusTimeStamp < _currentCompetitionStatus.Updated)
                             {
@@ -158,7 +158,7 @@ namespace ObriRio.CommunicationServer.Service
 
                     lock (_lock)
                     {
-                        if ((_client.DataTypes & (int)DataType.ResultList) > 0)
+                        if ((_client.DataTypes & (int)Client.DataType.Results) > 0)
                         {
                             // send category-prints to client if differences
                             Results resultsToSend = new Results();

@@ -12,8 +12,8 @@ using ObriRio.DrameTra;
 using ObriRio.DataAccessLayer;
 using ObriRio.UtilityClasses;
 using ObriRio.LanguageHandling;
-using ObriRio.UserRightsHandling;
-using ObriRio.SettingsHandling;
+using ObriRio.UserRightsHandler;
+using ObriRio.SettingsHandler;
 using ObriRio.CalculationManager;
 using ObriRio.CommunicationClasses;
 

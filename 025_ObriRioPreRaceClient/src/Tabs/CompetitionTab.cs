@@ -19,7 +19,7 @@ using ObriRio.DataAccessLayer;
 using ObriRio.PreRaceClient.Server;
 using ObriRio.UserRightsHandler;
 using ObriRio.UtilityClasses;
-using ObriRio.WakeupServer;
+using ObriRio.WakeupServices;
 using ObriRio.WpfControls.Services;
 using ObriRio.DrameTra.CompetitionServer;
 

@@ -11,7 +11,7 @@ namespace ObriRio.PreRaceClient.Tabs {
     using System.Collections;
     using System.Windows.Forms;
     using ObriRio.DataAccessLayer;
-    using ObriRio.LanguageHandler;
+    using ObriRio.LanguageHandling;
     using ObriRio.UtilityClasses;
 
     /// <summary>

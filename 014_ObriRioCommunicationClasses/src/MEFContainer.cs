@@ -1,0 +1,57 @@
+/*
+ * One MEF composition container for the whole program. Its catalog holds the program's own
+ * assemblies (ObriRio*.dll and the entry program in the program folder), so a class exported in one
+ * part is found by the part that asks for it. Parts are shared by default, so one exported object
+ * answers every import of its contracts.
+ */
+using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Reflection;
+
+namespace ObriRio.UtilityClasses
+{
+    public static class MEFContainer
+    {
+        private static readonly object _lock = new object();
+        private static CompositionContainer _container;
+
+        private static CompositionContainer Container
+        {
+            get
+            {
+                lock (_lock)
+                {
+                    if (_container == null)
+                    {
+                        AggregateCatalog catalog = new AggregateCatalog();
+                        string folder = AppDomain.CurrentDomain.BaseDirectory;
+                        catalog.Catalogs.Add(new DirectoryCatalog(folder, "ObriRio*.dll"));
+
+                        Assembly entry = Assembly.GetEntryAssembly();
+                        // The program itself, unless the folder catalog above holds it already.
+                        if (entry != null && !(Path.GetFileName(entry.Location).StartsWith("ObriRio", StringComparison.OrdinalIgnoreCase)
+                            && entry.Location.EndsWith(".dll", StringComparison.OrdinalIgnoreCase)))
+                        {
+                            catalog.Catalogs.Add(new AssemblyCatalog(entry));
+                        }
+
+                        _container = new CompositionContainer(catalog, true);
+                    }
+                    return _container;
+                }
+            }
+        }
+
+        public static T GetInstance<T>()
+        {
+            return Container.GetExportedValue<T>();
+        }
+
+        public static void SatisfyImportsOnce(object part)
+        {
+            Container.SatisfyImportsOnce(part);
+        }
+    }
+}
