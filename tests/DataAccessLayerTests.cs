@@ -33,7 +33,7 @@ public class DataAccessLayerTests
         Assert.True(readCategory.LoadByPrimaryKey(dbCategory.ID));
         Assert.Equal("H21", readCategory.NAME);
 
-        Person p = new Person();
+        Person p = new Person(Database.CurrentCompetitionDay);
         p.Name = "Runner";
         Assert.True(db.AddPersonToDay(Database.CurrentCompetitionDay, p, out bool connected, true));
         Assert.True(p.Id > 0);

@@ -6,7 +6,7 @@
  */
 using System;
 using System.Collections.Generic;
-using ObriRio.DataAccessLayer.Competition;
+using static ObriRio.DataAccessLayer.Competition;
 using ObriRio.WpfControls.ViewModels;
 using ObriRio.UtilityClasses;
 using ObriRio.RaffleManager.StartTimeEngines;

@@ -5,7 +5,7 @@ using System.Threading;
 
 using ObriRio.CalculationManager;
 using ObriRio.DataAccessLayer;
-using ObriRio.DataAccessLayer.Competition;
+using static ObriRio.DataAccessLayer.Competition;
 using ObriRio.DataAccessLayer.Assignment;
 using ObriRio.LanguageHandling;
 using ObriRio.UtilityClasses;

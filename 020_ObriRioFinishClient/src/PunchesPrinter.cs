@@ -6,7 +6,7 @@
  * every exception inside Print is logged and swallowed, so a failed print never reaches the
  * caller.
  */
-using ObriRio.DataAccessLayer.Competition;
+using static ObriRio.DataAccessLayer.Competition;
 using ObriRio.PrintingEngine;
 using System;
 using System.Collections.Generic;

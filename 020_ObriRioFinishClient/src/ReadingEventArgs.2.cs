@@ -1,6 +1,6 @@
 using System;
 using ObriRio.DataAccessLayer;
-using ObriRio.DataAccessLayer.Competition;
+using static ObriRio.DataAccessLayer.Competition;
 
 namespace ObriRio.FinishClient
 {

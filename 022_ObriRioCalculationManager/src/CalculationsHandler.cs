@@ -574,7 +574,7 @@ namespace ObriRio.CalculationManager
                     if (currentTime.Ticks < competitionStartTime.Ticks && currentTime.Ticks > personStartTime.Value.Ticks)
                     {
                         int time = (int)(currentTime.TotalSeconds - personStartTime.Value.TotalSeconds);
-                        result = ConvertTime(time, Competition.TimingAccuracy.Seconds, timingAccuracy);
+                        result = ConvertTime(time, Competition.TimingAccuracy.Second, timingAccuracy);
                     }
                 }
                 else
@@ -592,12 +592,12 @@ namespace ObriRio.CalculationManager
                             double totalSeconds = TimeSpan.FromTicks(currentTime.Ticks + TimeSpan.FromDays(1).Ticks).TotalSeconds;
                             int time = (int)(totalSeconds - personStartTime.Value.TotalSeconds);
 
-                            result = ConvertTime(time, Competition.TimingAccuracy.Seconds, timingAccuracy);
+                            result = ConvertTime(time, Competition.TimingAccuracy.Second, timingAccuracy);
                         }
                         else
                         {
                             int time = (int)(currentTime.TotalSeconds - personStartTime.Value.TotalSeconds);
-                            result = ConvertTime(time, Competition.TimingAccuracy.Seconds, timingAccuracy);
+                            result = ConvertTime(time, Competition.TimingAccuracy.Second, timingAccuracy);
                         }
                     }
                 }
@@ -757,7 +757,7 @@ namespace ObriRio.CalculationManager
             #region From 10*ms to seconds
             // Adding 50 before dividing by 100 rounds to the nearest second. Example: 1249
             // hundredths gives 12 and 1250 gives 13.
-            if (fromAccuracy == Competition.TimingAccuracy.HundrethOfSeconds && toAccuracy == Competition.TimingAccuracy.Seconds) //go from 10*ms to seconds
+            if (fromAccuracy == Competition.TimingAccuracy.HundredOfASecond && toAccuracy == Competition.TimingAccuracy.Second) //go from 10*ms to seconds
             {
                 time += 50;
                 return (time / 100);
@@ -791,7 +791,7 @@ namespace ObriRio.CalculationManager
                 return Convert.ToInt32(time);
             }
 
-            if (punchTimesAreInAccuracy == Competition.TimingAccuracy.Seconds)
+            if (punchTimesAreInAccuracy == Competition.TimingAccuracy.Second)
             {
                 // Seconds are scaled into the target accuracy. Example: "125" seconds in tenths is
                 // 125 * (1000 / 100) = 1250.
@@ -835,7 +835,7 @@ namespace ObriRio.CalculationManager
             int timeToUse = 0;
             switch (accuracy)
             {
-                case Competition.TimingAccuracy.TenthsOfSeconds:
+                case Competition.TimingAccuracy.TenthOfASecond:
                     // The milliseconds are padded to three digits, and the first digit gives the
                     // tenths. Example: 457 ms gives "457", so 400, and "57" is 50 or more, so 500
                     // ms is added.
@@ -850,7 +850,7 @@ namespace ObriRio.CalculationManager
                         timeWithoutMillisecond = timeWithoutMillisecond.Add(TimeSpan.FromMilliseconds(timeToUse));
                     }
                     break;
-                case Competition.TimingAccuracy.HundrethOfSeconds:
+                case Competition.TimingAccuracy.HundredOfASecond:
                     // The first two digits give the hundredths. Example: 457 ms gives 450, and the
                     // last digit 7 is 5 or more, so 460 ms is added.
                     string milli = string.Format("{0:000}", time.Milliseconds);
@@ -864,7 +864,7 @@ namespace ObriRio.CalculationManager
                         timeWithoutMillisecond = timeWithoutMillisecond.Add(TimeSpan.FromMilliseconds(timeToUse));
                     }
                     break;
-                case Competition.TimingAccuracy.Seconds:
+                case Competition.TimingAccuracy.Second:
                     // Half a second or more rounds up by one second. For example, 12:00:00.500
                     // becomes 12:00:01.
                     if (time.Milliseconds >= 500)
@@ -987,7 +987,7 @@ namespace ObriRio.CalculationManager
             result = 0;
 
             #region Seconds accuracy handling
-            if (timingAccuracy == Competition.TimingAccuracy.Seconds)
+            if (timingAccuracy == Competition.TimingAccuracy.Second)
             {
                 DateTime datetime;
                 // At seconds accuracy the text is first tried as an exact DateTime with the
@@ -1054,7 +1054,7 @@ namespace ObriRio.CalculationManager
                                     // exactly two. Example with ":" as time separator at
                                     // hundredths: "1:02:03.45" gives 450 ms, so 1:02:03.450, which
                                     // is 372345 hundredths.
-                                    if (timingAccuracy == Competition.TimingAccuracy.TenthsOfSeconds && ms.Length == 1)
+                                    if (timingAccuracy == Competition.TimingAccuracy.TenthOfASecond && ms.Length == 1)
                                     {
                                         msms = msms * 100;
                                         TimeSpan time = new TimeSpan(0, hh, mm, ss, msms);
@@ -1062,7 +1062,7 @@ namespace ObriRio.CalculationManager
                                         result = convertedTime;
                                         return true;
                                     }
-                                    else if (timingAccuracy == Competition.TimingAccuracy.HundrethOfSeconds && ms.Length == 2)
+                                    else if (timingAccuracy == Competition.TimingAccuracy.HundredOfASecond && ms.Length == 2)
                                     {
                                         // Two fraction digits are scaled by 10 into milliseconds,
                                         // for example 45 to 450.

@@ -10,7 +10,7 @@
 using System;
 using System.Collections.Generic;
 using ObriRio.DataAccessLayer;
-using ObriRio.DataAccessLayer.Competition;
+using static ObriRio.DataAccessLayer.Competition;
 
 namespace ObriRio.CalculationManager
 {

@@ -2,7 +2,7 @@
  * Declares an empty calculator class with no state and a constructor that does nothing.
  */
 using ObriRio.DataAccessLayer;
-using ObriRio.DataAccessLayer.Competition;
+using static ObriRio.DataAccessLayer.Competition;
 
 namespace ObriRio.CalculationManager
 {

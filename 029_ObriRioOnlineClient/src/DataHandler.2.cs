@@ -4,7 +4,7 @@ using System.IO;
 using System.Xml.Serialization;
 using ObriRio.UtilityClasses;
 using ObriRio.DataAccessLayer;
-using ObriRio.DataAccessLayer.Competition;
+using static ObriRio.DataAccessLayer.Competition;
 using ObriRio.CalculationManager;
 using InterfaceClasses;
 

@@ -11,7 +11,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using ObriRio.DataAccessLayer;
-using ObriRio.DataAccessLayer.Competition;
+using static ObriRio.DataAccessLayer.Competition;
 
 namespace ObriRio.PrintingEngine {
     /// <summary>

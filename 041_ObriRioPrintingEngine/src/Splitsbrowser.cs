@@ -15,7 +15,7 @@ using ObriRio.CalculationManager;
 using ObriRio.CommunicationClasses;
 using ObriRio.DataAccessLayer;
 using ObriRio.UtilityClasses;
-using ObriRio.DataAccessLayer.Competition;
+using static ObriRio.DataAccessLayer.Competition;
 
 namespace ObriRio.PrintingEngine {
     /// <summary>

@@ -124,10 +124,10 @@ namespace ObriRio.CalculationManager.Individual
 		/// </summary>
 		private static int ConvertResultTimeToSecond(int resultTime, Competition.TimingAccuracy accuracy)
 		{
-			if (accuracy == Competition.TimingAccuracy.Seconds)
+			if (accuracy == Competition.TimingAccuracy.Second)
 				return resultTime;
 
-			if (accuracy == Competition.TimingAccuracy.Tenths)
+			if (accuracy == Competition.TimingAccuracy.TenthOfASecond)
 				return Convert.ToInt32((resultTime / 10.0));
 
 			return Convert.ToInt32((resultTime / 100.0));
