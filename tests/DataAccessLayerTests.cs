@@ -24,18 +24,16 @@ public class DataAccessLayerTests
         db.AddCourse(new Course("C1", 4.5, 120, 1));
         Assert.Equal("C1", db.GetCourse("C1").Name);
 
-        DbCategory dbCategory = new DbCategory(db.ConnectionString);
-        dbCategory.AddNew();
-        dbCategory.NAME = "H21";
-        dbCategory.COMPETITION_ID = 1;
-        dbCategory.Save();
+        Category category = new Category("H21", 0, TimeSpan.FromMinutes(2), 10, 15, 0, "", 1, 0, 99, 1, 0, 0, 0, 1, 0, TimeSpan.Zero, TimeSpan.Zero);
+        db.AddCategory(category);
         DbCategory readCategory = new DbCategory(db.ConnectionString);
-        Assert.True(readCategory.LoadByPrimaryKey(dbCategory.ID));
+        Assert.True(readCategory.LoadByPrimaryKey(category.Id));
         Assert.Equal("H21", readCategory.NAME);
 
         Person p = new Person(Database.CurrentCompetitionDay);
         p.Name = "Runner";
-        Assert.True(db.AddPersonToDay(Database.CurrentCompetitionDay, p, out bool connected, true));
+        db.AddNewPerson(p);
         Assert.True(p.Id > 0);
+        Assert.Equal("Runner", db.GetPersonByPrimaryKey(p.Id).Name);
     }
 }

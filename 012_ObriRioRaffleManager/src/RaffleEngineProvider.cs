@@ -61,10 +61,29 @@ namespace ObriRio.RaffleManager
             // running-order engine also takes a start number and the numbers-in-between setting.
             switch (settings.CompetitionNumberSetting)
             {
-                case RaffleViewModel.CompetitionNumberSettings.EMinCompNumber:
+                case RaffleViewModel.CompetitionNumberSettings.EUseMinCompNoValues:
                     return new MinCompNoEngine(settings.CompetitionNumberOrder, compNosNotInUse, settings.SetNumbersToNextDays, dayCount, language, competitionZeroTime);
                 case RaffleViewModel.CompetitionNumberSettings.ERunningOrder:
                     return new RunningOrderEngine(settings.CompetitionNumberOrder, settings.StartCompetitionNumber, settings.NumbersInBetween, compNosNotInUse, settings.SetNumbersToNextDays, dayCount, language, competitionZeroTime);
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// Returns null for an unhandled number setting. The free numbers and the day count are
+        /// passed through unchanged to both engines.
+        /// </summary>
+        public static ICompNoEngine GetCompNoEngine(RaffleViewModel settings, IEnumerable<int> compNosNotInUse, int dayCount, ILanguageProvider language)
+        {
+            switch (settings.CompetitionNumberSetting)
+            {
+                case RaffleViewModel.CompetitionNumberSettings.EUseMinCompNoValues:
+                    return new MinCompNoEngine(settings.CompetitionNumberOrder, compNosNotInUse, settings.SetNumbersToNextDays, dayCount, language);
+                case RaffleViewModel.CompetitionNumberSettings.ERunningOrder:
+                    // Running order also needs the start number and the numbers to leave in
+                    // between.
+                    return new RunningOrderEngine(settings.CompetitionNumberOrder, settings.StartCompetitionNumber, settings.NumbersInBetween, compNosNotInUse, settings.SetNumbersToNextDays, dayCount, language);
                 default:
                     return null;
             }

@@ -195,7 +195,6 @@ namespace ObriRio.PreRaceClient
 		/// Progress window that exists only while RestoreBackupLogEvents runs. It is null at all
 		/// other times, and the progress callback checks for that.
 		/// </summary>
-		LoadingForm backupLogProgressForm = null;
 
 		/// <summary>
 		/// Callback handed to executeBatchFile. Each call advances the bar by the step size set in

@@ -259,25 +259,25 @@ namespace ObriRio.MelviNor {
             // matching no case leaves the badge type as EmitControl sets it.
             switch (Settings.BadgeType) {
                 case Settings.BadgeTypes.Emit:
-                    _reader.BadgeType = EmitControl.BadgeTypes.BT_EMIT;
+                    _reader.BadgeType = EmitControl.BadgeTypes.Emit;
                     WriteLog("PrepareReader() mode emit");
                     break;
                 case Settings.BadgeTypes.EmiTag:
-                    _reader.BadgeType = EmitControl.BadgeTypes.BT_EMITAG;
+                    _reader.BadgeType = EmitControl.BadgeTypes.Emitag;
                     WriteLog("PrepareReader() mode emitag");
                     break;
                 case Settings.BadgeTypes.ObriRioMicro:
-                    _reader.BadgeType = EmitControl.BadgeTypes.BT_OBRIRIOMICRO;
+                    _reader.BadgeType = EmitControl.BadgeTypes.ObriRioMicro;
                     WriteLog("PrepareReader() mode ObriRioMicro");
                     break;
             }
             switch (Settings.ReadMode) {
                 case Settings.ReadModes.FullContent:
-                    _reader.Mode = EmitControl.ReadModes.RM_FullContent;
+                    _reader.Mode = EmitControl.ReadModes.FullContent;
                     WriteLog("PrepareReader() read mode full content");
                     break;
                 case Settings.ReadModes.FullContentWithBadgeNumberOnly:
-                    _reader.Mode = EmitControl.ReadModes.RM_FullContentWithCardNumberOnly;
+                    _reader.Mode = EmitControl.ReadModes.FullContentWithBadgeNumberOnly;
                     WriteLog("PrepareReader() read mode full content with badge number only");
                     break;
             }
@@ -379,6 +379,24 @@ namespace ObriRio.MelviNor {
                     logFile = string.Format(@"\log\{2}{1:00}{0:00}_OnlineReader_at_elink{4}_{3}.log", date.Day, date.Month, date.Year, "4.9.2.2025", elink);
                 }
                 // The file sits in a log subfolder of the executable's folder.
+                fileAppender.File = Application.StartupPath + logFile;
+                fileAppender.Layout = new PatternLayout("%date %message%newline");
+                fileAppender.ActivateOptions();
+                BasicConfigurator.Configure(fileAppender);
+            } catch (Exception) {
+            }
+        }
+
+        /// <summary>
+        /// Com-port-only form of PrepareLogging, with the older tag in the file name.
+        /// </summary>
+        public static void PrepareLogging(short comPort) {
+            try {
+                FileAppender fileAppender = new FileAppender();
+                fileAppender.AppendToFile = true;
+                fileAppender.Encoding = Encoding.Default;
+                var date = DateTime.Now;
+                string logFile = string.Format(@"\log\{2}{1:00}{0:00}_OnlineReader_at_com{4}_{3}.log", date.Day, date.Month, date.Year, "3.3.2.2013", comPort);
                 fileAppender.File = Application.StartupPath + logFile;
                 fileAppender.Layout = new PatternLayout("%date %message%newline");
                 fileAppender.ActivateOptions();

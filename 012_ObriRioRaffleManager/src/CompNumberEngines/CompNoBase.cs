@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ObriRio.DataAccessLayer;
 using ObriRio.WpfControls.ViewModels;
-using Utilities;
+using ObriRio.UtilityClasses;
 using System.Text;
 
 namespace ObriRio.RaffleManager.CompNumberEngines
@@ -21,6 +21,7 @@ namespace ObriRio.RaffleManager.CompNumberEngines
 		private IEnumerable<int> _compNumbersNotInUse;
 		private int _dayCount;
 		private int _currentDay;
+		protected TimeSpan _competitionZeroTime;
 
 		#endregion
 
@@ -36,6 +37,13 @@ namespace ObriRio.RaffleManager.CompNumberEngines
 			_setToAllDays = setToAllDays;
 		}
 
+		protected CompNoBase(RaffleViewModel.CompetitionNumberOrders compNoOrder, IEnumerable<int> compNumbersNotInUse, int dayCount, bool setToAllDays, TimeSpan competitionZeroTime)
+			: this(compNoOrder, compNumbersNotInUse, dayCount, setToAllDays)
+		{
+			// Zero time of the competition, for engines that place numbers by start time.
+			_competitionZeroTime = competitionZeroTime;
+		}
+
 		#endregion
 
 		#region ** protected methods **
@@ -44,13 +52,13 @@ namespace ObriRio.RaffleManager.CompNumberEngines
 		{
 			switch (_compNoOrder)
 			{
-				case RaffleViewModel.CompetitionNumberOrders.eStartTime:
+				case RaffleViewModel.CompetitionNumberOrders.EStartTime:
 					persons.Sort(new PersonStartTimeSorter());
 					break;
-				case RaffleViewModel.CompetitionNumberOrders.eAlphabetical:
+				case RaffleViewModel.CompetitionNumberOrders.EAlphabetical:
 					persons.Sort((x, y) => x.Name.CompareTo(y.Name));
 					break;
-				case RaffleViewModel.CompetitionNumberOrders.eClubs:
+				case RaffleViewModel.CompetitionNumberOrders.EClubs:
 					persons.Sort(new ClubsSorter());
 					break;
 				default:

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows;
 
 using ObriRio.DataAccessLayer;
-using ObriRio.RaffleManager.Resources.Localization;
+using ObriRio.RaffleManager;
 using ObriRio.UtilityClasses;
 using ObriRio.WpfControls;
 using ObriRio.WpfControls.ViewModels;

@@ -21,6 +21,12 @@ namespace ObriRio.RaffleManager.CompNumberEngines
            _language = language;
        }
 
+       public MinCompNoEngine(RaffleViewModel.CompetitionNumberOrders compNoOrder, IEnumerable<int> compNumbersNotInUse, bool setToAllDays, int dayCount, ILanguageProvider language, TimeSpan competitionZeroTime)
+           :base(compNoOrder, compNumbersNotInUse, dayCount, setToAllDays, competitionZeroTime)
+       {
+           _language = language;
+       }
+
        public Task StartAsync(ICompNoContentProvider contentProvider)
        {
            return Task.Factory.StartNew(() =>
@@ -170,7 +176,7 @@ namespace ObriRio.RaffleManager.CompNumberEngines
            }
 
 
-           if (_compNoOrder == RaffleViewModel.CompetitionNumberOrders.Times)
+           if (_compNoOrder == RaffleViewModel.CompetitionNumberOrders.EStartTime)
            {
                // In time order, missing start times are only reported when the first sample number
                // is positive.

@@ -7,7 +7,7 @@
  */
 using ObriRio.DataAccessLayer;
 using ObriRio.RaffleManager.CompNumberEngines;
-using ObriRio.WpfControls.ViewModels.RaffleViewModel;
+using static ObriRio.WpfControls.ViewModels.RaffleViewModel;
 using System;
 using System.CodeDom;
 using System.Collections.Generic;
@@ -23,6 +23,12 @@ namespace ObriRio.RaffleManager.CompNumberEngines {
         private int _emptyNumbersInBetween;
 
         public RunningOrderEngine(CompetitionNumberOrders compNoOrder, int startNumber, int emptyNumbersInBetween, IEnumerable<int> compNumbersNotInUse, bool setToAllDays, int dayCount, ILanguageProvider language, TimeSpan competitionZeroTime) : base(compNoOrder, compNumbersNotInUse, dayCount, setToAllDays, competitionZeroTime) {
+            this._startNumber = startNumber;
+            this._emptyNumbersInBetween = emptyNumbersInBetween;
+            this._language = language;
+        }
+
+        public RunningOrderEngine(CompetitionNumberOrders compNoOrder, int startNumber, int emptyNumbersInBetween, IEnumerable<int> compNumbersNotInUse, bool setToAllDays, int dayCount, ILanguageProvider language) : base(compNoOrder, compNumbersNotInUse, dayCount, setToAllDays) {
             this._startNumber = startNumber;
             this._emptyNumbersInBetween = emptyNumbersInBetween;
             this._language = language;
@@ -109,7 +115,7 @@ namespace ObriRio.RaffleManager.CompNumberEngines {
             // fromTo is read as the range just used: Item1 decides whether the start-time error is
             // reported, and Item2 is the last number.
             this.SetCompetitionNumbers(startNumber, sortedPersonsInSubcategory, allPersons, out fromTo, out newNumberFromCompListUsed);
-            if (_compNoOrder == CompetitionNumberOrders.StartTime) {
+            if (_compNoOrder == CompetitionNumberOrders.EStartTime) {
                 if (sortedPersonsInSubcategory.Any(p => p.StartTime.HasValue == false)) {
                     if (fromTo.Item1 > 0) {
                         var errorPersonsWithoutStarttime = _language.GetString("FOUND_COMPETITORS_WITHOUT_STARTTIME.Text");

@@ -22,7 +22,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
         /// Selects the ordering branch in Raffle. EReverseLastRaffle also changes how competitors
         /// are fetched, and EStartByCourse is refused for categories with several subcategories.
         /// </summary>
-        private RaffleViewModel.AdditionalSettings _settings = RaffleViewModel.AdditionalSettings.ENormal;
+        private RaffleViewModel.AdditionalSettings _settings = RaffleViewModel.AdditionalSettings.ERandom;
         /// <summary>
         /// Courses already drawn in by-course mode during the current run. The list is passed to
         /// GetPersonsByCourse and checked before drawing, so a course is drawn at most once per
@@ -61,7 +61,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
                     try
                     {
                         // The second argument is true only in EReverseLastRaffle mode.
-                        IEnumerable<Person> persons = contentProvider.GetPersonsForCategory(cat, _settings == RaffleViewModel.AdditionalSettings.EReverseLastRaffle);
+                        IEnumerable<Person> persons = contentProvider.GetPersonsForCategory(cat, _settings == RaffleViewModel.AdditionalSettings.EReverse);
                         if (!persons.Any())
                         {
                             // Break reports the error and returns whether the whole run should
@@ -75,7 +75,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
                         }
                         if (cat.SubCategories.Count > 1)
                         {
-                            if (_settings == RaffleViewModel.AdditionalSettings.EStartByCourse)
+                            if (_settings == RaffleViewModel.AdditionalSettings.ERandomByCourses)
                             {
                                 if (Break(contentProvider, RaffleErrors.EByCoursesRaffleNotSupportedWithSubCategories, cat, lastCategory, null))
                                 {
@@ -105,7 +105,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
                             List<List<Person>> orderedPersons = null;
                             // In ranking mode the groups come from the snake distribution, and the
                             // sizes computed above only drive the Skip/Take path.
-                            if (_settings == RaffleViewModel.AdditionalSettings.EStartByOrder)
+                            if (_settings == RaffleViewModel.AdditionalSettings.ERanking)
                             {
                                 // order persons by ranking points
                                 // sort so the lowest ranking points are at the end of the list
@@ -205,7 +205,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
             result = new List<Person>();
             switch (_settings)
             {
-                case RaffleViewModel.AdditionalSettings.ENormal:
+                case RaffleViewModel.AdditionalSettings.ERandom:
                     {
                         result = DoRaffle(persons);
                         // Passes -1 for both bounds of the fixed block, which only ranking mode
@@ -217,7 +217,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
                         }
                         return continueRaffle;
                     }
-                case RaffleViewModel.AdditionalSettings.EStartCompNoSet:
+                case RaffleViewModel.AdditionalSettings.EMassStart:
                     {
                         result = DoRaffle(persons);
                         // This mode skips the provider's confirmation and always continues. It
@@ -225,7 +225,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
                         SetStartTimesAndCourses(result, subCat.FirstStartTime, TimeSpan.FromSeconds(0), contentProvider.GetCourseIdsOfSubCategory(subCat), _startingAtSameTime, -1, setSubCatId);
                         return ContinueRaffle.EContinue;
                     }
-                case RaffleViewModel.AdditionalSettings.EReverseLastRaffle:
+                case RaffleViewModel.AdditionalSettings.EReverse:
                     {
                         // Reverse looks at the start times of the day before the provider's
                         // current day.
@@ -237,7 +237,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
                         }
                         return continueRaffle;
                     }
-                case RaffleViewModel.AdditionalSettings.EStartByOrder:
+                case RaffleViewModel.AdditionalSettings.ERanking:
                     {
                         IDictionary<int, double> rankingPoints = contentProvider.GetRankingPointsForPersons(persons);
                         result = Ranking(persons, rankingPoints, out int fixedStart, out int fixedEnd);
@@ -248,7 +248,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
                         }
                         return continueRaffle;
                     }
-                case RaffleViewModel.AdditionalSettings.EStartByCourse:
+                case RaffleViewModel.AdditionalSettings.ERandomByCourses:
                     {
                         // All Persons are available -> Split by courses and raffle by Course
                         ContinueRaffle continueRaffle = ContinueRaffle.EContinue;

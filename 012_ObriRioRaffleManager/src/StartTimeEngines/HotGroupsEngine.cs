@@ -95,7 +95,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
                         List<Person> hotGroup = new List<Person>();
                         IEnumerable<Person> selectedPersons;
 
-                        if (_raffleType == RaffleViewModel.HotGroupsRaffleTypes.EHandPicked)
+                        if (_raffleType == RaffleViewModel.HotGroupsRaffleTypes.ESelectedPersons)
                         {
                             // GetSelectedPersons takes no category, so the same selection is asked
                             // for on every category. Each selected person is taken out of this

@@ -29,7 +29,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
         {
             // Converted by CalculationsHandler.ConvertTime from ETimingAccuracy1000 into the
             // competition's timing accuracy.
-            this._maxPursuitTime = CalculationsHandler.ConvertTime(maxPursuitTimeInSeconds, Competition.TimingAccuracy.ETimingAccuracy1000, timingAccuracy);
+            this._maxPursuitTime = CalculationsHandler.ConvertTime(maxPursuitTimeInSeconds, Competition.TimingAccuracy.Second, timingAccuracy);
             this._timingAccuracy = timingAccuracy;
         }
 
@@ -194,7 +194,7 @@ namespace ObriRio.RaffleManager.StartTimeEngines
                     {
                         if (p.ResultsOfDays.ContainsKey(day) && p.CheckingStatusOfDays.ContainsKey(day))
                         {
-                            if (p.CheckingStatusOfDays[day] == (int)Database.CheckingTypes.EOk && p.ResultsOfDays[day].Item2 >= 1)
+                            if (p.CheckingStatusOfDays[day] == Person.CHECKING_STATUS_OK && p.ResultsOfDays[day] >= 1)
                                 continue;
                             else
                             {

@@ -40,7 +40,7 @@ namespace ObriRio.PreRaceClient.Server
         /// Filled by MEF when the constructor calls SatisfyImportsOnce; every start, stop and
         /// forwarding call goes through it.
         /// </summary>
-        [Import]
+        [System.ComponentModel.Composition.Import]
         private ICommunicationService _wcfService;
         /// <summary>
         /// Set by CreateServerDataHandler early in each start and read by StartDataHandler and
