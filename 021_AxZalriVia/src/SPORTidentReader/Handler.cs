@@ -30,7 +30,7 @@ namespace SPORTidentReader
 		/// Becomes the Parent of the hidden ZalriVia control in Start.
 		/// </summary>
 		private Control parentForm;
-		private AxZalriVia siReader = null;
+		private AxZalriVia.AxZalriVia siReader = null;
 
 		/// <summary>
 		/// Becomes true only after every step inside Start's try block has succeeded, and it is the
@@ -103,7 +103,7 @@ namespace SPORTidentReader
 		public bool Start()
 		{
 			readingActive = false;
-			siReader = new AxZalriVia();
+			siReader = new AxZalriVia.AxZalriVia();
 			if (siReader != null)
 			{
 				// The control is created and parented but stays hidden; it is used only for its
@@ -340,7 +340,7 @@ namespace SPORTidentReader
     
     						String timeStr = now.ToString("hh:mm:ss.fff", CultureInfo.InvariantCulture);
     						DateTime origTime = new DateTime();
-    						Utilities.parseTimeFromString(timeStr, ref origTime);
+    						Utilities.parseTimeFromString(timeStr, out origTime);
     						if (origTime.Hour == 12)
     						{
     							origCardReadingTime = String.Format("{0:d2}:{1:d2}:{2:d2}.{3:d3}", origTime.Hour - 12, origTime.Minute, origTime.Second, origTime.Millisecond);
@@ -468,13 +468,13 @@ namespace SPORTidentReader
 			String result = timeForChecking;
 			
 			DateTime start = new DateTime();
-			Utilities.parseTimeFromString(startTime, ref start);
+			Utilities.parseTimeFromString(startTime, out start);
 			
 			DateTime read = new DateTime();
-			Utilities.parseTimeFromString(readingTime, ref read);
+			Utilities.parseTimeFromString(readingTime, out read);
 			
 			DateTime check = new DateTime();
-			Utilities.parseTimeFromString(timeForChecking, ref check);
+			Utilities.parseTimeFromString(timeForChecking, out check);
 
 			if (start.Hour > read.Hour && check.Hour < start.Hour)
 			{

@@ -365,22 +365,22 @@ namespace SPORTidentReader
         public String get24hStartTime()
         {
             DateTime time = new DateTime();
-            Utilities.parseTimeFromString(startTime, ref time);
+            Utilities.parseTimeFromString(startTime, out time);
             long start = time.Ticks;
 
             DateTime time2 = new DateTime();
-            Utilities.parseTimeFromString(finishTime, ref time2);
+            Utilities.parseTimeFromString(finishTime, out time2);
             long finish = time2.Ticks;
 
             DateTime time3 = new DateTime();
-            Utilities.parseTimeFromString(cardReadingTime, ref time3);
+            Utilities.parseTimeFromString(cardReadingTime, out time3);
             long cardReading = time3.Ticks;
 
             long punchesRunTime = finish - start;
             long finishRunTime = cardReading - finish;
 
             DateTime time4 = new DateTime();
-            Utilities.parseTimeFromString(cardReadingTime24h, ref time4);
+            Utilities.parseTimeFromString(cardReadingTime24h, out time4);
             TimeSpan t24 = TimeSpan.FromTicks(time4.Ticks - finishRunTime - punchesRunTime);
 
             return String.Format("{0:d2}:{1:d2}:{2:d2}", t24.Hours, t24.Minutes, t24.Seconds);

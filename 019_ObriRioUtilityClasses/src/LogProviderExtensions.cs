@@ -1,12 +1,11 @@
 /*
- * Lets the ELink reader log a failed method through any ILogProvider: the method's class and name,
+ * Lets any part log a failed method through any ILogProvider: the method's class and name,
  * and the exception message when there is one.
  */
 using System;
 using System.Reflection;
-using ObriRio.UtilityClasses;
 
-namespace ObriRio.MelviNor.ELink {
+namespace ObriRio.UtilityClasses {
     public static class LogProviderExtensions {
         public static void Log(this ILogProvider log, MethodBase method, Exception ex) {
             if (ex == null)
