@@ -53,8 +53,19 @@ namespace ObriRio.Tests
 
         // The server host and the client of the program talk over loopback: the client connects,
         // the server accepts it and sends its competition status through the callback channel.
+        // Mono's net.tcp channels leave a completed TransactionScope on the thread that opens them,
+        // which would break later Firebird connections of other tests on the runner's thread.
         [Fact]
         public void ClientConnectsToServerOnLoopbackAndReceivesCompetitionStatus()
+        {
+            Exception failure = null;
+            Thread thread = new Thread(() => { try { ConnectAndReceiveStatus(); } catch (Exception ex) { failure = ex; } });
+            thread.Start();
+            thread.Join();
+            if (failure != null) throw failure;
+        }
+
+        private void ConnectAndReceiveStatus()
         {
             int port = FreeLoopbackPort();
             TestLog log = new TestLog();

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.ComponentModel.Composition;
 using ObriRio.CommunicationServer.Service;
 using ObriRio.CommunicationClasses;
+using CompetitionStatus = ObriRio.CommunicationClasses.DataContract.CompetitionStatus;
 using ObriRio.CommunicationClasses.Interface;
 using ObriRio.CommunicationClasses.DataContract;
 using ObriRio.CommunicationServer.Service.Interface;

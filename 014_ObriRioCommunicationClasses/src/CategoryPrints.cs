@@ -60,7 +60,7 @@ namespace ObriRio.CommunicationClasses
         /// the time formatting in GetPersonsPunchData and by the two-second tolerance in
         /// PrepareSplitTimes.
         /// </summary>
-        private Competition.TimingAccuracy timingAccuracy = Competition.TimingAccuracy.Seconds;
+        private Competition.TimingAccuracy timingAccuracy = Competition.TimingAccuracy.Second;
         /// <summary>
         /// Timing mode copied from the category by Read. When it equals 2, GetOpen returns null, so
         /// GetBestPossibleUpcomingTime gives -1 and ReadyForAwards cannot use an upcoming-time
@@ -2337,8 +2337,8 @@ namespace ObriRio.CommunicationClasses
                 int ranking = 0;
                 for(int j = day; j > 0; j--)
                 {
-                    if(ok[i].ResultsOfDays == null  || !ok[i].ResultsOfDays.ContainsKey(j) || ok[i].ResultsOfDays[j].Item1 != this.Name ||
-                        ok[i].ResultsOfDays[j].Item2 == 0 || ok[i].CheckingStatusOfDays == null || !ok[i].CheckingStatusOfDays.ContainsKey(j))
+                    if(ok[i].ResultsOfDays == null  || !ok[i].ResultsOfDays.ContainsKey(j) || ok[i].CategoryNamesOfDays == null || !ok[i].CategoryNamesOfDays.ContainsKey(j) || ok[i].CategoryNamesOfDays[j] != this.Name ||
+                        ok[i].ResultsOfDays[j] == 0 || ok[i].CheckingStatusOfDays == null || !ok[i].CheckingStatusOfDays.ContainsKey(j))
                     {
                         personsAllResultsFound = false;
                         break;
@@ -2346,7 +2346,7 @@ namespace ObriRio.CommunicationClasses
                     if (ok[i].CheckingStatusOfDays[j] == CheckingStatus.OK ||
                         (acceptDisqProposals && ok[i].CheckingStatusOfDays[j] == CheckingStatus.DisqProposal))
                     {
-                        ranking += ok[i].ResultsOfDays[j].Item2;
+                        ranking += ok[i].ResultsOfDays[j];
                     }
                     else
                     {
@@ -2791,7 +2791,7 @@ namespace ObriRio.CommunicationClasses
             {
                 if (p.ResultsOfDays != null && p.ResultsOfDays.ContainsKey(day.CompetitionDay))
                 {
-                    int time = p.ResultsOfDays[day.CompetitionDay].Item2;
+                    int time = p.ResultsOfDays[day.CompetitionDay];
                     if (handleOutsiders && p.Outsider > 0)
                     {
                         int diff = time - linearResult;
@@ -3069,7 +3069,7 @@ namespace ObriRio.CommunicationClasses
                                     // finish control is snapped to the official result time. For
                                     // example, a previous punch at 2000, this punch at 2501 and a
                                     // result time of 2500 give total 2500 and split 500.
-                                    int maxRd = CalculationsHandler.ConvertTime(2, Competition.TimingAccuracy.Seconds, timingAccuracy);
+                                    int maxRd = CalculationsHandler.ConvertTime(2, Competition.TimingAccuracy.Second, timingAccuracy);
                                     int minRd = -maxRd;
                                     if(resultDiff <= maxRd && resultDiff >= minRd)
                                     {

@@ -58,10 +58,10 @@ namespace ObriRio.CommunicationClasses
                         return -1;
                     }
 
-                    // Item2 of each day entry is compared in ascending order, so 3000 against 3100
+                    // Each day's result time is compared in ascending order, so 3000 against 3100
                     // gives a negative result and the 3000 entry comes first.
-                    int x1 = x.ResultsOfDays[day].Item2;
-                    int y1 = y.ResultsOfDays[day].Item2;
+                    int x1 = x.ResultsOfDays[day];
+                    int y1 = y.ResultsOfDays[day];
                     return x1.CompareTo(y1);
                 }
 

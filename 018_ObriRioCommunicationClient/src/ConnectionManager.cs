@@ -17,6 +17,7 @@ namespace ObriRio.CommunicationClient
     using System.Threading.Tasks;
 
     using ObriRio.CommunicationClasses;
+    using CompetitionStatus = ObriRio.CommunicationClasses.DataContract.CompetitionStatus;
     using ObriRio.CommunicationClasses.DataContract;
     using ObriRio.CommunicationClasses.ServiceContract;
     using ObriRio.CommunicationClient.Interface;

@@ -762,6 +762,8 @@ namespace ObriRio.DataAccessLayer
 
         private Dictionary<int, string> categoryNamesOfDays;
 
+        public Dictionary<int, string> CategoryNamesOfDays { get { return categoryNamesOfDays; } }
+
         public void SetLate(int competitionId, bool late)
         {
             if (lateForDays == null)

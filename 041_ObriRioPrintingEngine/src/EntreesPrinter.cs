@@ -18,7 +18,7 @@ using ObriRio.UtilityClasses;
 using ObriRio.DataAccessLayer;
 using ObriRio.CommunicationClasses;
 using ObriRio.DanishClubMatch;
-using ObriRio.LanguageHandler;
+using ObriRio.LanguageHandling;
 
 namespace ObriRio.PrintingEngine
 {

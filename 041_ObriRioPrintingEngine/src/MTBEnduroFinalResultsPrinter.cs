@@ -16,7 +16,7 @@ using ObriRio.UtilityClasses;
 using ObriRio.DataAccessLayer;
 using ObriRio.CalculationManager;
 using System.IO;
-using ObriRio.GoldenCompass.Presentation;
+using ObriRio.GoldenCompass;
 using System.Drawing;
 using System.Windows.Forms;
 using ObriRio.CalculationManager.Individual;

@@ -24,7 +24,7 @@ using ObriRio.LanguageHandling;
 using ObriRio.DataAccessLayer;
 using ObriRio.CalculationManager.Relay;
 using ObriRio.CalculationManager.Individual;
-using ObriRio.CalculationManager.CommonLib;
+using ObriRio.CalculationManager;
 using ObriRio.AreaMatch;
 using ObriRio.DanishClubMatch;
 using ObriRio.CommunicationClasses;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using ObriRio.DataAccessLayer;
 
 namespace ObriRio.PrintingEngine
@@ -136,7 +137,7 @@ namespace ObriRio.PrintingEngine
         /// </summary>
         private void DoPrint(int checkingStatus, Results[] results, string applicationStartupPath, bool longCourse)
         {
-            PrintEngine pe = PrintEngine.CreateDirectReceiptPrinterEngine(height, size);
+            PrintEngine pe = PrintEngine.CreateDirectReceiptPrinterEngine(new Font("Courier New", size), height);
             PrintHandler ph = new PrintHandler(pe, null, PrintMedias.EPrinter, languageCode, applicationStartupPath, null, null, Competition.TimingAccuracy.Seconds);
 
             // The wake-up goes to the engine before any receipt content is queued, so the printer

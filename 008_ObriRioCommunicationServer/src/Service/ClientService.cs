@@ -6,6 +6,7 @@ using System.Threading;
 using System.ComponentModel.Composition;
 using ObriRio.CommunicationClasses.DataContract;
 using ObriRio.CommunicationClasses;
+using CompetitionStatus = ObriRio.CommunicationClasses.DataContract.CompetitionStatus;
 using ObriRio.CommunicationServer.Service.Interface;
 using ObriRio.UtilityClasses;
 

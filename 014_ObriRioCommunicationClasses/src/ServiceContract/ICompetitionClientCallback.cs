@@ -10,7 +10,7 @@ namespace ObriRio.CommunicationClasses.ServiceContract
     public interface ICompetitionClientCallback
     {
         [OperationContract(IsOneWay = true)]
-        void NewCompetitionStatus(CompetitionStatus status);
+        void NewCompetitionStatus(DataContract.CompetitionStatus status);
 
         [OperationContract(IsOneWay = true)]
         void NewLocalDatabase(LocalDatabase localDb);
