@@ -88,7 +88,7 @@ namespace ObriRio.PrintingEngine
                         // The converted time is used only for display. Tie detection compares the
                         // raw ResultTime values.
                         int finishTime = p.ResultTime;
-                        finishTime = CalculationsHandler.ConvertTime(finishTime, handler.TimingAccuracy, Competition.TimingAccuracy.Milliseconds);
+                        finishTime = CalculationsHandler.ConvertTime(finishTime, handler.TimingAccuracy, Competition.TimingAccuracy.Second);
                         // Tied competitors reuse previousRank while rowNumber still advances, so
                         // times 100, 100 and 120 give ranks 1, 1 and 3.
                         if (p.ResultTime == previousResultTime)
@@ -176,7 +176,7 @@ namespace ObriRio.PrintingEngine
                         // writes a separator, so the time field is left empty rather than dropped.
                         if (splits[i - 1] > 0)
                         {
-                            int time = CalculationsHandler.ConvertTime(splits[i - 1], handler.TimingAccuracy, Competition.TimingAccuracy.Milliseconds);
+                            int time = CalculationsHandler.ConvertTime(splits[i - 1], handler.TimingAccuracy, Competition.TimingAccuracy.Second);
                             s = s + Utilities.GetTimeFromSecondsWithColonDelimiter(time, false, true) + separateChar;
                         }
                         else

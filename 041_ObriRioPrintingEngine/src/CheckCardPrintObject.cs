@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace ObriRio.PrintingEngine
 {
@@ -9,10 +10,12 @@ namespace ObriRio.PrintingEngine
     /// </summary>
     public class CheckCardPrintObject : IPrintable
     {
-        ArrayList printIndexes;
-        public CheckCardPrintObject(ArrayList indexes)
+        List<int> printIndexes;
+        List<int> missingPrintIndexes;
+        public CheckCardPrintObject(List<int> indexes, List<int> missingIndexes)
         {
             printIndexes = indexes;
+            missingPrintIndexes = missingIndexes;
         }
         #region IPrintable Members
 
@@ -26,7 +29,7 @@ namespace ObriRio.PrintingEngine
         /// </summary>
         public String Print(PrintElement element)
         {
-            element.AddPrimitive(new PrintPrimitiveCheckCard(printIndexes));
+            element.AddPrimitive(new PrintPrimitiveCheckCard(printIndexes, missingPrintIndexes));
             return "";
         }
 

@@ -20,6 +20,7 @@ using ObriRio.DataAccessLayer;
 using ObriRio.UtilityClasses;
 using ObriRio.CommunicationClasses;
 using ObriRio.CalculationManager;
+using Individual = ObriRio.CalculationManager.Individual;
 using ObriRio.DanishClubMatch;
 
 namespace ObriRio.PrintingEngine {
@@ -194,44 +195,44 @@ namespace ObriRio.PrintingEngine {
                                                 // Persons still at ENotChecked are not printed, and
                                                 // statuses other than the five handled below fall
                                                 // through without being listed.
-                                                if (person.CheckingStatus != CheckingStatuses.ENotChecked) {
+                                                if (person.CheckingStatus != Person.CHECKING_STATUS_NOT_SET) {
                                                     // Only EOk and ELeic outsiders are split off when
                                                     // outsiders are not ranked; their other statuses go
                                                     // to the same lists as everyone else. The Contains
                                                     // checks stop a person from being listed twice.
                                                     if (person.Outsider > 0 && !includeOutsidersInResults) {
                                                         //Outsider on separate list.
-                                                        if (person.CheckingStatus == CheckingStatuses.EOk || person.CheckingStatus == CheckingStatuses.ELeic) {
+                                                        if (person.CheckingStatus == Person.CHECKING_STATUS_OK || person.CheckingStatus == Person.CHECKING_STATUS_DISQ_PROPOSAL) {
                                                             if (!oPersons.Contains(person)) {
                                                                 oPersons.Add(person);
                                                             }
-                                                        } else if (person.CheckingStatus == CheckingStatuses.ErrorAtFinish) {
+                                                        } else if (person.CheckingStatus == Person.CHECKING_STATUS_NOT_STARTED) {
                                                             if (!dnsPersons.Contains(person)) {
                                                                 dnsPersons.Add(person);
                                                             }
-                                                        } else if (person.CheckingStatus == CheckingStatuses.EDidNotFinish) {
+                                                        } else if (person.CheckingStatus == Person.CHECKING_STATUS_DNF) {
                                                             if (!dnfPersons.Contains(person)) {
                                                                 dnfPersons.Add(person);
                                                             }
-                                                        } else if (person.CheckingStatus == CheckingStatuses.EDisqualified) {
+                                                        } else if (person.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
                                                             if (!dPersons.Contains(person)) {
                                                                 dPersons.Add(person);
                                                             }
                                                         }
                                                     } else {
-                                                        if (person.CheckingStatus == CheckingStatuses.EOk || person.CheckingStatus == CheckingStatuses.ELeic) {
+                                                        if (person.CheckingStatus == Person.CHECKING_STATUS_OK || person.CheckingStatus == Person.CHECKING_STATUS_DISQ_PROPOSAL) {
                                                             if (!persons.Contains(person)) {
                                                                 persons.Add(person);
                                                             }
-                                                        } else if (person.CheckingStatus == CheckingStatuses.ErrorAtFinish) {
+                                                        } else if (person.CheckingStatus == Person.CHECKING_STATUS_NOT_STARTED) {
                                                             if (!dnsPersons.Contains(person)) {
                                                                 dnsPersons.Add(person);
                                                             }
-                                                        } else if (person.CheckingStatus == CheckingStatuses.EDidNotFinish) {
+                                                        } else if (person.CheckingStatus == Person.CHECKING_STATUS_DNF) {
                                                             if (!dnfPersons.Contains(person)) {
                                                                 dnfPersons.Add(person);
                                                             }
-                                                        } else if (person.CheckingStatus == CheckingStatuses.EDisqualified) {
+                                                        } else if (person.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
                                                             if (!dPersons.Contains(person)) {
                                                                 dPersons.Add(person);
                                                             }
@@ -569,7 +570,7 @@ namespace ObriRio.PrintingEngine {
 					// penalty letter followed by 2. A missing category or a unit that is not
 					// positive leaves the column blank, and any other status, such as ELeic, shows
 					// ?.
-					if (person.CheckingStatus == CheckingStatuses.EOk) {
+					if (person.CheckingStatus == Person.CHECKING_STATUS_OK) {
 						if (person.PenaltyCount > 0) {
 							Category c = null;
                             if (cats.ContainsKey(person.CategoryId)) {

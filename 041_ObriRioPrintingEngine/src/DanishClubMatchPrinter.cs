@@ -306,7 +306,7 @@ namespace ObriRio.PrintingEngine
         if (matchHandler.ContainsMatch(firstMatchIndex))
         {
           matchHandler.GetClubCoursePoints(courseName, firstMatchIndex,
-          ref points1, ref points2);
+          out points1, out points2);
           separator = "-";
         }
       }
@@ -341,7 +341,7 @@ namespace ObriRio.PrintingEngine
         if (matchHandler.ContainsMatch(firstMatchIndex + 1))
         {
           matchHandler.GetClubCoursePoints(courseName, firstMatchIndex + 1,
-          ref points1, ref points2);
+          out points1, out points2);
           separator = "-";
         }
       }
@@ -370,7 +370,7 @@ namespace ObriRio.PrintingEngine
         if (matchHandler.ContainsMatch(firstMatchIndex + 2))
         {
           matchHandler.GetClubCoursePoints(courseName, firstMatchIndex + 2,
-          ref points1, ref points2);
+          out points1, out points2);
           separator = "-";
         }
       }

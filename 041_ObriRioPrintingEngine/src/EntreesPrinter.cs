@@ -81,7 +81,7 @@ namespace ObriRio.PrintingEngine
             bool printSeconds = handler.PrintSeconds();
 
             string entrantCount = string.Format(handler.GetString("ENTRANT_COUNT.Text"), ps.Length);
-            handler.PrintHeader(entrantCount, allDays);
+            handler.PrintHeader(entrantCount, allDays, null);
 
             // Keys 1 to 4 supply the two position numbers for the total label, the count, the
             // rental-card count and the fee total; a missing key makes the Dictionary indexer
@@ -242,7 +242,7 @@ namespace ObriRio.PrintingEngine
             Dictionary<string, TeamContent> clubTeams = PrepareTeams(printLegs, handler, out teamCount);
 
             string n = string.Format(handler.GetString("TEAM_COUNT.Text"), teamCount);
-            handler.PrintHeader(n, false);
+            handler.PrintHeader(n, false, null);
 
             foreach (string clubName in clubTeams.Keys)
             {
@@ -313,7 +313,7 @@ namespace ObriRio.PrintingEngine
             }
 
             string entrantCount = string.Format(handler.GetString("ENTRANT_COUNT.Text"), ps.Length);
-            handler.PrintHeader(entrantCount, allDays);
+            handler.PrintHeader(entrantCount, allDays, null);
             
             if(allCategories == null)
             {
@@ -326,7 +326,7 @@ namespace ObriRio.PrintingEngine
             PrintMedias m = handler.PrintMedia;
             bool printSeconds = handler.PrintSeconds();
 
-            int dif = handler.Db.GetCompetition().StartTime;
+            int dif = (int)handler.Db.GetCompetition().StartTime.TotalSeconds;
             int linkNo = 1;
             // The link row is built only for HTML with more than one combined category. A category
             // with more than one subcategory gets one anchor per subcategory ("Cat-Sub"),
@@ -467,7 +467,7 @@ namespace ObriRio.PrintingEngine
             Dictionary<string, TeamContent> categoryTeams = PrepareTeams(allCategories, printLegs, handler, out teamCount);
 
             string n = string.Format(handler.GetString("TEAM_COUNT.Text"), teamCount);
-            handler.PrintHeader(n, false);
+            handler.PrintHeader(n, false, null);
 
             int linkNo = 0;
             if (m == PrintMedias.EHtml && categoryTeams.Keys.Count > 1)
@@ -610,7 +610,7 @@ namespace ObriRio.PrintingEngine
 
                     if (printLegs)
                     {
-                        Person[] persons = handler.Db.GetPersonsOfTeam(team.Id);
+                        List<Person> persons = handler.Db.GetPersonsOfTeam(team.Id);
                         foreach (Person person in persons)
                         {
                             items = CreateEmptyList(5);
@@ -676,7 +676,7 @@ namespace ObriRio.PrintingEngine
                             tc.PrintItems.Add(items);
                             if (printLegs)
                             {
-                                Person[] persons = handler.Db.GetPersonsOfTeam(team.Id);
+                                List<Person> persons = handler.Db.GetPersonsOfTeam(team.Id);
                                 foreach (Person person in persons)
                                 {
                                     // Member rows need only slots 0 and 1; slot 0 stays empty so

@@ -75,10 +75,10 @@ namespace ObriRio.PrintingEngine
                 if (catsToPrint != null && catsToPrint.Length == 2)
                 {
                     PointsCalculator calc = new PointsCalculator();
-                    Person[] pers1 = catsToPrint[0].GetAll();
-                    Person[] pers2 = catsToPrint[1].GetAll();
+                    List<Person> pers1 = catsToPrint[0].GetAll();
+                    List<Person> pers2 = catsToPrint[1].GetAll();
 
-                    calc.CalculatePoints(pers1, pers2, teamFilePath);
+                    calc.CalculatePoints(pers1, pers2, teamFilePath, null);
 
                     int calculatedPoints = 0;
                     int position = 1;

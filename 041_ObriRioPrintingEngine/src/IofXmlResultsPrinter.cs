@@ -229,14 +229,14 @@ namespace ObriRio.PrintingEngine
 		{
 			switch (checkingStatus)
 			{
-				case Constants.CHECKING_STATUS_OK:
-				case Constants.CHECKING_STATUS_FINISHED:
+				case Person.CHECKING_STATUS_OK:
+				case Person.CHECKING_STATUS_DISQ_PROPOSAL:
 					return "OK";
-				case Constants.CHECKING_STATUS_DISQ:
+				case Person.CHECKING_STATUS_DISQ:
 					return "Disqualified";
-				case Constants.CHECKING_STATUS_DNF:
+				case Person.CHECKING_STATUS_DNF:
 					return "DidNotFinish";
-				case Constants.CHECKING_STATUS_DNS:
+				case Person.CHECKING_STATUS_NOT_STARTED:
 					return "DidNotStart";
 				default:
 					return "Active";
@@ -341,7 +341,7 @@ namespace ObriRio.PrintingEngine
 					xml.WriteStartElement("CCardId"); xml.WriteString(p.CardNo.ToString()); xml.WriteEndElement();
 					// The start clock always uses whole seconds. The finish clock uses the
 					// handler's accuracy.
-					xml.WriteStartElement("StartTime"); WriteClock(xml, GetStartTime(p.StartTime), Competition.TimingAccuracy.Seconds); xml.WriteEndElement();
+					xml.WriteStartElement("StartTime"); WriteClock(xml, GetStartTime(p.StartTime), Competition.TimingAccuracy.Second); xml.WriteEndElement();
 					xml.WriteStartElement("FinishTime"); WriteClock(xml, GetFinishTime(p, handler), handler.TimingAccuracy); xml.WriteEndElement();
 					WriteTime(xml, p.ResultTime, handler);
 					xml.WriteStartElement("CompetitorStatus");
@@ -374,7 +374,7 @@ namespace ObriRio.PrintingEngine
 		/// </summary>
 		private static int GetFinishTime(Person p, IPrintHandler handler)
 		{
-			if (p.ResultTime < 1 || p.CheckingStatus == Constants.CHECKING_STATUS_ACTIVE || p.CheckingStatus == Constants.CHECKING_STATUS_DNS) return 0;
+			if (p.ResultTime < 1 || p.CheckingStatus == Person.CHECKING_STATUS_NOT_SET || p.CheckingStatus == Person.CHECKING_STATUS_NOT_STARTED) return 0;
 
 			TimeSpan finishTime;
 			if (CalculationsHandler.CalculateFinishTime(p.ResultTime, p.StartTime, out finishTime, handler.TimingAccuracy))
@@ -390,12 +390,12 @@ namespace ObriRio.PrintingEngine
 		/// </summary>
 		private static string GetPersonStatusForIof(Person p)
 		{
-			if (p.CheckingStatus == Constants.CHECKING_STATUS_OK) return "OK";
-			if (p.CheckingStatus == Constants.CHECKING_STATUS_DISQ)	return "Disqualified";
-			if (p.CheckingStatus == Constants.CHECKING_STATUS_FINISHED) return "Finished";
-			if (p.CheckingStatus == Constants.CHECKING_STATUS_DNF) return "DidNotFinish";
-			if (p.CheckingStatus == Constants.CHECKING_STATUS_ACTIVE) return "Active";
-			if (p.CheckingStatus == Constants.CHECKING_STATUS_DNS) return "DidNotStart";
+			if (p.CheckingStatus == Person.CHECKING_STATUS_OK) return "OK";
+			if (p.CheckingStatus == Person.CHECKING_STATUS_DISQ)	return "Disqualified";
+			if (p.CheckingStatus == Person.CHECKING_STATUS_DISQ_PROPOSAL) return "Finished";
+			if (p.CheckingStatus == Person.CHECKING_STATUS_DNF) return "DidNotFinish";
+			if (p.CheckingStatus == Person.CHECKING_STATUS_NOT_SET) return "Active";
+			if (p.CheckingStatus == Person.CHECKING_STATUS_NOT_STARTED) return "DidNotStart";
 			return "";
 
 		}
@@ -453,11 +453,11 @@ namespace ObriRio.PrintingEngine
 		private static void WriteClock(XmlTextWriter xml, int time, Competition.TimingAccuracy timeAccuracy)
 		{
 			string format = "HH:MM:SS";
-			if (timeAccuracy == Competition.TimingAccuracy.Deciseconds)
+			if (timeAccuracy == Competition.TimingAccuracy.TenthOfASecond)
 			{
 				format = "HH:MM:SS.m";
 			}
-			else if (timeAccuracy == Competition.TimingAccuracy.Centiseconds)
+			else if (timeAccuracy == Competition.TimingAccuracy.HundredOfASecond)
 			{
 				format = "HH:MM:SS.mm";
 			}
@@ -474,11 +474,11 @@ namespace ObriRio.PrintingEngine
 		private static void WriteTime(XmlTextWriter xml, int time, IPrintHandler handler)
 		{
 			string format = "HH:MM:SS";
-			if (handler.TimingAccuracy == Competition.TimingAccuracy.Deciseconds)
+			if (handler.TimingAccuracy == Competition.TimingAccuracy.TenthOfASecond)
 			{
 				format = "HH:MM:SS.m";
 			}
-			else if (handler.TimingAccuracy == Competition.TimingAccuracy.Centiseconds)
+			else if (handler.TimingAccuracy == Competition.TimingAccuracy.HundredOfASecond)
 			{
 				format = "HH:MM:SS.mm";
 			}

@@ -222,9 +222,9 @@ namespace ObriRio.PrintingEngine
             // nonzero CheckingStatus reach this point.
             var footerStr = string.Format(
                 handler.GetString("STARTED_DNF_DISQ2.Text"),
-                results.Count(r => r.Person.CheckingStatus != (int)PersonStatus.DidNotStart),
-                results.Count(r => r.Person.CheckingStatus == (int)PersonStatus.DidNotFinish),
-                results.Count(r => r.Person.CheckingStatus == (int)PersonStatus.Disqualified)
+                results.Count(r => r.Person.CheckingStatus != Person.CHECKING_STATUS_NOT_STARTED),
+                results.Count(r => r.Person.CheckingStatus == Person.CHECKING_STATUS_DNF),
+                results.Count(r => r.Person.CheckingStatus == Person.CHECKING_STATUS_DISQ)
             );
             fileOutput += filePrinter.Write(footerStr);
             handler.AddPrintObject(new HeaderPrintObject(footerStr, false, 5, 100, handler.PrintMedia));
@@ -239,7 +239,7 @@ namespace ObriRio.PrintingEngine
 
         private static bool OkStatus(int checkingStatus)
         {
-            if (checkingStatus == (int)PersonStatus.Ok || checkingStatus == (int)PersonStatus.OkAfterCorrection)
+            if (checkingStatus == Person.CHECKING_STATUS_OK || checkingStatus == Person.CHECKING_STATUS_DISQ_PROPOSAL)
                 return true;
 
             return false;

@@ -51,7 +51,7 @@ namespace ObriRio.PrintingEngine
                             // Only plain Ok counts here, not OkAfterCorrection. The running number
                             // advances only for written lines, so skipped outsiders take no
                             // number.
-                            if (person.CheckingStatus == (int)PersonStatus.Ok)
+                            if (person.CheckingStatus == Person.CHECKING_STATUS_OK)
                             {
                                 if (person.Outsider <= 0 || includeOutsidersInResults)
                                 {
@@ -70,7 +70,7 @@ namespace ObriRio.PrintingEngine
                                             // The converted value is read as seconds. For example,
                                             // 3725 gives "|10205", with hours unpadded, and 725
                                             // gives "|1205"; any fractional part is dropped.
-                                            var resultTime = CalculationsHandler.ConvertTime(time, handler.TimingAccuracy, ObriRio.DataAccessLayer.Competition.TimingAccuracy.Hundreds);
+                                            var resultTime = CalculationsHandler.ConvertTime(time, handler.TimingAccuracy, ObriRio.DataAccessLayer.Competition.TimingAccuracy.HundredOfASecond);
                                             var tsLocal = TimeSpan.FromSeconds(resultTime);
                                             line += (tsLocal.Hours > 0) ?
                                                 string.Format(@"|{0}{1:00}{2:00}", tsLocal.Hours, tsLocal.Minutes, tsLocal.Seconds) :

@@ -116,7 +116,7 @@ namespace ObriRio.PrintingEngine {
 		/// Default used until the constructor overwrites it; the value is passed on to
 		/// Splitsbrowser and exposed to the printers through TimingAccuracy.
 		/// </summary>
-		protected Competition.TimingAccuracy timingAccuracy = Competition.TimingAccuracy.e1000ms;
+		protected Competition.TimingAccuracy timingAccuracy = Competition.TimingAccuracy.Second;
 
 		/// <summary>
 		/// Static, so it is shared by every handler and survives new instances. When non-empty it

@@ -90,13 +90,13 @@ namespace ObriRio.PrintingEngine {
 
 			// Competitors who did not punch or did not start get only the two header blocks; no
 			// times, position, table or standings follow.
-			if(competitor.CheckingStatus == Person.CheckingStatusNotPunched || competitor.CheckingStatus == Person.CheckingStatusDidNotStart) {
+			if(competitor.CheckingStatus == Person.CHECKING_STATUS_NOT_SET || competitor.CheckingStatus == Person.CHECKING_STATUS_NOT_STARTED) {
 				return;
 			}
 			// The summary line is printed only when punching times could be derived. Its four
 			// values are formatted at the handler's timing accuracy and placed into the localized
 			// template.
-			if(CalculationsHandler.GetPunchingTimes(competitor, results, timingType, ref personTime, ref personTimeInChange, ref bestLegTime, ref bestChangeTime, handler.TimingAccuracy)) {
+			if(CalculationsHandler.GetPunchingTimes(competitor, results, timingType, out personTime, out personTimeInChange, out bestLegTime, out bestChangeTime, handler.TimingAccuracy)) {
 				string time1 = string.Format(handler.GetString("PUNCH_DATA_SUMMARY.Text"), Utilities.GetTime(personTime, (int)handler.TimingAccuracy), Utilities.GetTime(personTimeInChange, (int)handler.TimingAccuracy), Utilities.GetTime(bestLegTime, (int)handler.TimingAccuracy), Utilities.GetTime(bestChangeTime, (int)handler.TimingAccuracy));
 				handler.AddPrintObject(new HeaderPrintObject(time1, false, 0, 100, PrintMedias.EPrinter));
 				handler.AddPrintObject(new EmptyPrintObject());
@@ -107,10 +107,10 @@ namespace ObriRio.PrintingEngine {
 			// Finished and disqualified competitors show their result time. A disqualified one
 			// also gets the short disqualification-proposal tag, and a positive PenaltyCount is
 			// formatted here as seconds.
-			if(competitor.CheckingStatus == Person.CheckingStatusFinished || competitor.CheckingStatus == Person.CheckingStatusDisqualified) {
+			if(competitor.CheckingStatus == Person.CHECKING_STATUS_OK || competitor.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
 				string resultTime = Utilities.GetTime(competitor.ResultTime, (int)handler.TimingAccuracy, false);
 				pos = handler.GetString("RESULT.Text") + " : " + resultTime;
-				if(competitor.CheckingStatus == Person.CheckingStatusDisqualified) {
+				if(competitor.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
 					pos += " (" + handler.GetString("DISQUALIFICATION_PROPOSAL_SHORT.Text") + ") ";
 				}
 				if(competitor.PenaltyCount > 0) {
@@ -138,7 +138,7 @@ namespace ObriRio.PrintingEngine {
 
 					// Only finished or disqualified competitors get the position; others get the
 					// checking description instead, when it is not blank.
-					if(competitor.CheckingStatus == Person.CheckingStatusDisqualified || competitor.CheckingStatus == Person.CheckingStatusFinished) {
+					if(competitor.CheckingStatus == Person.CHECKING_STATUS_DISQ || competitor.CheckingStatus == Person.CHECKING_STATUS_OK) {
 						pos += "   " + handler.GetString("POSITION.Text") + " : " + posString;
 					} else {
 						if(competitor.CheckingDescription.Trim().Length > 0) {
@@ -156,7 +156,7 @@ namespace ObriRio.PrintingEngine {
 				// the slip prints 9 minutes under the min/km label. A length of zero or less skips
 				// the pace, so there is no division by zero.
 				if(length > 0) {
-					string minuteString = Utilities.GetTimeFromTimeSpan(TimeSpan.FromMinutes(TimeSpan.FromSeconds(CalculationsHandler.ConvertTime(competitor.ResultTime, handler.TimingAccuracy, Competition.TimingAccuracy.TenthSec)).TotalMinutes / length), false);
+					string minuteString = Utilities.GetTimeFromTimeSpan(TimeSpan.FromMinutes(TimeSpan.FromSeconds(CalculationsHandler.ConvertTime(competitor.ResultTime, handler.TimingAccuracy, Competition.TimingAccuracy.TenthOfASecond)).TotalMinutes / length), false);
 					pos += "   min/km : " + minuteString;
 				}
 			}
@@ -190,7 +190,7 @@ namespace ObriRio.PrintingEngine {
 				// secondLastCompetitorsSplits blanks the place and middle-place columns.
 				if(cp != null) {
 					cp.PrepareSplitTimes(false, includeOutsidersInResults);
-					if(!cp.GetSplits(competitor, ref secondLastCompetitorsSplits, ref places, ref trash3, ref trash3, ref allCompetitorsSplits, ref timeLosts)) {
+					if(!cp.GetSplits(competitor, out secondLastCompetitorsSplits, out places, out trash3, out trash3, out allCompetitorsSplits, out timeLosts)) {
 						places = null;
 						secondLastCompetitorsSplits = null;
 					}
@@ -470,7 +470,7 @@ namespace ObriRio.PrintingEngine {
 			if(rowsLeft >= cp.OkCount - j) {
 				fromRow = j;
 				toRow = cp.OkCount;
-			} else if(okPrintDone || competitor.CheckingStatus != Person.CheckingStatusFinished || competitor.Outsider > 0) {
+			} else if(okPrintDone || competitor.CheckingStatus != Person.CHECKING_STATUS_OK || competitor.Outsider > 0) {
 				fromRow = j;
 				toRow = j + rowsLeft;
 			} else {
@@ -570,7 +570,7 @@ namespace ObriRio.PrintingEngine {
 					printer[1] = new ColumnPrinter(p.Name, 9, 31, 1, StringAlignment.Near, PrintMedias.EPrinter);
 					printer[2] = new ColumnPrinter(handler.GetLongClubName(p.Club, true), 32, 58, 1, StringAlignment.Near, PrintMedias.EPrinter);
 					printer[3] = new ColumnPrinter(Utilities.GetTime(p.ResultTime, (int)handler.TimingAccuracy, false), 59, 68, 1, StringAlignment.Far, PrintMedias.EPrinter);
-					if(p.CheckingStatus == Person.CheckingStatusDisqualified) {
+					if(p.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
 						printer[4] = new ColumnPrinter("?", 69, 71, 1, StringAlignment.Near, PrintMedias.EPrinter);
 					} else if(p.PenaltyCount > 0) {
 						// PenaltyCount divided by cp.Penalty gives the number of penalties in
@@ -588,7 +588,7 @@ namespace ObriRio.PrintingEngine {
 						printer[1] = new ColumnPrinter(p.Name, 9, 31, 1, StringAlignment.Near, PrintMedias.EPrinter);
 						printer[2] = new ColumnPrinter(handler.GetLongClubName(p.Club, true), 32, 58, 1, StringAlignment.Near, PrintMedias.EPrinter);
 						printer[3] = new ColumnPrinter(Utilities.GetTime(p.ResultTime, (int)handler.TimingAccuracy, false), 59, 68, 1, StringAlignment.Far, PrintMedias.EPrinter);
-						if(p.CheckingStatus == Person.CheckingStatusDisqualified) {
+						if(p.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
 							printer[4] = new ColumnPrinter("?", 69, 71, 1, StringAlignment.Near, PrintMedias.EPrinter);
 						} else if(p.PenaltyCount > 0) {
 							printer[4] = new ColumnPrinter(handler.GetString("PENALTY_LETTER.Text") + (p.PenaltyCount / cp.Penalty).ToString(), 69, 71, 1, StringAlignment.Near, PrintMedias.EPrinter);
@@ -601,7 +601,7 @@ namespace ObriRio.PrintingEngine {
 						printer[1] = new ColumnPrinter(p.Name, 9, 31, 1, StringAlignment.Near, PrintMedias.EPrinter);
 						printer[2] = new ColumnPrinter(handler.GetLongClubName(p.Club, true), 32, 58, 1, StringAlignment.Near, PrintMedias.EPrinter);
 						printer[3] = new ColumnPrinter(Utilities.GetTime(p.ResultTime, (int)handler.TimingAccuracy, false), 59, 68, 1, StringAlignment.Far, PrintMedias.EPrinter);
-						if(p.CheckingStatus == Person.CheckingStatusDisqualified) {
+						if(p.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
 							printer[4] = new ColumnPrinter("?", 69, 71, 1, StringAlignment.Near, PrintMedias.EPrinter);
 						} else if(p.PenaltyCount > 0) {
 							printer[4] = new ColumnPrinter(handler.GetString("PENALTY_LETTER.Text") + (p.PenaltyCount / cp.Penalty).ToString(), 69, 71, 1, StringAlignment.Near, PrintMedias.EPrinter);
@@ -639,7 +639,7 @@ namespace ObriRio.PrintingEngine {
 					printer[1] = new ColumnPrinter(p.Name, 9, 31, 1, StringAlignment.Near, PrintMedias.EPrinter);
 					printer[2] = new ColumnPrinter(handler.GetLongClubName(p.Club, true), 32, 58, 1, StringAlignment.Near, PrintMedias.EPrinter);
 					printer[3] = new ColumnPrinter(Utilities.GetTime(p.ResultTime, (int)handler.TimingAccuracy, false), 59, 68, 1, StringAlignment.Far, PrintMedias.EPrinter);
-					if(p.CheckingStatus == Person.CheckingStatusDisqualified) {
+					if(p.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
 						printer[4] = new ColumnPrinter("?", 69, 71, 1, StringAlignment.Near, PrintMedias.EPrinter);
 					} else if(p.PenaltyCount > 0) {
 						printer[4] = new ColumnPrinter(handler.GetString("PENALTY_LETTER.Text") + (p.PenaltyCount / cp.Penalty).ToString(), 69, 71, 1, StringAlignment.Near, PrintMedias.EPrinter);
@@ -691,7 +691,7 @@ namespace ObriRio.PrintingEngine {
 		/// positions come from the handler's layout table for the current language, keys 1 to 6.
 		/// </summary>
 		private static void PrintLegResult(TeamLegResult result, ref int printedRows, IPrintHandler handler, RelayPerson currentPerson) {
-			if(result.LegResult.Person.CheckingStatus == Person.CheckingStatusDisqualified || result.LegResult.Person.CheckingStatus == Person.CheckingStatusFinished) {
+			if(result.LegResult.Person.CheckingStatus == Person.CHECKING_STATUS_DISQ || result.LegResult.Person.CheckingStatus == Person.CHECKING_STATUS_OK) {
 				PrintMedias medias = PrintMedias.EPrinter;
 				Dictionary<int, int[]> layouts = handler.PrintLayouts["EPersonLegResultsPrinter_" + handler.LanguageCode];
 				ColumnPrinter[] cols = new ColumnPrinter[6];
@@ -731,7 +731,7 @@ namespace ObriRio.PrintingEngine {
 		/// time in change; other rows show the gap to the best team.
 		/// </summary>
 		private static void PrintResultInChange(TeamLegResult result, ref int printedRows, bool first, IPrintHandler handler, RelayPerson currentPerson) {
-			if(result.Status == Person.CheckingStatusDisqualified || result.Status == Person.CheckingStatusFinished) {
+			if(result.Status == Person.CHECKING_STATUS_DISQ || result.Status == Person.CHECKING_STATUS_OK) {
 				PrintMedias medias = PrintMedias.EPrinter;
 				Dictionary<int, int[]> layouts = handler.PrintLayouts["ETeamLegResultsPrinter_" + handler.LanguageCode];
 				ColumnPrinter[] cols = new ColumnPrinter[7];
@@ -783,18 +783,18 @@ namespace ObriRio.PrintingEngine {
 				if(tlr.LegResult.Person.Id == person.Person.Id) {
 					index = counter;
 					if(resultsByTeam) {
-						if(tlr.Status == Person.CheckingStatusDisqualified || tlr.Status == Person.CheckingStatusFinished) {
+						if(tlr.Status == Person.CHECKING_STATUS_DISQ || tlr.Status == Person.CHECKING_STATUS_OK) {
 							statusOk = true;
 						}
 					} else {
-						if(tlr.LegResult.Person.CheckingStatus == Person.CheckingStatusFinished ||
-							tlr.LegResult.Person.CheckingStatus == Person.CheckingStatusDisqualified) {
+						if(tlr.LegResult.Person.CheckingStatus == Person.CHECKING_STATUS_OK ||
+							tlr.LegResult.Person.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
 							statusOk = true;
 						}
 					}
 				}
-				if(tlr.LegResult.Person.CheckingStatus == Person.CheckingStatusFinished ||
-					tlr.LegResult.Person.CheckingStatus == Person.CheckingStatusDisqualified) {
+				if(tlr.LegResult.Person.CheckingStatus == Person.CHECKING_STATUS_OK ||
+					tlr.LegResult.Person.CheckingStatus == Person.CHECKING_STATUS_DISQ) {
 					okCount += 1;
 				}
 				counter += 1;

@@ -264,13 +264,13 @@ namespace ObriRio.PrintingEngine
 				res = string.Format("   {1:00}{0}{2:00}", timeDelimiter, ts.Minutes, ts.Seconds);
 
 			
-			if (timingAccuracy == Competition.TimingAccuracy.HundredthsOfSecond)
+			if (timingAccuracy == Competition.TimingAccuracy.HundredOfASecond)
 			{
 				string milliDelimiter = Utilities.GetMillisecondDelimiter();
 				string milli = String.Format("{0:000}", ts.Milliseconds);
 				res+= milliDelimiter + milli.Substring(0,1);
 			}
-			else if (timingAccuracy == Competition.TimingAccuracy.TithsOfSecond)
+			else if (timingAccuracy == Competition.TimingAccuracy.TenthOfASecond)
 			{	
 				string milliDelimiter = Utilities.GetMillisecondDelimiter();
 				string milli = String.Format("{0:000}", ts.Milliseconds);

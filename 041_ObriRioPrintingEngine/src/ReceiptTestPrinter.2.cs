@@ -138,7 +138,7 @@ namespace ObriRio.PrintingEngine
         private void DoPrint(int checkingStatus, Results[] results, string applicationStartupPath, bool longCourse)
         {
             PrintEngine pe = PrintEngine.CreateDirectReceiptPrinterEngine(new Font("Courier New", size), height);
-            PrintHandler ph = new PrintHandler(pe, null, PrintMedias.EPrinter, languageCode, applicationStartupPath, null, null, Competition.TimingAccuracy.Seconds);
+            PrintHandler ph = new PrintHandler(pe, null, PrintMedias.EPrinter, languageCode, applicationStartupPath, null, null, Competition.TimingAccuracy.Second);
 
             // The wake-up goes to the engine before any receipt content is queued, so the printer
             // is ready when the receipt is sent.

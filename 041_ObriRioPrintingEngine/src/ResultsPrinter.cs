@@ -293,7 +293,7 @@ namespace ObriRio.PrintingEngine
                                     // with ETenthSec before being formatted.
                                     if (startTimeInSeconds > 0)
                                     {
-                                        timeString = Utilities.GetTimeFromSeconds(CalculationsHandler.ConvertTime(startTimeInSeconds, handler.TimingAccuracy, ObriRio.DataAccessLayer.Competition.TimingAccuracy.ETenthSec));
+                                        timeString = Utilities.GetTimeFromSeconds(CalculationsHandler.ConvertTime(startTimeInSeconds, handler.TimingAccuracy, ObriRio.DataAccessLayer.Competition.TimingAccuracy.TenthOfASecond));
                                     }
                                     string bestPossibleTimeText = string.Format(handler.GetString("BEST_POSSIBLE_UPCOMING_TIME.Text"), timeString, prints.OpenCount);
                                                                         
@@ -508,7 +508,7 @@ namespace ObriRio.PrintingEngine
                             // OpenPerson whenever PersonStatusToPrint is 0, so this branch and
                             // that cast go together.
                             ArrayList openList = new ArrayList();
-                            openList.AddRange(prints.GetOpen(competition.StartTime, timeNow, ref openFlag));
+                            openList.AddRange(prints.GetOpen(competition.StartTime, timeNow, out openFlag));
                             DoResultsPrint(openList, "", prints.Penalty, printSettings, writer, handler, null, ref pageBreaksRequired);
                         }
                         else if (printSettings.PersonStatusToPrint == 5)

@@ -156,7 +156,7 @@ namespace ObriRio.PrintingEngine
 							// The raw value is converted from the handler's timing accuracy to
 							// milliseconds and then formatted with accuracy 1000, unlike the
 							// winner time, which is formatted directly.
-							possTime = Utilities.GetTime(CalculationsHandler.ConvertTime(bestT, handler.TimingAccuracy, Competition.TimingAccuracy.Milliseconds), 1000, false);
+							possTime = Utilities.GetTime(CalculationsHandler.ConvertTime(bestT, handler.TimingAccuracy, Competition.TimingAccuracy.Second), 1000, false);
 							// A place is shown only when the lookup returns a positive position.
 							int possPlace = cp.GetPositionForTime(bestT, true, includeOutsidersInResults);
 							if (possPlace > 0)

@@ -371,7 +371,7 @@ namespace ObriRio.PrintingEngine
                                 // Rows tied with the previous placed time, and rows whose status
                                 // is not the OK one, get a blank place column. Because printPlace
                                 // still advances, times 100, 100, 110 print as "1.", blank, "3.".
-                                if ( p.ResultTime == lastTime || p.CheckingStatus != (int) Person.CheckingStatusIe.up )
+                                if ( p.ResultTime == lastTime || p.CheckingStatus != Person.CHECKING_STATUS_OK )
                                 {
                                     lineStart = String.Format( "{0,6}", "" );
                                     if ( multiCourse )
@@ -498,7 +498,7 @@ namespace ObriRio.PrintingEngine
                                 int[] controlTime = null;
 
                                 // Haetaan punchdatat sortattuina
-                                if ( thisCatPrints.GetSplits( p, ref splitTimes, ref controlRanks, ref passings, ref controlTime ) )
+                                if ( thisCatPrints.GetSplits( p, out splitTimes, out controlRanks, out passings, out controlTime ) )
                                 {
                                     // If any array is empty, no control columns are added to the
                                     // row.
@@ -610,7 +610,7 @@ namespace ObriRio.PrintingEngine
                                 }
                                 // Competitors with the OK status get their result time, and the
                                 // pace as well when the course length is known.
-                                if ( p.CheckingStatus == (int)Person.CheckingStatusIe.up )
+                                if ( p.CheckingStatus == Person.CHECKING_STATUS_OK )
                                 {
                                     string resultTime = Utilities.GetTime( p.ResultTime, (int) handler.TimingAccuracy, false );
                                     if ( cData.Length > 0 )
@@ -619,7 +619,7 @@ namespace ObriRio.PrintingEngine
                                         // minutes and divided by the course length in km. For
                                         // example, 2700 seconds on a 7.5 km course gives 45 / 7.5
                                         // = 6 minutes per km.
-                                        string speedTime = Utilities.GetTimeFromTimeSpan( TimeSpan.FromMinutes( TimeSpan.FromSeconds( CalculationsHandler.ConvertTime( p.ResultTime, handler.TimingAccuracy, Competition.TimingAccuracy.OneTisuendesOfASecond ) ).TotalMinutes / cData.Length ), false );
+                                        string speedTime = Utilities.GetTimeFromTimeSpan( TimeSpan.FromMinutes( TimeSpan.FromSeconds( CalculationsHandler.ConvertTime( p.ResultTime, handler.TimingAccuracy, Competition.TimingAccuracy.Second ) ).TotalMinutes / cData.Length ), false );
                                         lineStart += String.Format( " {0,12} {1,8}   {2}", resultTime, speedTime, athleteName );
                                         if ( !cumulativeTimes )
                                         {

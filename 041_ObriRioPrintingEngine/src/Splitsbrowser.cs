@@ -386,7 +386,7 @@ namespace ObriRio.PrintingEngine {
 
                 /* If the competitor does not have a starttime, then don't compute a finishtime. */
                 /* If no starttime then the competition must not be a timed competition. */
-                if (CalculationsHandler.CalculateFinishTime(p.ResultTime, p.StartTime, ref diff, timingAccuracy)) {
+                if (CalculationsHandler.CalculateFinishTime(p.ResultTime, p.StartTime, out diff, timingAccuracy)) {
                     // CalculateFinishTime fills diff through its ref parameter. When it returns
                     // false, ft stays empty. TimeSpan.ToString uses the constant format, for
                     // example 01:02:03, adding a day part or fraction only when one is present.
@@ -399,7 +399,7 @@ namespace ObriRio.PrintingEngine {
             if (p.CheckingStatus == 1) {
                 // The result is first converted from the competition's timing accuracy to
                 // thousandths of a second, because that is the unit passed to the formatter.
-                int resultTime = CalculationsHandler.ConvertTime(p.ResultTime, timingAccuracy, TimingAccuracy.TimeIn1000Sec);
+                int resultTime = CalculationsHandler.ConvertTime(p.ResultTime, timingAccuracy, Competition.TimingAccuracy.Second);
                 str += Utilities.GetTimeFromSecondsWithColonDelimiter(resultTime, true, true) + delimiter;
             }
             else {

@@ -172,23 +172,23 @@ namespace ObriRio.PrintingEngine
 			}
 			string resultTime = "";
 			// Each status word is 6 characters wide, the same as the time field.
-			if ((p.CheckingStatus == (int)Person.CheckingStatusIe.dnfound) ||
-				(p.CheckingStatus == (int)Person.CheckingStatusIe.dnsdisq))
+			if ((p.CheckingStatus == Person.CHECKING_STATUS_DISQ) ||
+				(p.CheckingStatus == Person.CHECKING_STATUS_DISQ_PROPOSAL))
 			{
 				resultTime = "HYL   ";
 			}
-			else if (p.CheckingStatus == (int)Person.CheckingStatusIe.dispro)
+			else if (p.CheckingStatus == Person.CHECKING_STATUS_DNF)
 			{
 				resultTime = "KES   ";
 			}
-			else if (p.CheckingStatus == (int)Person.CheckingStatusIe.disq || p.CheckingStatus == (int)Person.CheckingStatusIe.open)
+			else if (p.CheckingStatus == Person.CHECKING_STATUS_NOT_STARTED || p.CheckingStatus == Person.CHECKING_STATUS_NOT_SET)
 			{
 				resultTime = "EIL   ";
 			}
 			else
 			{
 				// The result is written as HHMMSS, so 3725 seconds becomes "010205".
-				TimeSpan ts = TimeSpan.FromSeconds(CalculationManager.CalculationsHandler.ConvertTime(p.ResultTime, handler.TimingAccuracy, Competition.TimingAccuracy.OneTisuendesOfASecond));
+				TimeSpan ts = TimeSpan.FromSeconds(CalculationManager.CalculationsHandler.ConvertTime(p.ResultTime, handler.TimingAccuracy, Competition.TimingAccuracy.Second));
 				resultTime = String.Format("{0:00}{1:00}{2:00}", ts.Hours, ts.Minutes, ts.Seconds);
 			}
 
