@@ -105,6 +105,8 @@ namespace ObriRio.DataAccessLayer
             set { competitionType = value; }
         }
 
+        public int CompetitionSubType { get; set; }
+
         #endregion Properties
 
         #region Constructors

@@ -8,6 +8,7 @@
 using System.IO;
 using System.Windows.Forms;
 using System.Text;
+using System.Collections.Generic;
 
 using ObriRio.PrintingEngine;
 using ObriRio.CalculationManager;

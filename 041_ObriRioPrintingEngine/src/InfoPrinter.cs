@@ -668,7 +668,7 @@ namespace ObriRio.PrintingEngine
                                             // For allDays, GetPersonsOfDay gets a Day built from
                                             // the course's CompetitionId for both arguments, which
                                             // gives the result set for that course's day.
-                                            persons = handler.Db.GetPersonsOfDay(cat.Id, string.Empty, false, false, new Day(c.CompetitionId, c.CompetitionId));
+                                            persons = handler.Db.GetPersonsOfDay(cat.Id, string.Empty, false, false, new DataAccessLayer.Day(c.CompetitionId, c.CompetitionId));
                                         }
                                         else
                                         {

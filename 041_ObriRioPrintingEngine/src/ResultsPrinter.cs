@@ -597,9 +597,9 @@ namespace ObriRio.PrintingEngine
                 var simulation = CategoryCalculator.CalculateCategoryReadyTime(cp.GetAll(), cp.Prizes, competition.StartTime, now, competition.GetTimingAccuracy());
                 switch (simulation.Item1)
                 {
-                    case CategoryCalculator.Result.CannotBeCalculated:
+                    case CategoryCalculator.Result.ReadyTimeCannotBeCalculatedYet:
                         return handler.GetString("CATEGORY_READY_TIME_CANNOT_BE_YET_CALCULATED.Text");
-                    case CategoryCalculator.Result.CanBeCalculated:
+                    case CategoryCalculator.Result.ReadyTimeWasResolved:
                         return string.Format(handler.GetString("CATEGORY_READY_FOR_PRIZES_LATEST_AT.Text"), simulation.Item2.Value.ToString());
                     default:
                         return null;

@@ -1124,7 +1124,7 @@ namespace ObriRio.PrintingEngine
                 // header; other media use a plain header with the category text, and HTML adds the
                 // start time as a separate row beneath it. Every category header, the first
                 // included, follows RequireNewPage.
-                if (printMedia == PrintMedias.EText)
+                if (printMedia == PrintMedias.EPrinter)
                 {
                     hpo = new BoldHeaderPrintObject(cat + "     " + handler.GetString("STARTTIME.Text") + ": " + cat.SubCategories.Values[0].FirstStartTime, true, n.ToString(), printMedia, parameters.RequireNewPage);
                     handler.AddPrintObject(hpo);
