@@ -79,7 +79,7 @@ namespace ObriRio.ResultsBoard
             // The handler gets no database and renders to the screen medium. The course loops hand
             // their own CompetitionDatabase to each print call.
             PrintEngine engine = PrintEngine.CreateDirectPrinterEngine(applicationStartupPath, "", this.log);
-            this.printHandler = new PrintHandler(engine, (CompetitionDatabase)null, PrintMedias.Screen, languageCode, applicationStartupPath,
+            this.printHandler = new PrintHandler(engine, (CompetitionDatabase)null, PrintMedias.EPrinter, languageCode, applicationStartupPath,
                 clubs, printLayouts, timingAccuracy, false);
         }
 

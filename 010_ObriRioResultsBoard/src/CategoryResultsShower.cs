@@ -36,7 +36,7 @@ namespace ObriRio.ResultsBoard
 
             string text = "";
             printHandler.PrintAllFinished(cps, competition, allFinished, "", false, false,
-                settings.ShowLongClubNames, true, true, ref text, includeOutsiders, outsidersText, null, false, false, false);
+                settings.ShowLongClubNames, true, true, out text, includeOutsiders, outsidersText, null, false, false, false);
             visualizer.ShowResults(text);
         }
 

@@ -24,7 +24,7 @@ namespace ObriRio.ResultsBoard
             // null where the club match loop passes its match handler.
             string text = "";
             printHandler.PrintCoursobriRioToString(new CompetitionDatabase(serverIpAddress), competition, this.includeOutsiders, 
-                outsidersText, null, courseId, ref text, null);
+                outsidersText, null, courseId, out text, null);
 
             this.visualizer.ShowResults(text);
         }

@@ -70,7 +70,7 @@ namespace ObriRio.ResultsBoard
 
             string text = "";
             printHandler.PrintCoursobriRioToString(new CompetitionDatabase(serverIpAddress), competition, this.includeOutsiders,
-                outsidersText, dcm, courseId, ref text, null);
+                outsidersText, dcm, courseId, out text, null);
             
             visualizer.ShowResults(text);
         }
@@ -95,7 +95,7 @@ namespace ObriRio.ResultsBoard
 
             // Show them.
             string text = "";
-            printHandler.PrintDanishClubResultsToString(dcm, competition, ref text);
+            printHandler.PrintDanishClubResultsToString(dcm, competition, out text);
             visualizer.ShowResults(text);
         }
 

@@ -25,7 +25,7 @@ namespace ObriRio.ResultsBoard
             string s = "";
 
             // Any other status returns an empty string.
-            if (p.CheckingStatus == (int)Person.Status.OK || p.CheckingStatus == (int)Person.Status.TimingError)
+            if (p.CheckingStatus == CheckingStatus.OK || p.CheckingStatus == CheckingStatus.Open)
             {
                 // Insert corrent position.
                 int pos = cp.GetPersonPosition(p, includeOutsidersInResults, true);
@@ -35,11 +35,11 @@ namespace ObriRio.ResultsBoard
 
                 s = OkFormat(cp.Name, pos, p.Name, p.Club, p.ResultTime, p.CheckingStatus, diffToBestTime, longClubNames, timingAccuracy);
             }
-            else if (p.CheckingStatus == (int)Person.Status.DNF) // DNF
+            else if (p.CheckingStatus == CheckingStatus.NoFinish) // DNF
             {
                 s = NotOkFormat(cp.Name, p.Name, p.Club, p.ResultTime, langProvider.GetString("STATUS_DNF2.Text"), longClubNames, timingAccuracy);
             }
-            else if (p.CheckingStatus == (int)Person.Status.Disqualified) // DQ's
+            else if (p.CheckingStatus == CheckingStatus.Disqualified) // DQ's
             {
                 s = NotOkFormat(cp.Name, p.Name, p.Club, p.ResultTime, langProvider.GetString("STATUS_DISQUALIFIED2.Text"), longClubNames, timingAccuracy);
             }
@@ -67,7 +67,7 @@ namespace ObriRio.ResultsBoard
         {
             string tchar = " ";
             // A question mark after the time marks a timing error.
-            if (checkingStatus == (int)Person.Status.TimingError)
+            if (checkingStatus == CheckingStatus.Open)
                 tchar = "?";
 
             // A placed runner gets a position such as "   3.", while an unplaced one gets "   - ".

@@ -365,7 +365,7 @@ namespace ObriRio.ResultsBoard
                             // means the held copy is current.
                             if (serverTimeStamp > cp.TimeStamp)
                             {
-                                wantedData.Add(new FetchData(DataStatus.Types.RESULTS_OUTDATED, cp.Name));
+                                wantedData.Add(new FetchData(DataStatus.Types.ObriRio, cp.Name));
                             }
                         }
                     }
@@ -383,7 +383,7 @@ namespace ObriRio.ResultsBoard
             // Collect all categories not yet known locally to the wanted data list
             foreach (string name in serverCategories.Keys)
             {
-                wantedData.Add(new FetchData(DataStatus.Types.RESULTS_OUTDATED, name));
+                wantedData.Add(new FetchData(DataStatus.Types.ObriRio, name));
             }
 
             if (wantedData.Count > 0)
@@ -549,6 +549,12 @@ namespace ObriRio.ResultsBoard
                 Monitor.Exit(LANGUAGE_LOCK);
             }
             return "";
+        }
+
+        public string GetFormString(string formName, string name)
+        {
+            // Not supported in ResultsBoard
+            throw new NotSupportedException();
         }
 
         public void ChangeLanguage(System.Windows.Forms.Form dlg)

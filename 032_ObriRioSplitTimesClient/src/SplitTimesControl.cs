@@ -32,7 +32,7 @@ namespace ObriRio.SplitTimesClient
 		/// <summary>
 		/// Created only when Emit is false, in TurnClientOn.
 		/// </summary>
-		private ObriRio.SPORTidentReader.Handler siHandler;
+		private SPORTidentReader.Handler siHandler;
 		/// <summary>
 		/// Created by PrepareCardReader only when Emit is true; TurnClientOff calls Stop on it.
 		/// </summary>
@@ -270,7 +270,7 @@ namespace ObriRio.SplitTimesClient
 			st_emitReader = new ObriRio.EmitReader.EmitControl();
 			st_emitReader.BadgeType = BadgeType;
 			st_emitReader.CardReadEventListener = new ObriRio.EmitReader.EmitControl.CardReadEventHandler(CardRead);
-			st_emitReader.Mode = ObriRio.EmitReader.EmitControl.ReadModes.READER;
+			st_emitReader.Mode = ObriRio.EmitReader.EmitControl.ReadModes.BadgeNumberOnly;
 			st_emitReader.PortNumber = comPort;
 		}
 
@@ -313,10 +313,10 @@ namespace ObriRio.SplitTimesClient
 			}
 			else
 			{ 
-				siHandler = new ObriRio.SPORTidentReader.Handler(
+				siHandler = new SPORTidentReader.Handler(
 					ParentForm,
-					new ObriRio.SPORTidentReader.Handler.SIErrorEvent(siError),
-					new ObriRio.SPORTidentReader.Handler.SINewDataEvent(siNewData),
+					new SPORTidentReader.Handler.SIErrorEvent(siError),
+					new SPORTidentReader.Handler.SINewDataEvent(siNewData),
 					"",
 					BaudRate,
 					1000,
@@ -419,7 +419,7 @@ namespace ObriRio.SplitTimesClient
 		/// Conversion failures, such as a card number too large for an int, are logged instead of
 		/// thrown.
 		/// </summary>
-		private void siNewData(ObriRio.SPORTidentReader.SPORTidentData siData)
+		private void siNewData(SPORTidentReader.SPORTidentData siData)
 		{
 			if (!running || printingCard)
 				return;

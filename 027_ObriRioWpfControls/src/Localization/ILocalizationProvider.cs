@@ -10,6 +10,11 @@ namespace ObriRio.WpfControls.Localization
         /// </summary>
         /// <param name="controlName">The name of the control and the name of the associated resource key.</param>
         /// <returns>The lozalized text according to the resource key and the actual culture.</returns>
-        string GetLocalizedText(string controlName);
+        string GetLocalizedControlString(string controlName);
+
+        /// <summary>
+        /// Gets the localized text for the given string identifier.
+        /// </summary>
+        string GetLocalizedString(string stringIdentifier);
     }
 }

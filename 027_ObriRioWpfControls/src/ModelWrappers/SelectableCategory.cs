@@ -24,6 +24,16 @@ namespace ObriRio.WpfControls.ModelWrappers
 
         public string Name => Category.Name;
 
+        /// <summary>
+        /// Called when the category's start times change; refreshes the shown name and state.
+        /// </summary>
+        public void UpdateName(bool hasStartTimes)
+        {
+            HasStartTimes = hasStartTimes;
+            NotifyPropertyChanged(m => m.HasStartTimes);
+            NotifyPropertyChanged(m => m.Name);
+        }
+
         private bool _isSelected;
         public bool IsSelected
         {

@@ -18,7 +18,7 @@ namespace ObriRio.WpfControls.Services
         /// </summary>
         void GetRanking(out bool available, out string date);
         void ExitButtonClicked();
-        void ExecuteButtonClicked(RaffleViewModel settings);
+        void ExecuteButtonClicked(RaffleViewModel settings, System.Action raffleExecutedCallback);
         /// <summary>
         /// Start numbers not in use, which can be read and saved back.
         /// </summary>

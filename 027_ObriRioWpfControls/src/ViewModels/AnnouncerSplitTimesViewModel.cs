@@ -123,13 +123,13 @@ namespace ObriRio.WpfControls.ViewModels
       {
         switch (filterType)
         {
-          case SplitResult.SplitResultFilterTypes.SplitPointName:
+          case SplitResult.SplitResultFilterTypes.SplitPoint:
             _splitPointFilter = filter;
             break;
-          case SplitResult.SplitResultFilterTypes.LegName:
+          case SplitResult.SplitResultFilterTypes.Leg:
             _legFilter = filter;
             break;
-          case SplitResult.SplitResultFilterTypes.CategoryName:
+          case SplitResult.SplitResultFilterTypes.Category:
             _categoryFilter = filter;
             break;
         }

@@ -33,7 +33,7 @@ namespace ObriRio.WpfControls.Views
         /// <summary>
         /// Draws onto mapCanvas, the overlay canvas that sits over the image in the same grid.
         /// </summary>
-        GeometryDrawer _coursesDrawer;
+        GeometryDrawing.GeometryDrawer _coursesDrawer;
         /// <summary>
         /// Namespace for every element looked up in the 3.0 layout; the Element and Elements calls
         /// do not find elements outside it.
@@ -57,7 +57,7 @@ namespace ObriRio.WpfControls.Views
         public LiveMapPreview()
         {
             InitializeComponent();
-            _coursesDrawer = new GeometryDrawer(mapCanvas);
+            _coursesDrawer = new GeometryDrawing.GeometryDrawer(mapCanvas);
         }
 
         /// <summary>
@@ -443,18 +443,18 @@ namespace ObriRio.WpfControls.Views
         /// </summary>
         void SetControlType(XElement controlElement, Controlpoint cp)
         {
-            cp.PointType = GeographyPointTypes.CONTROL;
+            cp.PointType = GeographyPointTypes.MiddlePoint;
 
             XElement controlType = controlElement.Element(_ns + "ControType");
             if (controlType != null)
             {
                 if (controlType.Value.Trim().ToLower() == "start")
                 {
-                    cp.PointType = GeographyPointTypes.START;
+                    cp.PointType = GeographyPointTypes.StartPoint;
                 }
                 else if (controlType.Value.Trim().ToLower() == "finish")
                 {
-                    cp.PointType = GeographyPointTypes.FINISH;
+                    cp.PointType = GeographyPointTypes.FinishPoint;
                 }
             }
         }
@@ -553,21 +553,21 @@ namespace ObriRio.WpfControls.Views
                 if (!string.IsNullOrWhiteSpace(StartPointCode))
                 {
                     Controlpoint start = allControlpoints.Single(cp => cp.Name == StartPointCode);
-                    start.PointType = GeographyPointTypes.START;
+                    start.PointType = GeographyPointTypes.StartPoint;
                     _controlpoints.Add(start);
                 }
 
                 foreach (var cp in Controlcodes)
                 {
                     Controlpoint point = allControlpoints.Single(c => c.Name == cp);
-                    point.PointType = GeographyPointTypes.CONTROL;
+                    point.PointType = GeographyPointTypes.MiddlePoint;
                     _controlpoints.Add(point);
                 }
 
                 if (!string.IsNullOrWhiteSpace(FinishPointCode))
                 {
                     Controlpoint finish = allControlpoints.Single(cp => cp.Name == FinishPointCode);
-                    finish.PointType = GeographyPointTypes.FINISH;
+                    finish.PointType = GeographyPointTypes.FinishPoint;
                     _controlpoints.Add(finish);
                 }
             }

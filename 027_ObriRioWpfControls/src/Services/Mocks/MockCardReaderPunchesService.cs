@@ -15,9 +15,9 @@ namespace ObriRio.WpfControls.Services.Mocks
             // Ok, Reader), ControlOrder 1 to 4 and punch and result times equal to the order.
             return new List<PunchInfo>
                 {
-                    new PunchInfo {ControlOrder = 1, ControlCode = "-", PunchCode = "91", PunchTime = 1, ResultTime = 1, Type = PunchInfo.SplitType.Extra},
+                    new PunchInfo {ControlOrder = 1, ControlCode = "-", PunchCode = "91", PunchTime = 1, ResultTime = 1, Type = PunchInfo.SplitType.UnknownExtra},
                     new PunchInfo {ControlOrder = 2, ControlCode = "92", PunchCode = "X", PunchTime = 2, ResultTime = 2, Type = PunchInfo.SplitType.Missing},
-                    new PunchInfo {ControlOrder = 3, ControlCode = "93", PunchCode = "93", PunchTime = 3, ResultTime = 3, Type = PunchInfo.SplitType.Ok},
+                    new PunchInfo {ControlOrder = 3, ControlCode = "93", PunchCode = "93", PunchTime = 3, ResultTime = 3, Type = PunchInfo.SplitType.TheCorrectOne},
                     new PunchInfo {ControlOrder = 4, ControlCode = "M", PunchCode = "100", PunchTime = 4, ResultTime = 4, Type = PunchInfo.SplitType.Reader}
                 };
         }

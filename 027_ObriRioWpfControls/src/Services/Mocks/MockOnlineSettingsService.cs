@@ -36,7 +36,7 @@ namespace ObriRio.WpfControls.Services.Mocks
                 yield return new OnlineSettings(null)
                 {
                     SettingType = type,
-                    CardReadingType = OnlineSettings.CardReadingTypes.ReadOnlyTime,
+                    CardReadingType = OnlineSettings.CardReadingTypes.CardCanOnlyBeReadOnce,
                     ComPort = devices.First()
                 };
             }         
@@ -53,35 +53,35 @@ namespace ObriRio.WpfControls.Services.Mocks
 
             yield return new OnlineSettings(null)
             {
-                SettingType = OnlineSettings.OnlineSettingTypes.Finish,
-                CardReadingType = OnlineSettings.CardReadingTypes.ReadFullContent,
+                SettingType = OnlineSettings.OnlineSettingTypes.FinishServerTime,
+                CardReadingType = OnlineSettings.CardReadingTypes.CardCanBeReadMultipleTimes,
                 ComPort = comPorts.ElementAt(2)
             };
 
             yield return new OnlineSettings(null)
             {
-                SettingType = OnlineSettings.OnlineSettingTypes.Split,
-                CardReadingType = OnlineSettings.CardReadingTypes.ReadFullContent,
+                SettingType = OnlineSettings.OnlineSettingTypes.FinishServerControlpoint,
+                CardReadingType = OnlineSettings.CardReadingTypes.CardCanBeReadMultipleTimes,
                 ComPort = comPorts.ElementAt(1)
             };
 
             yield return new OnlineSettings(null)
             {
-                SettingType = OnlineSettings.OnlineSettingTypes.Finish,
-                CardReadingType = OnlineSettings.CardReadingTypes.ReadOnlyTime,
+                SettingType = OnlineSettings.OnlineSettingTypes.FinishServerTime,
+                CardReadingType = OnlineSettings.CardReadingTypes.CardCanOnlyBeReadOnce,
                 ComPort = comPorts.ElementAt(0),
                 Controlpoint = "56"
             };
 
             yield return new OnlineSettings(null)
             {
-                SettingType = OnlineSettings.OnlineSettingTypes.SjBoxFinish,
+                SettingType = OnlineSettings.OnlineSettingTypes.Orienteering_OnlineTime,
                 ComPort = comPorts.ElementAt(2)
             };
 
             yield return new OnlineSettings(null)
             {
-                SettingType = OnlineSettings.OnlineSettingTypes.SjBoxSplit,
+                SettingType = OnlineSettings.OnlineSettingTypes.Orienteering_OnlineControlpoint,
                 ComPort = comPorts.ElementAt(1),
                 Controlpoint = "48"
             };
