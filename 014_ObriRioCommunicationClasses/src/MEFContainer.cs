@@ -44,6 +44,11 @@ namespace ObriRio.UtilityClasses
             }
         }
 
+        public static void Initialize()
+        {
+            Container.GetType();
+        }
+
         public static T GetInstance<T>()
         {
             return Container.GetExportedValue<T>();
