@@ -164,12 +164,12 @@ namespace ObriRio.LiveManager
                     }
                     else
                     {
-                        _logHandler.AddNewLogItem(new WpfControls.Models.LiveUiEvent(nextEvent.ToString(), WpfControls.Models.LiveUiEvent.ItemStatus.ErrorEvent, _language));
+                        _logHandler.AddNewLogItem(new WpfControls.Models.LiveUiEvent(nextEvent.ToString(), WpfControls.Models.LiveUiEvent.ItemStatus.Error, _language));
                     }
                 }
                 else
                 {
-                    _logHandler.AddNewLogItem(new WpfControls.Models.LiveUiEvent(nextEvent.ToString(), WpfControls.Models.LiveUiEvent.ItemStatus.SendingToServer, _language));
+                    _logHandler.AddNewLogItem(new WpfControls.Models.LiveUiEvent(nextEvent.ToString(), WpfControls.Models.LiveUiEvent.ItemStatus.Sending, _language));
                     _sendingService.SendLiveEvent(nextEvent);
                     // Setting the flag after the call is safe because the callback needs
                     // LockObject, which this tick still holds.
@@ -203,7 +203,7 @@ namespace ObriRio.LiveManager
 
             lock (LockObject)
             {
-                _logHandler.AddNewLogItem(new WpfControls.Models.LiveUiEvent(liveEvent.ToString(), WpfControls.Models.LiveUiEvent.ItemStatus.SendingFailed, _language));
+                _logHandler.AddNewLogItem(new WpfControls.Models.LiveUiEvent(liveEvent.ToString(), WpfControls.Models.LiveUiEvent.ItemStatus.Failed, _language));
 
                 _eventIsBeingSent = false;
                 _resendTimeLeft = RESEND_DELAY_SECONDS;
@@ -220,7 +220,7 @@ namespace ObriRio.LiveManager
                 // as critical and stops the service.
                 if (_events.FirstOrDefault() == liveEvent)
                 {
-                    _logHandler.AddNewLogItem(new WpfControls.Models.LiveUiEvent(liveEvent.ToString(), WpfControls.Models.LiveUiEvent.ItemStatus.SentToServer, _language));
+                    _logHandler.AddNewLogItem(new WpfControls.Models.LiveUiEvent(liveEvent.ToString(), WpfControls.Models.LiveUiEvent.ItemStatus.Success, _language));
 
                     _events.Remove(liveEvent);
                 }

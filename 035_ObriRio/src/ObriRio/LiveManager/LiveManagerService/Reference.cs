@@ -3,7 +3,6 @@ namespace ObriRio.LiveManager.LiveManagerService
     using System;
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ServiceModel.ServiceContractAttribute(Namespace="http://www.pelrilin.fi/obririo/system", ConfigurationName="LiveManagerService.ILiveManagerService")]
     public partial interface ILiveManagerService

@@ -307,7 +307,7 @@ namespace ObriRio.LiveManager.ServerCommunication
                 {
                     // Replaces the field, so the observer receives this new event rather than the
                     // one passed to the constructor.
-                    _liveEvent = LiveEvent.CreateCriticalError(LiveEvent.LiveEventType.ENewResult, "tosi paha errori");
+                    _liveEvent = LiveEvent.CreateCriticalError(LiveEvent.LiveEventType.ENewResult, "tosi paha errori", null);
                 }
                 // Debug runs report success even though no request is made.
                 _observer.LiveEventSent(_liveEvent);

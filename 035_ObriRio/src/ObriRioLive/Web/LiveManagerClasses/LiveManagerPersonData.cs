@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using ProtoBuf;
 
 using System.ServiceModel;
+using LiveManagerCompetition = ObriRioLive.API.Models.LiveManagerCompetition;
 
 namespace ObriRioLive.Web.LiveManagerClasses
 {

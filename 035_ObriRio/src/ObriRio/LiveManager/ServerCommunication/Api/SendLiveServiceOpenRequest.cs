@@ -13,7 +13,7 @@ namespace ObriRio.LiveManager.ServerCommunication.Api
 {
     public static class SendLiveServiceOpenRequest
     {
-        public static void Execute(Competition competition, int estimatedCompetitorCount, string licenseOwner, string requestorsEmailAddress, string days, string apiKey)
+        public static void Execute(DataAccessLayer.Competition competition, int estimatedCompetitorCount, string licenseOwner, string requestorsEmailAddress, string days, string apiKey)
         {
             // The date is formatted with Finnish culture, so the day comes before the month, and
             // the competitor count is sent as text.
