@@ -15,9 +15,7 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using ObriRio.UtilityClasses;
-using ObriRio.UtilityClasses.CompDatabase;
 using ObriRio.EmitReader;
-using ObriRio.SPORTident;
 using ObriRio.DataAccessLayer;
 
 namespace ObriRio.FinishClient

@@ -8,8 +8,6 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using ObriRio.UtilityClasses;
-using ObriRio.UtilityClasses.CompDatabase;
-using ObriRio.SPORTident;
 using ObriRio.EmitReader;
 using ObriRio.DataAccessLayer;
 

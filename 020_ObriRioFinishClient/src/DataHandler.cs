@@ -342,7 +342,7 @@ namespace ObriRio.FinishClient
                 string cardReadTime = emitFields[CardLogReader.FIELD_CARD_READ_TIME];
                 DateTime readCardTime = new DateTime();
                 
-                if ( ! Utilities.TryParseCardReadTime(cardReadTime, ref readCardTime))
+                if ( ! Utilities.TryParseCardReadTime(cardReadTime, out readCardTime))
                 {
                     Log("Date Parsing Failed : (" + cardReadTime + ")" );
                     InvokeError("Date Parsing Failed : (" + cardReadTime + ")" );
@@ -684,7 +684,7 @@ namespace ObriRio.FinishClient
 						// also set when the end time is earlier than the competition start, which
 						// places it on the following day, while the finish is after the start.
 						TimeSpan finishTimeWithIN = new TimeSpan();
-						if (!CalculationsHandler.CalculateFinishTime(time, competitor.StartTime, ref finishTimeWithIN, timingAccuracyToBeUsed)) {
+						if (!CalculationsHandler.CalculateFinishTime(time, competitor.StartTime, out finishTimeWithIN, timingAccuracyToBeUsed)) {
 							finishTimeWithIN = receivedTime;	// Use the received time
 						}
 						

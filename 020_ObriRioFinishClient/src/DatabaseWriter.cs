@@ -205,7 +205,9 @@ namespace ObriRio.FinishClient
                 // Starts as the current UTC time and is passed by ref so TryParseCardReadTime can
                 // replace it with the time stored on the competitor.
                 DateTime cardReadTime = DateTime.UtcNow;
-                Utilities.TryParseCardReadTime(competitor.cardReadTime, ref cardReadTime);
+                DateTime parsedCardReadTime;
+                if (Utilities.TryParseCardReadTime(competitor.cardReadTime, out parsedCardReadTime))
+                    cardReadTime = parsedCardReadTime;
 				
                 result = this.db.AddFinalResults(
                     punches,
@@ -513,7 +515,7 @@ namespace ObriRio.FinishClient
             handler = new PrintHandler(
                 engine, 
                 null, 
-                PrintMedias.AllPrinters, 
+                PrintMedias.EPrinter, 
                 this.languageCode,
                 this.applicationStartupPath, 
                 this.localDb.runnerRegisterClubs, 

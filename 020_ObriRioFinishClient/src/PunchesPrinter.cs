@@ -217,7 +217,7 @@ namespace ObriRio.FinishClient
         {
             engine = ObriRio.PrintingEngine.PrintEngine.CreateDirectReceiptPrinterEngine(this.ReceiptFont, this.ReceiptRowHeight);
 
-            handler = new PrintHandler(engine, null, PrintMedias.RECEIPT, 
+            handler = new PrintHandler(engine, null, PrintMedias.EPrinter, 
                 this.LanguageCode, this.ApplicationStartupPath, content.Clubs, null, this.TimingAccuracyToBeUsed, false);
         }
 
