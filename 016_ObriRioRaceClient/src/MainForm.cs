@@ -45,6 +45,9 @@ using ObriRio.RaceClient.Forms;
 using ObriRio.RaceClient.Profiles;
 using ObriRio.RaceClient.Settings;
 using ObriRio.RaceClient.Services;
+using CompetitionStatus = ObriRio.CommunicationClasses.DataContract.CompetitionStatus;
+using Results = ObriRio.CommunicationClasses.DataContract.Results;
+using Day = ObriRio.DataAccessLayer.Day;
 
 namespace ObriRio.RaceClient
 {
@@ -702,9 +705,9 @@ namespace ObriRio.RaceClient
 				{
 					// Blue unless the setting names one of the two red-badge readers. Every reader
 					// control gets the same badge and Emit turned on.
-					EmitControl.BadgeTypes bt = EmitControl.BadgeTypes.Blue;
+					EmitControl.BadgeTypes bt = EmitControl.BadgeTypes.Emit;
 					if (emitString == CARD_READER_EMITAG || emitString == CARD_READER_ESCAN)
-						bt = EmitControl.BadgeTypes.Red;
+						bt = EmitControl.BadgeTypes.Emitag;
 					cardReaderControl.BadgeType = bt;
 
 					cardReaderControl.Emit = true;
@@ -1332,7 +1335,7 @@ namespace ObriRio.RaceClient
 				return;
 			if (tabControlMain.TabPages.Contains(tabPageRelayRepair))
 			{
-				if(_currentLocalDb.competitionType != CompetitionTypes.Relay)
+				if(_currentLocalDb.competitionType != Competition.COMPETITION_TYPE_RELAY)
 				{
 					SwitchToRepairClient();
 				    return;
@@ -1424,7 +1427,7 @@ namespace ObriRio.RaceClient
 			
             if (tabControlMain.TabPages.Contains(tabPageRepair))
 			{
-                if (_currentLocalDb.competitionType == CompetitionTypes.Relay)
+                if (_currentLocalDb.competitionType == Competition.COMPETITION_TYPE_RELAY)
                 {
                     SwitchToRelayRepairClient();
                     return;
@@ -1463,7 +1466,7 @@ namespace ObriRio.RaceClient
             {
                 // Reached when the repair page is absent, which covers the case where an earlier
                 // relay competition left the relay page in its slot.
-                if (_currentLocalDb.competitionType != CompetitionTypes.Relay) // tabpage not open
+                if (_currentLocalDb.competitionType != Competition.COMPETITION_TYPE_RELAY) // tabpage not open
                 {
                     // if prereadControl is open it should be switch to repairControl
                     if (tabControlMain.TabPages.Contains(tabPageRelayRepair))
@@ -1657,7 +1660,7 @@ namespace ObriRio.RaceClient
 			if (tabControlMain.TabPages.Contains(tabPageAnnouncer))
 			{
 				// tabPageAnnouncer avattu
-                if (_currentLocalDb.competitionType == CompetitionTypes.Relay)
+                if (_currentLocalDb.competitionType == Competition.COMPETITION_TYPE_RELAY)
                 {
                     SwitchToRelayAnnouncerClient();
                     return;
@@ -1695,7 +1698,7 @@ namespace ObriRio.RaceClient
 			}
             else
             {
-                if (_currentLocalDb.competitionType != CompetitionTypes.Relay) // tabpage not open
+                if (_currentLocalDb.competitionType != Competition.COMPETITION_TYPE_RELAY) // tabpage not open
                 {
                     if (tabControlMain.TabPages.Contains(tabPageAnnouncerRelay))
                     {
@@ -1723,7 +1726,7 @@ namespace ObriRio.RaceClient
 
             if (tabControlMain.TabPages.Contains(tabPageAnnouncerRelay))
             {
-                if (_currentLocalDb.competitionType != CompetitionTypes.Relay)
+                if (_currentLocalDb.competitionType != Competition.COMPETITION_TYPE_RELAY)
                 {
                     SwitchToAnnouncerClient();
                     return;
@@ -3571,7 +3574,7 @@ namespace ObriRio.RaceClient
 			this.cardReaderControl.AutomaticCardReading = ObriRio.FinishClient.CardReaderControl.EAutomaticCardReading.NonAutomatic;
 			this.cardReaderControl.BackColor = System.Drawing.SystemColors.Control;
 			this.cardReaderControl.BackGroundColor = System.Drawing.SystemColors.Control;
-			this.cardReaderControl.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Blue;
+			this.cardReaderControl.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Emit;
 			this.cardReaderControl.BaudRate = null;
 			this.cardReaderControl.ComPort = ((short)(0));
 			resources.ApplyResources(this.cardReaderControl, "cardReaderControl");
@@ -3606,7 +3609,7 @@ namespace ObriRio.RaceClient
 			// 
 			this.repairControl.BackColor = System.Drawing.SystemColors.Control;
 			this.repairControl.BackGroundColor = System.Drawing.SystemColors.Control;
-			this.repairControl.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Blue;
+			this.repairControl.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Emit;
 			this.repairControl.BaudRate = null;
 			this.repairControl.ComPort = ((short)(1));
 			resources.ApplyResources(this.repairControl, "repairControl");
@@ -3628,7 +3631,7 @@ namespace ObriRio.RaceClient
 			// 
 			this.relayRepairControl.BackColor = System.Drawing.SystemColors.Control;
 			this.relayRepairControl.BackGroundColor = System.Drawing.SystemColors.Control;
-			this.relayRepairControl.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Blue;
+			this.relayRepairControl.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Emit;
 			this.relayRepairControl.BaudRate = null;
 			this.relayRepairControl.ComPort = ((short)(0));
 			resources.ApplyResources(this.relayRepairControl, "relayRepairControl");
@@ -3705,7 +3708,7 @@ namespace ObriRio.RaceClient
 			// 
 			this.splitTimesControl1.BackColor = System.Drawing.SystemColors.Control;
 			this.splitTimesControl1.BackGroundColor = System.Drawing.SystemColors.Control;
-			this.splitTimesControl1.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Blue;
+			this.splitTimesControl1.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Emit;
 			this.splitTimesControl1.BaudRate = null;
 			this.splitTimesControl1.ComPort = ((short)(0));
 			resources.ApplyResources(this.splitTimesControl1, "splitTimesControl1");
@@ -3728,7 +3731,7 @@ namespace ObriRio.RaceClient
 			// 
 			this.punchCodesChecker.BackColor = System.Drawing.SystemColors.Control;
 			this.punchCodesChecker.BackGroundColor = System.Drawing.SystemColors.Control;
-			this.punchCodesChecker.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Blue;
+			this.punchCodesChecker.BadgeType = ObriRio.EmitReader.EmitControl.BadgeTypes.Emit;
 			this.punchCodesChecker.BaudRate = null;
 			this.punchCodesChecker.ComPort = ((short)(0));
 			resources.ApplyResources(this.punchCodesChecker, "punchCodesChecker");

@@ -352,7 +352,7 @@ namespace ObriRio.RaceClient
 				if (checkBoxResultsBoard.Checked)
 					tabs += 256;
 				
-				Settings settings = SettingsForm.GetSettings();
+				ObriRio.SettingsHandler.Settings settings = SettingsForm.GetSettings();
 				Section section = settings.GetSection("tabs");
 				section.SetEntryValue("visibleTabs", tabs.ToString());
 			}
@@ -364,7 +364,7 @@ namespace ObriRio.RaceClient
 		private void LoadDialog()
 		{
 			try {
-				Settings settings = SettingsForm.GetSettings();
+				ObriRio.SettingsHandler.Settings settings = SettingsForm.GetSettings();
 				Section section = settings.GetSection("tabs");
 				
 				string visibleTabs = section.GetEntryValue("visibleTabs", "");

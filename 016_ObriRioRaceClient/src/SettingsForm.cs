@@ -11,10 +11,11 @@ namespace ObriRio.RaceClient
     using ObriRio.PrintingEngine;
     using ObriRio.SettingsHandler;
     using ObriRio.UtilityClasses;
+    using ObriRio.WpfControls.Localization;
     /// <summary>
     /// Settings for RaceClient
     /// </summary>
-    public class SettingsForm : Form
+    public class SettingsForm : Form, ILocalizationProvider
     {
         /// <summary>
         /// Maps a port name such as "COM5" to the full device name reported by WMI.
@@ -34,6 +35,10 @@ namespace ObriRio.RaceClient
         private Color defaultBack = SystemColors.Control;
         private LanguageHandler langHandler;
         private string languageCode;
+        /// <summary>
+        /// Log of the main form, passed by the three-argument constructor.
+        /// </summary>
+        private ILogProvider log;
         private IContainer components;
         private Button buttonCancel;
         private Button buttonOk;
@@ -121,6 +126,31 @@ namespace ObriRio.RaceClient
             this.comboBoxSportIdentBaudRate.SelectedIndex = 1;
         }
 
+        /// <param name="log">Log of the main form</param>
+        public SettingsForm(LanguageHandler langHandler, string languageCode, ILogProvider log)
+            : this(langHandler, languageCode)
+        {
+            this.log = log;
+        }
+
+        /// <summary>
+        /// Control texts of this form, e.g. controlName "buttonOk" looks up "buttonOk.Text" in the
+        /// SettingsForm group.
+        /// </summary>
+        public string GetLocalizedControlString(string controlName)
+        {
+            if (this.langHandler == null)
+            {
+                return "";
+            }
+            return this.langHandler.GetLanguageString("SettingsForm", controlName + ".Text", this.languageCode);
+        }
+
+        public string GetLocalizedString(string stringIdentifier)
+        {
+            return this.GetString(stringIdentifier);
+        }
+
         /// <summary>
         /// Tries to load some friendly names for COM-ports
         /// Based e.g. on https://blogs.msdn.microsoft.com/oncoding/2007/01/10/a-free-serial-port-class-that-raises-events-and-more/ (using System.Management)
@@ -185,7 +215,7 @@ namespace ObriRio.RaceClient
         {
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("tabs");
                 string s = section.GetEntryValue("visibleTabs", "");
                 // A missing "visibleTabs" entry reports error 111 and closes the form. Close
@@ -216,7 +246,7 @@ namespace ObriRio.RaceClient
         {
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("colors");
                 int c = Convert.ToInt32(section.GetEntryValue("background", "0"));
                 Color col;
@@ -287,7 +317,7 @@ namespace ObriRio.RaceClient
                     }
                     comboBoxCom2.Items.Add(k);
                 }
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("cardreader");
                 int ind = Convert.ToInt32(section.GetEntryValue("port", "1"));
                 // Reader type codes are "0" SportIdent, "2" EmiTag, and anything else, including a
@@ -347,7 +377,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("splittimes");
                 int i32 = Convert.ToInt32(section.GetEntryValue("printErrorsToPaper", "0"));
                 if (i32 > 0)
@@ -366,7 +396,7 @@ namespace ObriRio.RaceClient
         {
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("final_results");
                 string s = section.GetEntryValue("includeOutsiders", "0");
                 if (s == "1")
@@ -391,7 +421,7 @@ namespace ObriRio.RaceClient
         {
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("general");
                 string s = section.GetEntryValue("useOwnHeader", "0");
                 if (s == "1")
@@ -425,7 +455,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("cardreader");
                 // Codes are 1 Always, 2 Never and 3 NotWithOk, with 2 as the default. Any other
                 // value leaves the designer's choice, Always, checked.
@@ -510,7 +540,7 @@ namespace ObriRio.RaceClient
         {
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("repair");
                 int i32 = Convert.ToInt32(section.GetEntryValue("readCards", "0"));
                 if (i32 > 0)
@@ -572,7 +602,7 @@ namespace ObriRio.RaceClient
                 // Index 0 is COM1.
                 this.comboBoxOnlineCom.SelectedIndex = 0;
                 this.listBoxOnlineDevices.Items.Clear();
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("online");
                 // Devices are stored as pairs device0/com0, device1/com1 and so on. The first pair
                 // with an empty part ends the list, and at most 1000 pairs are read. A device
@@ -630,7 +660,7 @@ namespace ObriRio.RaceClient
         {
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("receipt_printer");
                 string rh = section.GetEntryValue("row_height", "14");
                 // A stored value outside the control's Minimum..Maximum throws
@@ -850,7 +880,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("colors");
                 // A system color is stored as 0 and read back as SystemColors.Control. Colors
                 // picked in the dialog are opaque, so their alpha is 255 and their ARGB value is
@@ -881,7 +911,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("splittimes");
                 if (this.checkBoxPrintErrorsToPaper.Checked)
                 {
@@ -909,7 +939,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("cardreader");
                 int c = this.comboBoxCom2.SelectedIndex + 1;
                 section.SetEntryValue("port", c.ToString());
@@ -952,7 +982,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("repair");
                 if (this.checkBoxReadCards.Checked)
                 {
@@ -980,7 +1010,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("final_results");
                 if (this.checkBoxIncludeOutsidersInResults.Checked)
                 {
@@ -1007,7 +1037,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("general");
                 if (this.checkBoxOwnHeader.Checked)
                 {
@@ -1040,7 +1070,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("cardreader");
                 if (this.checkBoxDontReadTime.Checked)
                 {
@@ -1116,7 +1146,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("online");
                 // Removes the old device<n>/com<n> pairs from 0 upward and stops at the first
                 // index where either key is empty. The list is then written back densely from 0,
@@ -1195,7 +1225,7 @@ namespace ObriRio.RaceClient
             }
             try
             {
-                Settings settings = GetSettings();
+                ObriRio.SettingsHandler.Settings settings = GetSettings();
                 Section section = settings.GetSection("receipt_printer");
                 section.SetEntryValue("row_height", this.numericUpDownRowHeight.Value.ToString());
                 if (this.checkBoxReceiptPrinterWakeup.Checked)
@@ -1483,11 +1513,11 @@ namespace ObriRio.RaceClient
         /// Gets settings
         /// </summary>
         /// <returns>Settings</returns>
-        public static Settings GetSettings()
+        public static ObriRio.SettingsHandler.Settings GetSettings()
         {
             // Every call creates a new Settings object on RaceClient.exe.xml in the program
             // folder, so each loader and saver gets its own.
-            return new Settings(false, Application.StartupPath + "\\RaceClient.exe.xml");
+            return new ObriRio.SettingsHandler.Settings(false, Application.StartupPath + "\\RaceClient.exe.xml");
         }
 
         /// <summary>
@@ -1527,6 +1557,15 @@ namespace ObriRio.RaceClient
             }
             s = s + "Success.wav";
             return s;
+        }
+
+        /// <summary>
+        /// Default receipt font as a FontConverter string: 8-point Courier New, the font the
+        /// receipt printer engine uses when none is given.
+        /// </summary>
+        public static string GetDefaultReceiptFont()
+        {
+            return new FontConverter().ConvertToString(new Font("Courier New", 8));
         }
 
         private string GetDefaultFailureSound()

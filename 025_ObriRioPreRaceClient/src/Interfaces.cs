@@ -58,7 +58,7 @@ namespace ObriRio.PreRaceClient
     {
         public interface ITeamImport
         {
-            bool Start(ITeamImportObserver observer, ImportSettings settings, CompetitionDatabase db, ObriRio.UtilityClasses.ILanguageProvider language, int demoTeamCount);
+            bool Start(ITeamImportObserver observer, ImportSettings settings, CompetitionDatabase db, ObriRio.UtilityClasses.ILanguageProvider language, int demoTeamCount, bool setNewTeamsAsLateEntrant);
         }
 
         public interface ITeamImportObserver

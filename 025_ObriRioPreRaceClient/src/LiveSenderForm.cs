@@ -2,11 +2,9 @@ using System;
 using System.Windows.Forms;
 using ObriRio.LiveManager;
 using ObriRioLive.Web.LiveManagerClasses;
-using Services.CompetitionExportService;
 using ObriRio.UtilityClasses;
 using ObriRio.DataAccessLayer;
 using System.IO;
-using ObriRio.LiveManager.CompetitionService;
 
 namespace ObriRio.PreRaceClient
 {

@@ -20,7 +20,6 @@ using ObriRio.WpfControls.Localization;
 using log4net;
 using ObriRio.UtilityClasses;
 using ObriRio.PreRaceClient.Grids;
-using ObriRio.PreRaceClient.ImportCategories;
 using ObriRio.PreRaceClient.Tabs;
 using System;
 using System.Collections;

@@ -18,21 +18,15 @@ using System.Xml.Serialization;
 using log4net;
 
 using ObriRio.CalculationManager;
-using ObriRio.CalculationManager.DiffCalculations;
 using ObriRio.DataAccessLayer;
 using ObriRio.DrameTra;
-using ObriRio.DrameTra.CustomDropdownManagers;
-using ObriRio.DrameTra.SummaryTimeControl;
 using ObriRio.LanguageHandling;
 using ObriRio.LiveManager;
 using ObriRio.PrintingEngine;
-using ObriRio.RaffleManager.UI;
 using ObriRio.ResultClient;
 using ObriRio.SettingsHandler;
 using ObriRio.UserRightsHandler;
 using ObriRio.UtilityClasses;
-using ObriRio.UtilityClasses.Settings;
-using ObriRio.WpfControls.CompetitionServer;
 using ObriRio.WpfControls.Views;
 
 using FirebirdSql.Data.FirebirdClient;

@@ -30,6 +30,9 @@ using WpfMessageBoxResult = ObriRio.WpfControls.ViewModels.MessageBoxViewModel.D
 
 namespace ObriRio.PreRaceClient.Forms
 {
+    // ObriRio.PreRaceClient has a RaffleBase of its own, which would be found first here.
+    using RaffleBase = ObriRio.RaffleManager.StartTimeEngines.RaffleBase;
+
     public class RaffleForm : Form, IRaffleService, WpfControls.Localization.ILocalizationProvider, IRaffleUiProvider, ICompNoUiProvider
     {
         private CompetitionDatabase _db;

@@ -7,7 +7,7 @@ using SourceGrid.Cells.Controllers;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Editors;
 using ObriRio.DataAccessLayer;
-using ObriRio.DrameTra.ObriRioGrid;
+using ObriRio.DrameTra;
 using ObriRio.LanguageHandling;
 using ObriRio.UtilityClasses;
 

@@ -16,7 +16,6 @@ using System.Windows.Forms;
 using ObriRio.DataAccessLayer;
 using ObriRio.DrameTra;
 using ObriRio.LanguageHandling;
-using ObriRio.PreRaceClient.Panels;
 using ObriRio.UtilityClasses;
 
 namespace ObriRio.PreRaceClient.Grids

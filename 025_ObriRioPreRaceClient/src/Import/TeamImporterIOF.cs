@@ -22,6 +22,11 @@ namespace ObriRio.PreRaceClient.Import
         protected override bool NeedCategories() { return true; }
         protected override bool NeedCourses() { return true; }
 
+        // The XML document is walked in Read(), so there are no text lines to take apart and
+        // nothing is collected for a later pass.
+        protected override void ManageLineContent(string[] split, int lineNumber) { }
+        protected override bool ProcessCollectedContent() { return true; }
+
         protected override bool Read()
         {
             // The document is always loaded from a fixed path, not from the observer or a file

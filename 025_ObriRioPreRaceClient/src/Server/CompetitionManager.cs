@@ -11,6 +11,7 @@
 using ObriRio.CommunicationServer.Service.Interface;
 using ObriRio.DataAccessLayer;
 using ObriRio.CommunicationClasses.DataContract;
+using Results = ObriRio.CommunicationClasses.DataContract.Results;
 using ObriRio.LiveManager;
 using ObriRio.SettingsHandler;
 using ObriRio.UtilityClasses;

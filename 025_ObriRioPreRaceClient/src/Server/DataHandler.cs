@@ -17,6 +17,8 @@ using System.Reflection;
 using System.Threading;
 using ObriRio.CommunicationClasses;
 using ObriRio.CommunicationClasses.DataContract;
+using CompetitionStatus = ObriRio.CommunicationClasses.DataContract.CompetitionStatus;
+using Results = ObriRio.CommunicationClasses.DataContract.Results;
 using ObriRio.DataAccessLayer;
 using ObriRio.UtilityClasses;
 using ObriRio.WakeupServices;

@@ -6,7 +6,6 @@
  * new start time or card to the same list. The p and pRes variables are filled by reference in
  * NewResult and read by the live result event right after.
  */
-using ObriRio.CalculationManager.Order;
 using ObriRio.CommunicationClasses;
 using ObriRio.DataAccessLayer;
 using ObriRio.LiveManager;

@@ -21,7 +21,6 @@ using ObriRio.UserRightsHandler;
 using ObriRio.UtilityClasses;
 using ObriRio.WakeupServices;
 using ObriRio.WpfControls.Services;
-using ObriRio.DrameTra.CompetitionServer;
 
 namespace ObriRio.PreRaceClient.Tabs
 {

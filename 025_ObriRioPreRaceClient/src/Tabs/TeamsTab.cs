@@ -13,7 +13,6 @@ using System.Windows.Forms;
 using ObriRio.DataAccessLayer;
 using ObriRio.PreRaceClient.Forms;
 using ObriRio.PreRaceClient.Import;
-using ObriRio.PreRaceClient.Raffler;
 using ObriRio.UserRightsHandler;
 using ObriRio.UtilityClasses;
 using ObriRio.PreRaceClient.Engines;

@@ -16,6 +16,7 @@ using ObriRio.UtilityClasses;
 using ObriRio.UserRightsHandler;
 using ObriRio.SettingsHandler;
 using ObriRioLive.API.Models;
+using Competition = ObriRio.DataAccessLayer.Competition;
 using static ObriRio.LiveManager.LiveService;
 
 namespace ObriRio.PreRaceClient.Forms.Live
