@@ -128,11 +128,11 @@ namespace ObriRio.MelviNor {
         /// The names are what the command line must spell; SportIdent4800 and SportIdent38400
         /// select the SportIdent reader, and the others select the Emit reader.
         /// </summary>
-        public enum BadgeTypes { Emit = 1, EmiTag = 2, SportIdent4800 = 3, SportIdent38400 = 4, ObriRioMicro = 5 }
-        public enum ReadModes { FullContent = 1, FullContentWithBadgeNumberOnly = 2 }
+        public enum BadgeTypes { Emit = 1, EmiTag = 2, SportIdent4800 = 3, SportIdent38400 = 4, ObriRioMicro = 5, ObriRioPro = 6, FinishServer = 7, JanIt = 8, LiveOResults = 9, Orienteering = 10 }
+        public enum ReadModes { FullContent = 1, FullContentWithBadgeNumberOnly = 2, ReadOnceIfOther = 3, ReadMultiple = 4 }
         /// <summary>
         /// No explicit values are given, so FinishLine is 0 and SplitPoint is 1.
         /// </summary>
-        public enum ReaderTypes { FinishLine, SplitPoint }
+        public enum ReaderTypes { FinishLine, SplitPoint, ObriRioPro, EmitReader }
     }
 }
