@@ -1829,7 +1829,7 @@ namespace ObriRio.DrameTra
                     if (!string.IsNullOrWhiteSpace(val))
                     {
                         // default back if error
-                        if (Utilities.GetTimeFromShortString(val, type == typeof(LongTimeSpan), ref newTime) == false)
+                        if (Utilities.GetTimeFromShortString(val, type == typeof(LongTimeSpan), out newTime) == false)
                         {
                             this[row, col].Value = currentValue;
                             return false;

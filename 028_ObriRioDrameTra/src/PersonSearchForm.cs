@@ -133,7 +133,7 @@ namespace ObriRio.DrameTra
 		{
 			// The relay lookup needs the team tables of the data, so without data the individual
 			// path runs and finds nothing.
-			if(localDb != null  &&  localDb.competitionType == CompetitionType.Relay)
+			if(localDb != null  &&  localDb.competitionType == Competition.COMPETITION_TYPE_RELAY)
 			{
 				DoRelaySearch();
 				return;

@@ -10,8 +10,17 @@ namespace SourceGrid.Cells
 {
     public interface ICell { object Value { get; set; } }
 
+    /// <summary>A cell seen through its view, editor and controllers (what Grid[row, col] gives, cast).</summary>
+    public interface ICellVirtual
+    {
+        Views.IView View { get; set; }
+        Editors.EditorBase Editor { get; set; }
+        void AddController(Controllers.IController controller);
+        void RemoveController(Controllers.IController controller);
+    }
+
     /// <summary>A grid cell: value, view, editor and the controllers that receive its events.</summary>
-    public class Cell : ICell
+    public class Cell : ICell, ICellVirtual
     {
         private object value;
         public Cell() : this(null) { }

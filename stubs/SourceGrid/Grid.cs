@@ -10,15 +10,19 @@ using ColumnHeader = SourceGrid.Cells.ColumnHeader;
 using CheckBox = SourceGrid.Cells.CheckBox;
 using Controllers = SourceGrid.Cells.Controllers;
 
-namespace SourceGrid2 { }
-namespace SourceGrid.Conditions { }
-namespace SourceGrid.Cells.Models { }
-namespace SourceGrid.Cells.DataModels { }
+// An empty namespace is not written to the assembly, so each holds a marker type that callers' using directives resolve.
+namespace SourceGrid2 { internal static class NamespaceMarker { } }
+namespace SourceGrid.Conditions { internal static class NamespaceMarker { } }
+namespace SourceGrid.Cells.Models { internal static class NamespaceMarker { } }
+namespace SourceGrid.Cells.DataModels { internal static class NamespaceMarker { } }
+namespace SourceGrid.Selection { internal static class NamespaceMarker { } }
 
 namespace SourceGrid
 {
     public enum GridSelectionMode { Cell, Row, Column }
-    public enum FocusStyle { None, FocusRectangle }
+    /// <summary>Focus behaviour flags; any value other than None also draws the focus rectangle.</summary>
+    [Flags]
+    public enum FocusStyle { None = 0, FocusRectangle = 1, FocusFirstCellOnEnter = 2, RemoveSelectionOnLeave = 4 }
     [Flags]
     public enum EditableMode { None = 0, Focus = 1, DoubleClick = 2, SingleClick = 4, F2Key = 8, AnyKey = 16, Default = DoubleClick | F2Key | AnyKey }
 
@@ -136,6 +140,16 @@ namespace SourceGrid
             if (list.Count > count) RemoveRange(count, list.Count - count);
         }
         public void AutoSizeRow(int row) { }
+        public void SetHeight(int row, int height) { list[row].Height = height; grid.StructureChanged(); }
+        /// <summary>Exchanges two rows with their cells; the selection is left to the caller.</summary>
+        public void Swap(int rowIndex1, int rowIndex2)
+        {
+            grid.CancelEdit();
+            RowInfo r = list[rowIndex1];
+            list[rowIndex1] = list[rowIndex2];
+            list[rowIndex2] = r;
+            grid.StructureChanged();
+        }
         public IEnumerator<RowInfo> GetEnumerator() { return list.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return list.GetEnumerator(); }
     }
@@ -146,11 +160,11 @@ namespace SourceGrid
         internal readonly List<ColumnInfo> list = new List<ColumnInfo>();
         internal ColumnInfoCollection(Grid grid) { this.grid = grid; }
         public int Count { get { return list.Count; } }
-        public ColumnInfo this[int index] { get { return list[index]; } }
+        public Grid.GridColumn this[int index] { get { return (Grid.GridColumn)list[index]; } }
         public int IndexOf(ColumnInfo col) { return list.IndexOf(col); }
         public void Insert(int index)
         {
-            list.Insert(index, new ColumnInfo(grid));
+            list.Insert(index, new Grid.GridColumn(grid));
             foreach (RowInfo r in grid.Rows.list) r.Cells.Insert(index, null);
             grid.StructureChanged();
         }
@@ -168,6 +182,7 @@ namespace SourceGrid
             if (list.Count > count) RemoveRange(count, list.Count - count);
         }
         public void AutoSizeColumn(int col) { grid.AutoSizeColumn(col); }
+        public void SetWidth(int col, int width) { list[col].Width = width; grid.StructureChanged(); }
         public void AutoSize(bool useRowHeight) { for (int i = 0; i < Count; i++) grid.AutoSizeColumn(i); }
         public IEnumerator<ColumnInfo> GetEnumerator() { return list.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return list.GetEnumerator(); }
@@ -287,6 +302,35 @@ namespace SourceGrid
                 Invalidate();
             }
         }
+
+        /// <summary>A column of this grid, as returned by Columns[index].</summary>
+        public class GridColumn : ColumnInfo
+        {
+            internal GridColumn(Grid grid) : base(grid) { }
+        }
+
+        /// <summary>FocusFirstCellOnEnter: entering the grid with no active cell focuses the first body cell.</summary>
+        protected override void OnEnter(EventArgs e)
+        {
+            base.OnEnter(e);
+            if ((Selection.FocusStyle & FocusStyle.FocusFirstCellOnEnter) != 0 && Selection.ActivePosition == Position.Empty
+                && RowsCount > FixedRows && ColumnsCount > FixedColumns)
+                Selection.Focus(new Position(FixedRows, FixedColumns), true);
+        }
+
+        /// <summary>RemoveSelectionOnLeave: leaving the grid clears the selection and the active cell.</summary>
+        protected override void OnLeave(EventArgs e)
+        {
+            base.OnLeave(e);
+            if ((Selection.FocusStyle & FocusStyle.RemoveSelectionOnLeave) != 0)
+                Selection.ResetSelection(false);
+        }
+
+        /// <summary>True while the horizontal scroll bar is shown.</summary>
+        public bool HScrollBarVisible { get { return HorizontalScroll.Visible; } }
+
+        /// <summary>True while the vertical scroll bar is shown.</summary>
+        public bool VScrollBarVisible { get { return VerticalScroll.Visible; } }
 
         protected override void OnScroll(ScrollEventArgs se)
         {
