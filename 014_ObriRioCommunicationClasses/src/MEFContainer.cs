@@ -8,6 +8,7 @@ using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace ObriRio.UtilityClasses
@@ -27,7 +28,17 @@ namespace ObriRio.UtilityClasses
                     {
                         AggregateCatalog catalog = new AggregateCatalog();
                         string folder = AppDomain.CurrentDomain.BaseDirectory;
-                        catalog.Catalogs.Add(new DirectoryCatalog(folder, "ObriRio*.dll"));
+                        foreach (string file in Directory.GetFiles(folder, "ObriRio*.dll"))
+                        {
+                            // An assembly whose types can't load here (WPF parts under Mono) exports nothing.
+                            try
+                            {
+                                AssemblyCatalog assemblyCatalog = new AssemblyCatalog(file);
+                                foreach (var part in assemblyCatalog.Parts) part.ImportDefinitions.ToArray();
+                                catalog.Catalogs.Add(assemblyCatalog);
+                            }
+                            catch (Exception) { }
+                        }
 
                         Assembly entry = Assembly.GetEntryAssembly();
                         // The program itself, unless the folder catalog above holds it already.
