@@ -490,7 +490,7 @@ namespace ObriRio.PunchCodesChecker
 			emitReader = new EmitControl();
 			emitReader.BadgeType = this.BadgeType;
 			emitReader.CardReadEventListener = new EmitControl.CardReadEventHandler(this.CardRead);
-			emitReader.Mode = EmitControl.ReadModes.BLOCK;
+			emitReader.Mode = EmitControl.ReadModes.FullContent;
 			emitReader.PortNumber = this.comPort;
             
 		}
@@ -686,7 +686,7 @@ namespace ObriRio.PunchCodesChecker
 				PrintEngine printEngine = PrintEngine.CreateDirectFixedMarginsA4Engine(
 							applicationStartupPath,
 							12);
-				PrintHandler printHandler = new PrintHandler(printEngine, null, PrintMedias.FORM_A4, languageCode, applicationStartupPath, this.localDb.runnerRegisterClubs, null, this.localDb.timingAccuracy, false);
+				PrintHandler printHandler = new PrintHandler(printEngine, null, PrintMedias.EPrinter, languageCode, applicationStartupPath, this.localDb.runnerRegisterClubs, null, this.localDb.timingAccuracy, false);
 
 				List<string> checkedCodes;
 				List<string> uncheckedCodes;
