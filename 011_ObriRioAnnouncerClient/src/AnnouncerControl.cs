@@ -1,6 +1,6 @@
 using ObriRio.CommunicationClasses;
 using ObriRio.DataAccessLayer;
-using ObriRio.DataAccessLayer.Database;
+using static ObriRio.DataAccessLayer.Database;
 using ObriRio.DrameTra;
 using ObriRio.LanguageHandling;
 using ObriRio.PrintingEngine;
@@ -99,7 +99,7 @@ namespace ObriRio.AnnouncerClient
         /// Cast to int and passed to Utilities.GetTime for every time and difference string the
         /// control formats.
         /// </summary>
-        private Competition.TimingAccuracy timingAccuracy = Competition.TimingAccuracy.Seconds;
+        private Competition.TimingAccuracy timingAccuracy = Competition.TimingAccuracy.Second;
 
         private LocalCompetitionData localDb;
         private bool running;
@@ -432,7 +432,7 @@ namespace ObriRio.AnnouncerClient
             {
                 // Relay competitions are refused with a returned message, before any field is
                 // changed.
-                if (localDb.competitionType == CompetitionType.Relay)
+                if (localDb.competitionType == Competition.COMPETITION_TYPE_RELAY)
                 {
                     return "Kuulutus-välilehti ei valitettavasti tue vielä Viesti-kilpailuja.";
                 }
@@ -1117,6 +1117,18 @@ namespace ObriRio.AnnouncerClient
             {
                 FireLog(new AnnouncerEventArgs("AnnouncerControl::WriteException() " + ex.Message));
             }
+        }
+
+        /// <summary>
+        /// Relay events come only from a relay FinishUpdater; this control refuses relay
+        /// competitions, so there is nothing to show.
+        /// </summary>
+        public void ShowRelaySplitTime(string splitPointName, int splitPointOrder, string category, int leg, int teamPosition, string teamName, int resultTime, int difference, int personId, string personName, int personResult, int personPosition, int personDifference, long eventTimeStamp)
+        {
+        }
+
+        public void ShowRelayResultEvent(string timePoint, string category, string team, string person, string legTime, string legDifference, string legPosition, string time, string difference, string position, Relay.RelayEventListViewItem.EventState state, int checkingStatus, int personId, long eventTimeStamp)
+        {
         }
 
         /// <summary>
@@ -2293,7 +2305,7 @@ namespace ObriRio.AnnouncerClient
                 {
                     if (cp.Name == categoryName)
                     {
-                        PrintHandler ph = new PrintHandler(PrintEngine.CreateDirectPrinterEngine(applicationStartupPath, localDb.userRightsOwner, null), null, PrintMedias.Display,
+                        PrintHandler ph = new PrintHandler(PrintEngine.CreateDirectPrinterEngine(applicationStartupPath, localDb.userRightsOwner, null), null, PrintMedias.EPrinter,
                             languageCode, applicationStartupPath, localDb.runnerRegisterClubs, printLayouts, localDb.timingAccuracy, false);
                         String startlist = ph.PrintByCategoryStart(new CategoryPrints[] { cp }, Competition.GetCompetition(localDb), false);
                         ac_textBoxStartlist.Text = startlist;
@@ -2470,6 +2482,16 @@ namespace ObriRio.AnnouncerClient
                 temp = name;
             }
             return temp;
+        }
+
+        public void ChangeLanguage(Form form)
+        {
+            langHandler.ChangeLanguage(form, languageCode);
+        }
+
+        public string GetLanguageCode()
+        {
+            return languageCode;
         }
 
         /// <summary>

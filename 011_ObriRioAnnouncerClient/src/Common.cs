@@ -3,7 +3,7 @@
  * text, and a helper that finds a category's result print by name.
  */
 using ObriRio.CommunicationClasses;
-using ObriRio.LanguageHandler;
+using ObriRio.LanguageHandling;
 using ObriRio.UtilityClasses;
 using System;
 using System.Collections.Generic;

@@ -17,6 +17,7 @@ using ObriRio.DataAccessLayer;
 using ObriRio.UtilityClasses;
 using ObriRio.WpfControls.Models;
 using ObriRio.WpfControls.ViewModels;
+using ObriRio.WpfControls.Services;
 
 namespace ObriRio.AnnouncerClient
 {

@@ -345,7 +345,7 @@ namespace ObriRio.AnnouncerClient
                             text = string.Format(_language.GetString("CHANGE_OVER.Text"), rp.Leg.LegNo);
                         }
 
-                        var legResults = cp.GetTeamLegResults(rp.Leg.LegNo);
+                        var legResults = cp.GetTeamLegResults(rp.Leg.LegNo, false);
                         // The same leg results requested in change-over form; those rows supply
                         // the time in change, the position in change and the gap to the best team.
                         var changeOverResults = cp.GetTeamLegResults(rp.Leg.LegNo, true);
@@ -367,9 +367,9 @@ namespace ObriRio.AnnouncerClient
                                 eventState = RelayEventListViewItem.EventState.PreviousLegsNotOk;
                             }
                             _observer.ShowRelayResultEvent(text, cp.Name, team.ToString(), wrapper.Person.Name,
-                                                         Utilities.GetTime(tlr.LegResult.Person.ResultTime), Utilities.FormatDifferenceTime(tlr.LegResult.BehindLeader),
+                                                         Utilities.GetTime(tlr.LegResult.Person.ResultTime, (int)cp.TimingAccuracy, false), Utilities.FormatDifferenceTime(tlr.LegResult.BehindLeader, (int)cp.TimingAccuracy),
                                                          Utilities.FormatPosition(tlr.LegResult.LegPosition),
-                                                         TimeOrDash(changeOverResult.LegResult.TimeInChange), DifferenceOrDash(changeOverResult.BehindBestTeam, changeOverResult.LegResult.TimeInChange), Utilities.FormatPosition(changeOverResult.LegResult.PositionInChange, "-"),
+                                                         TimeOrDash(changeOverResult.LegResult.TimeInChange, (int)cp.TimingAccuracy), DifferenceOrDash(changeOverResult.BehindBestTeam, changeOverResult.LegResult.TimeInChange, (int)cp.TimingAccuracy), Utilities.FormatPosition(changeOverResult.LegResult.PositionInChange, "-"),
                                                           eventState, tlr.LegResult.Person.CheckingStatus, wrapper.PersonId, wrapper.TimeStamp);
                         }
                     }
@@ -381,28 +381,28 @@ namespace ObriRio.AnnouncerClient
         /// A time of zero means no change-over time exists, so "-" is shown instead of a formatted
         /// time.
         /// </summary>
-        private string TimeOrDash(int time)
+        private string TimeOrDash(int time, int timingAccuracy)
         {
             if (time == 0)
             {
                 return "-";
             }
 
-            return Utilities.GetTime(time);
+            return Utilities.GetTime(time, timingAccuracy, false);
         }
 
         /// <summary>
         /// The dash depends on the time, not on the difference. A real change-over time with a zero
         /// difference is still formatted.
         /// </summary>
-        private string DifferenceOrDash(int difference, int time)
+        private string DifferenceOrDash(int difference, int time, int timingAccuracy)
         {
             if (time == 0)
             {
                 return "-";
             }
 
-            return Utilities.FormatDifferenceTime(difference);
+            return Utilities.FormatDifferenceTime(difference, timingAccuracy);
         }
 
         /// <summary>
@@ -445,7 +445,7 @@ namespace ObriRio.AnnouncerClient
                             resultTime = wrapper.Person.ResultTime;
                             finalPosition = cp.GetPersonPosition(wrapper.Person, wrapper.Person.ResultTime,
                                                                  _includeOutsidersInResults, true,
-                                                                 ref originalPosition, true);
+                                                                 out originalPosition, true);
                             // Totals are looked up only when combination produced at least one
                             // category; otherwise totalResultTime stays 0 and totalPosition stays
                             // Int32.MinValue.
@@ -455,7 +455,7 @@ namespace ObriRio.AnnouncerClient
                                 totalPosition =
                                     publishResults[0].GetPersonPosition(wrapper.Person, totalResultTime,
                                                                         _includeOutsidersInResults,
-                                                                        true, ref originalStagePosition, true);
+                                                                        true, out originalStagePosition, true);
                             }
                         }
 

@@ -92,8 +92,8 @@ namespace ObriRio.AnnouncerClient
         {
             _observer = observer;
             _categories = categories;
-            PrintEngine pe = PrintEngine.CreateDirectPrinterEngine(applicationStartupPath, licenseOwner);
-            _ph = new PrintHandler(pe, null, PrintMedias.Html, languageCode, applicationStartupPath, 
+            PrintEngine pe = PrintEngine.CreateDirectPrinterEngine(applicationStartupPath, licenseOwner, log);
+            _ph = new PrintHandler(pe, null, PrintMedias.EHtml, languageCode, applicationStartupPath, 
                                    clubs, printLayouts, competition.GetTimingAccuracy());
             _competition = competition;
             _includeOutsiders = includeOutsiders;
@@ -146,8 +146,10 @@ namespace ObriRio.AnnouncerClient
                 {
                     if (_followUpPerson != null)
                     {
-                        if (cp.Contains(_followUpPerson, ref _followUpPerson))
+                        Person updatedPerson;
+                        if (cp.Contains(_followUpPerson, out updatedPerson))
                         {
+                            _followUpPerson = updatedPerson;
                             _personsCp = cp;
                             _resultsUpdated = true;
                             Log("NewResults");
@@ -208,7 +210,7 @@ namespace ObriRio.AnnouncerClient
                                 printText = "ERROR";
                                 updated = true;
                             }
-                            else if (_categories[_followUpPerson.CategoryId].TimingMode != ETimingMode.Timing)
+                            else if (_categories[_followUpPerson.CategoryId].TimingMode != Category.TIMING_TYPE_ZERO_BEFORE_START_TIME_FROM_COMPUTER)
                             {
                                 printText = _cannotFollowText;
                                 updated = true;
@@ -233,8 +235,8 @@ namespace ObriRio.AnnouncerClient
                                     list[0] = _personsCp;
 
                                     _ph.PrintAllFinished(list, _competition, false, "", false, false, true, true, false, 
-                                                         ref text, _includeOutsiders, _outsidersText, _followUpPerson, 
-                                                         false, false);
+                                                         out text, _includeOutsiders, _outsidersText, _followUpPerson, 
+                                                         false, false, false);
 
                                     _personsCp.RestoreTemp(_followUpPerson);
 
@@ -276,8 +278,8 @@ namespace ObriRio.AnnouncerClient
                                         list[0] = _personsCp;
 
                                         _ph.PrintAllFinished(list, _competition, false, "", false, false, true, true, false, 
-                                                             ref text, _includeOutsiders, _outsidersText,
-                                                             _followUpPerson, false, false);
+                                                             out text, _includeOutsiders, _outsidersText,
+                                                             _followUpPerson, false, false, false);
 
                                         text = _personsCp.Name + "\n" + text;
                                         var t = text.Replace("\n", "");
@@ -315,7 +317,7 @@ namespace ObriRio.AnnouncerClient
                                 printText = "ERROR";
                                 updated = true;
                             }
-                            else if (_categories[_followUpPerson.CategoryId].TimingMode != ETimingMode.Timing)
+                            else if (_categories[_followUpPerson.CategoryId].TimingMode != Category.TIMING_TYPE_ZERO_BEFORE_START_TIME_FROM_COMPUTER)
                             {
                                 printText = _cannotFollowText;
                                 updated = true;
@@ -325,7 +327,7 @@ namespace ObriRio.AnnouncerClient
                                 // Relay mode renders the leg time view on every pass; unchanged
                                 // text is filtered out later by the comparison with old.
                                 string text = "";
-                                _ph.PrintRelayLegTime(_followUpPerson, _categories[_followUpPerson.CategoryId], _followUpPersonIsInFirstLeg, _competition, ref text);
+                                _ph.PrintRelayLegTime(_followUpPerson, _categories[_followUpPerson.CategoryId], _followUpPersonIsInFirstLeg, _competition, out text);
                                 printText = text;
                                 updated = true;
                             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ObriRio.DataAccessLayer;
+using ObriRio.AnnouncerClient.Relay;
 
 namespace ObriRio.AnnouncerClient
 {
@@ -54,7 +55,18 @@ namespace ObriRio.AnnouncerClient
         /// <param name="timePoint">Name of time point.</param>
         /// <param name="splitPointOrder">Id of split point (timepoint)</param>
         /// <param name="cardNo">Card number of the person.</param>
-        void ShowSplitTime(Person p, int position, string category, int difference, string timePoint, int splitPointOrder, int cardNo);
+        /// <param name="eventTimeStamp">Time stamp of the event.</param>
+        void ShowSplitTime(Person p, int position, string category, int difference, string timePoint, int splitPointOrder, int cardNo, long eventTimeStamp);
+
+        /// <summary>
+        /// Shows a relay team's passing of a split point (relay FinishUpdater only).
+        /// </summary>
+        void ShowRelaySplitTime(string splitPointName, int splitPointOrder, string category, int leg, int teamPosition, string teamName, int resultTime, int difference, int personId, string personName, int personResult, int personPosition, int personDifference, long eventTimeStamp);
+
+        /// <summary>
+        /// Shows a relay leg finish or change-over event (relay FinishUpdater only).
+        /// </summary>
+        void ShowRelayResultEvent(string timePoint, string category, string team, string person, string legTime, string legDifference, string legPosition, string time, string difference, string position, RelayEventListViewItem.EventState state, int checkingStatus, int personId, long eventTimeStamp);
 
         /// <summary>
         /// Invokes the ShowFollowUpResults() in FormResultsMains

@@ -76,8 +76,8 @@ namespace ObriRio.AnnouncerClient
             this.observer = observer;
             this.upperResults = upperResults;
 
-            PrintEngine pe = PrintEngine.CreateDirectPrinterEngine(applicationStartupPath, licenseOwner);
-            ph = new PrintHandler(pe, null, PrintMedias.Html, languageCode, applicationStartupPath, 
+            PrintEngine pe = PrintEngine.CreateDirectPrinterEngine(applicationStartupPath, licenseOwner, null);
+            ph = new PrintHandler(pe, null, PrintMedias.EHtml, languageCode, applicationStartupPath, 
                                   clubs, printLayouts, competition.GetTimingAccuracy());
             this.competition = competition;
             this.includeOutsiders = includeOutsiders;
@@ -167,8 +167,8 @@ namespace ObriRio.AnnouncerClient
                                     // Combines the selected category across days before printing
                                     // the finished list.
                                     var combined = ResultsCombiner.CombineCategories(resultsCategory, null, true, false);
-                                    ph.PrintAllFinished(combined, competition, false, "", false, false, true, true, false, ref text,
-                                                        includeOutsiders, outsidersText, null, true, false);
+                                    ph.PrintAllFinished(combined, competition, false, "", false, false, true, true, false, out text,
+                                                        includeOutsiders, outsidersText, null, true, false, false);
                                 }
                                 catch
                                 {
@@ -190,10 +190,10 @@ namespace ObriRio.AnnouncerClient
                                     {
                                         try
                                         {
-                                            ph.PrintMedia = PrintMedias.String;
+                                            ph.PrintMedia = PrintMedias.EPrinter;
                                             ph.PrintCoursobriRioToString(db, competition, includeOutsiders, outsidersText,
-                                                                          null, courseIdToShow, ref text, resultsCategory);
-                                            ph.PrintMedia = PrintMedias.Html;
+                                                                          null, courseIdToShow, out text, resultsCategory);
+                                            ph.PrintMedia = PrintMedias.EHtml;
                                         }
                                         catch
                                         {
@@ -202,8 +202,8 @@ namespace ObriRio.AnnouncerClient
                                     }
                                     else
                                     {
-                                        ph.PrintAllFinished(resultsCategory, competition, false, "", false, false, true, true, false, ref text,
-                                                            includeOutsiders, outsidersText, null, true, false);
+                                        ph.PrintAllFinished(resultsCategory, competition, false, "", false, false, true, true, false, out text,
+                                                            includeOutsiders, outsidersText, null, true, false, false);
                                     }
                                 }
                                 catch
@@ -221,7 +221,7 @@ namespace ObriRio.AnnouncerClient
                                 {
                                     // A positive time point prints the standings at that split
                                     // point.
-                                    ph.PrintSplitPointResults(resultsCategory, competition, "", false, false, true, ref text, includeOutsiders, outsidersText, 
+                                    ph.PrintSplitPointResults(resultsCategory, competition, "", false, false, true, out text, includeOutsiders, outsidersText, 
                                                               timePointToShow);
                                 }
                                 catch
@@ -241,7 +241,7 @@ namespace ObriRio.AnnouncerClient
                                 // Same call as the leg results case below, except that the ninth
                                 // argument is true here and false there.
                                 ph.PrintRelayLegResults(resultsCategory, competition, "", timePointToShow.ToString(), false, false,
-                                                true, false, true, true, ref text);
+                                                true, false, true, true, out text);
                             }
                             catch
                             {
@@ -257,7 +257,7 @@ namespace ObriRio.AnnouncerClient
                             try
                             {
                                 ph.PrintRelayLegResults(resultsCategory, competition, "", timePointToShow.ToString(), false, false, 
-                                                true, false, false, true, ref text);
+                                                true, false, false, true, out text);
                             }
                             catch
                             {
@@ -273,7 +273,7 @@ namespace ObriRio.AnnouncerClient
                             try
                             {
                                 // Prints the relay category's final team results.
-                                ph.PrintRelayFinalResults(resultsCategory, competition, "", false, false, false, false, true, ref text);
+                                ph.PrintRelayFinalResults(resultsCategory, competition, "", false, false, false, false, true, out text);
                             }
                             catch
                             {

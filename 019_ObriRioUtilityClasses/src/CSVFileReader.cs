@@ -220,5 +220,13 @@ namespace ObriRio.UtilityClasses
         {
             lineRead(this, args);
         }
+
+        /// <summary>
+        /// Reads a text file as lines.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<string> ReadLines(string filePath, Encoding encoding)
+        {
+            return File.ReadAllLines(filePath, encoding);
+        }
     }
 }

@@ -73,5 +73,13 @@ namespace ObriRio.UtilityClasses
                 return false;
             }
         }
+
+        /// <summary>
+        /// Writes each string as one line to filePath, replacing an existing file.
+        /// </summary>
+        public static void Write(IEnumerable<string> lines, Encoding encoding, string filePath)
+        {
+            File.WriteAllLines(filePath, lines, encoding);
+        }
     }
 }

@@ -282,7 +282,7 @@ namespace ObriRio.AnnouncerClient.Relay {
             try {
                 // Checked before any field is assigned, so a non-relay competition changes
                 // nothing.
-                if (localDb.competitionType != (int)Competition.CompetitionTypes.RELAY) {
+                if (localDb.competitionType != Competition.COMPETITION_TYPE_RELAY) {
                     return "Wrong Announcer Control type (relay)";
                 }
                 IncludeOutsidersInResults = includeOutsiders;
@@ -478,7 +478,7 @@ namespace ObriRio.AnnouncerClient.Relay {
                             if (localData.TryGetValue(cp.Name, out lastTimeStamp)) {
                                 localData.Remove(cp.Name);
                                 if (lastTimeStamp > cp.TimeStamp) {
-                                    fetchList.Add(new FetchData(DataStatus.Types.RELAY, cp.Name));
+                                    fetchList.Add(new FetchData(DataStatus.Types.ObriRio, cp.Name));
                                 }
                             }
                         }
@@ -493,7 +493,7 @@ namespace ObriRio.AnnouncerClient.Relay {
             // remaining name is requested. This loop runs outside the lock because it reads only
             // the copy.
             foreach (string cpName in localData.Keys) {
-                fetchList.Add(new FetchData(DataStatus.Types.RELAY, cpName));
+                fetchList.Add(new FetchData(DataStatus.Types.ObriRio, cpName));
             }
 
             if (fetchList.Count > 0) {
@@ -713,6 +713,22 @@ namespace ObriRio.AnnouncerClient.Relay {
             catch (Exception ex) {
                 Log("ShowBottomResults", ex);
             }
+        }
+
+        /// <summary>
+        /// The relay screen has no start list and no individual finish or split lists; its
+        /// FinishUpdater reports through ShowRelaySplitTime and ShowRelayResultEvent.
+        /// </summary>
+        public void StartingPersons(List<string> persons) {
+        }
+
+        public void ShowFinalResults(Person p, int currentDayPosition, int totalPosition, string category, int currentDayDifference, int totalDifference, int currentDayTime, int totalTime, long eventTimeStamp, bool multiday) {
+        }
+
+        public void ShowSplitTime(Person p, int position, string category, int difference, string timePoint, int splitPointOrder, int cardNo, long eventTimeStamp) {
+        }
+
+        public void WriteException(string msg, Exception e) {
         }
 
         private delegate void DoShowFollowUpResults(string formattedResults, int highlighStart, int highlightLength, bool hasFinished);
