@@ -15,6 +15,7 @@ using System.Text;
 using System.Windows.Forms;
 using ObriRio.DataAccessLayer;
 using ObriRio.UtilityClasses;
+using Day = ObriRio.DataAccessLayer.Day;
 
 namespace ObriRio.RepairClient
 {

@@ -293,12 +293,12 @@ namespace ObriRio.RepairClient
         {
             rpc_checkedListBoxStatus.Items.Clear();
 
-            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_ACCEPTED.Text"), (int)Person.CheckingStatus.Ok));
-            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DISQUALIFICATION_PROPOSAL_LONG.Text"), (int)Person.CheckingStatus.Hylkausehdotus));
-            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DISQUALIFIED.Text"), (int)Person.CheckingStatus.Hylätty));
-            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DNF.Text"), (int)Person.CheckingStatus.DidNotFinish));
-            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DNS.Text"), (int)Person.CheckingStatus.DidNotStart));
-            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_OPEN.Text"), (int)Person.CheckingStatus.NoChecks));
+            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_ACCEPTED.Text"), Person.CHECKING_STATUS_OK));
+            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DISQUALIFICATION_PROPOSAL_LONG.Text"), Person.CHECKING_STATUS_DISQ_PROPOSAL));
+            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DISQUALIFIED.Text"), Person.CHECKING_STATUS_DISQ));
+            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DNF.Text"), Person.CHECKING_STATUS_DNF));
+            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DNS.Text"), Person.CHECKING_STATUS_NOT_STARTED));
+            rpc_checkedListBoxStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_OPEN.Text"), Person.CHECKING_STATUS_NOT_SET));
 
             LoadFunctions();
         }
@@ -930,7 +930,7 @@ namespace ObriRio.RepairClient
 
             try
             {
-                RepairControlCommon.ReadResultsFromLog(grid, this, localDb, BadgeType == EmitControl.BadgeTypes.Stick);
+                RepairControlCommon.ReadResultsFromLog(grid, this, localDb, BadgeType == EmitControl.BadgeTypes.Emitag);
             }
             catch (Exception ex)
             {
@@ -1017,7 +1017,7 @@ namespace ObriRio.RepairClient
             emitReader.BadgeType = BadgeType;
             emitReader.CardReadEventListener = new EmitControl.CardReadEventHandler(CardRead);
             emitReader.LogProvider = this;
-            emitReader.Mode = EmitControl.ReadModes.READ_ONDEMAND;
+            emitReader.Mode = EmitControl.ReadModes.FullContent;
             emitReader.PortNumber = ComPort;
         }
 

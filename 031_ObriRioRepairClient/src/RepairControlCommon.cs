@@ -13,7 +13,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ObriRio.UtilityClasses;
 using ObriRio.DataAccessLayer;
-using ObriRio.SPORTidentReader;
+using SPORTidentReader;
 using ObriRio.EmitReader;
 using ObriRio.PrintingEngine;
 using System.Collections.Generic;
@@ -68,7 +68,7 @@ namespace ObriRio.RepairClient
 			if(openFileDialog.ShowDialog()==DialogResult.OK)
 			{
 				bool hadError;
-				Competition.TimingAccuracy accuracy = Competition.TimingAccuracy.OneThousandth;
+				Competition.TimingAccuracy accuracy = Competition.TimingAccuracy.HundredOfASecond;
 				if(badgeIsEmiTag)
 				{
 					accuracy = localDb.timingAccuracy;
@@ -565,7 +565,7 @@ namespace ObriRio.RepairClient
 			{
 				Utilities.ReadPrintLayouts(Application.StartupPath + "\\print_layouts_relay.xml", printLayouts);
 			}
-      handler = new PrintHandler(engine, db, PrintMedias.FileDb, langProvider.GetLanguageCode(), Application.StartupPath, localDb.runnerRegisterClubs, printLayouts, localDb.timingAccuracy, false);
+      handler = new PrintHandler(engine, db, PrintMedias.EPrinter, langProvider.GetLanguageCode(), Application.StartupPath, localDb.runnerRegisterClubs, printLayouts, localDb.timingAccuracy, false);
 		}
 	}
 }

@@ -177,7 +177,7 @@ namespace ObriRio.RepairClient
         private void UpdateResultColumnType()
         {
             Type t = typeof(string);
-            if (timingAccuracy == ObriRio.EmitReader.SIDataMessageType.FinishLineAccuracy.ShortDistance)
+            if (timingAccuracy == Competition.TimingAccuracy.Second)
             {
                 t = typeof(TimeSpan);
             }
@@ -469,7 +469,7 @@ namespace ObriRio.RepairClient
                 // uses penalties.
                 if (p.PenaltyCount > 0)
                 {
-                    this[rowNum, COLUMN_PENALTY].Value = ObriRio.UtilityClasses.Utilities.GetTimeFromSecondsWithColonDelimiter(p.PenaltyCount);
+                    this[rowNum, COLUMN_PENALTY].Value = ObriRio.UtilityClasses.Utilities.GetTimeFromSecondsWithColonDelimiter(p.PenaltyCount, false, false);
                     AddPenaltyPopUpMenu(rowNum, COLUMN_PENALTY);
                     showPenaltyColumn = true;
                 }
@@ -518,7 +518,7 @@ namespace ObriRio.RepairClient
                 SetValueToResultCol(rowNum, COLUMN_RESULT, res);
 
                 // The status number is converted to its display text.
-                this[rowNum, COLUMN_STATUS].Value = GetStatusTextFromStatus(p.CheckingStatus, false);
+                this[rowNum, COLUMN_STATUS].Value = GetStatusTextFromStatus(p.CheckingStatus, false, false);
 
                 this[rowNum, COLUMN_EXPLANATION].Value = p.CheckingDescription;
 
@@ -609,7 +609,7 @@ namespace ObriRio.RepairClient
                         else
                         {
                             TimeSpan startTime = TimeSpan.Zero;
-                            if (Utilities.GetTimeFromShortString(this[row, col].Value.ToString(), true, ref startTime))
+                            if (Utilities.GetTimeFromShortString(this[row, col].Value.ToString(), true, out startTime))
                                 p.StartTime = startTime;
                             else
                                 return false;
@@ -639,7 +639,7 @@ namespace ObriRio.RepairClient
                         if (status < 0)
                             return false;
 
-                        this[row, col].Value = GetStatusTextFromStatus(status, false);
+                        this[row, col].Value = GetStatusTextFromStatus(status, false, false);
 
                         // Changing to status 0 while a result time exists asks
                         // QueryAndClearResults first; if that returns false the edit is rejected
@@ -967,7 +967,7 @@ namespace ObriRio.RepairClient
                     if (this[row, DATA_NEW_PENALTY_COLUMN].Tag != null)
                         personToMove.PenaltyCount = (int)this[row, DATA_NEW_PENALTY_COLUMN].Tag;
                     if (this[row, DATA_NEW_STATUS_COLUMN].Tag != null && (bool)this[row, DATA_NEW_STATUS_COLUMN].Tag)
-                        personToMove.CheckingStatus = (int)CompetitionDatabase.VERDICT_TYPE.STATUS_OK;
+                        personToMove.CheckingStatus = Person.CHECKING_STATUS_OK;
                     if (this[row, DATA_NEW_TIME_COLUMN].Tag != null)
                         personToMove.ResultTime = (int)this[row, DATA_NEW_TIME_COLUMN].Tag;
 
@@ -1021,14 +1021,14 @@ namespace ObriRio.RepairClient
 
             // Both start as missing; the status becomes OK instead when the person's category uses
             // penalties.
-            sourcePerson.CheckingStatus = (int)CompetitionDatabase.VERDICT_TYPE.STATUS_MISSING;
-            targetPerson.CheckingStatus = (int)CompetitionDatabase.VERDICT_TYPE.STATUS_MISSING;
+            sourcePerson.CheckingStatus = Person.CHECKING_STATUS_DISQ;
+            targetPerson.CheckingStatus = Person.CHECKING_STATUS_DISQ;
 
             Category cat = null;
             if (localDb.categories.TryGetValue(targetPerson.CategoryId, out cat) && cat.Penalty > 0)
-                targetPerson.CheckingStatus = (int)CompetitionDatabase.VERDICT_TYPE.STATUS_OK;
+                targetPerson.CheckingStatus = Person.CHECKING_STATUS_OK;
             if (localDb.categories.TryGetValue(sourcePerson.CategoryId, out cat) && cat.Penalty > 0)
-                sourcePerson.CheckingStatus = (int)CompetitionDatabase.VERDICT_TYPE.STATUS_OK;
+                sourcePerson.CheckingStatus = Person.CHECKING_STATUS_OK;
 
             persons[0] = sourcePerson;
             persons[1] = targetPerson;
@@ -1108,10 +1108,10 @@ namespace ObriRio.RepairClient
             sourcePerson.PenaltyCount = 0;
             sourcePerson.ResultTime = 0;
 
-            targetPerson.CheckingStatus = (int)CompetitionDatabase.VERDICT_TYPE.STATUS_MISSING;
+            targetPerson.CheckingStatus = Person.CHECKING_STATUS_DISQ;
             Category cat = null;
             if (localDb.categories.TryGetValue(targetPerson.CategoryId, out cat) && cat.Penalty > 0)
-                targetPerson.CheckingStatus = (int)CompetitionDatabase.VERDICT_TYPE.STATUS_OK;
+                targetPerson.CheckingStatus = Person.CHECKING_STATUS_OK;
 
             persons[0] = sourcePerson;
             persons[1] = targetPerson;

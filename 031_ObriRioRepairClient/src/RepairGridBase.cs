@@ -19,11 +19,11 @@ using ObriRio.CommunicationClasses;
 using ObriRio.DataAccessLayer;
 using ObriRio.EmitReader;
 using ObriRio.DrameTra;
-using ObriRio.LanguageHandler;
+using ObriRio.LanguageHandling;
 using ObriRio.PrintingEngine;
-using ObriRio.SPORTidentReader;
+using SPORTidentReader;
 using ObriRio.UtilityClasses;
-using ResultsManager;
+using static ObriRio.RepairClient.ResultsManager;
 using SourceGrid;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Controllers;
@@ -121,7 +121,7 @@ namespace ObriRio.RepairClient
 		/// <summary>
 		/// ReadLog and RecalculatobriRio delegate their work to this manager.
 		/// </summary>
-		protected ResultsManager.ResultsManager resultsManager;
+		protected ResultsManager resultsManager;
 
 		protected abstract RelayPerson GetRelayPerson(int row);
 		
@@ -159,7 +159,7 @@ namespace ObriRio.RepairClient
 			// does.
 			this.Anchor = locationPanel.Anchor;
 			// Created with this grid as its content provider.
-			resultsManager = new ResultsManager.ResultsManager(this, langProvider, log);
+			resultsManager = new ResultsManager(this, langProvider, log);
 		}
 
 		/// <summary>

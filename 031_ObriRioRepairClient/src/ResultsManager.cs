@@ -62,7 +62,7 @@ namespace ObriRio.RepairClient
     /// Unit of every computed time. It stays Seconds until ReadLog copies the competition's
     /// accuracy, so a recalculation run before any log read works in seconds.
     /// </summary>
-    protected Competition.TimingAccuracy timingAccuracy = Competition.TimingAccuracy.Seconds;
+    protected Competition.TimingAccuracy timingAccuracy = Competition.TimingAccuracy.Second;
 
     public ResultsManager(IContentProvider contentProvider, ILanguageProvider langProvider, ILogProvider log)
     {

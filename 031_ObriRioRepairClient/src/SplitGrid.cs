@@ -9,7 +9,7 @@ using ObriRio.UtilityClasses;
 using ObriRio.CalculationManager;
 using SourceGrid.Cells.Views;
 using ObriRio.EmitReader;
-using ObriRio.SPORTidentReader;
+using SPORTidentReader;
 using System.Drawing;
 using ObriRio.CommunicationClasses;
 using ObriRio.PrintingEngine;

@@ -229,8 +229,8 @@ namespace ObriRio.RepairClient.Relay
             closingTime = TimeSpan.MinValue;
             massStart = TimeSpan.MinValue;
 
-            if (Utilities.GetTimeFromShortString(maskedTextBoxClosingTime.Text, ref closingTime) &&
-                Utilities.GetTimeFromShortString(maskedTextBoxMassStart.Text, ref massStart))
+            if (Utilities.GetTimeFromShortString(maskedTextBoxClosingTime.Text, out closingTime) &&
+                Utilities.GetTimeFromShortString(maskedTextBoxMassStart.Text, out massStart))
                     return true;
 
             return false;

@@ -21,7 +21,7 @@ using System.Drawing;
 using ObriRio.DataAccessLayer;
 using ObriRio.EmitReader;
 using ObriRio.UtilityClasses;
-using ObriRio.LanguageHandler;
+using ObriRio.LanguageHandling;
 
 namespace ObriRio.RepairClient.Relay
 {
@@ -591,7 +591,7 @@ namespace ObriRio.RepairClient.Relay
             {
                 // The badge type decides the last argument: true only when the reader is set to
                 // finish time badges.
-                RepairControlCommon.ReadResultsFromLog(grid, langProvider, localDb, this.BadgeType == EmitControl.BadgeTypes.FinishTimeBadge);
+                RepairControlCommon.ReadResultsFromLog(grid, langProvider, localDb, this.BadgeType == EmitControl.BadgeTypes.Emitag);
             }
             catch (Exception ex) { Log("ReadResultsFromLog", ex); }
             finally
@@ -1429,7 +1429,7 @@ namespace ObriRio.RepairClient.Relay
             emitReader.CardReadEventListener = new EmitControl.CardReadEventHandler(CardRead);
             // This control is the log provider, so reader messages go out through LogEvent.
             emitReader.LogProvider = this;
-            emitReader.Mode = EmitControl.ReadModes.ReadingForResults;
+            emitReader.Mode = EmitControl.ReadModes.FullContent;
             // The port comes from ComPort; set it before TurnClientOn for it to apply.
             emitReader.PortNumber = ComPort;
         }
@@ -1963,14 +1963,14 @@ namespace ObriRio.RepairClient.Relay
             // Clearing removes checked marks too, so rebuilding after a language change resets the
             // selected statuses.
             rpc_checkedListBoxRelayStatus.Items.Clear();
-            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_ACCEPTED.Text"), (Int32)StatusAccess.CompetitorStatus.Accepted));
-            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DISQUALIFICATION_PROPOSAL_LONG.Text"), (Int32)StatusAccess.CompetitorStatus.DisqualificationProposal));
-            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DISQUALIFIED.Text"), (Int32)StatusAccess.CompetitorStatus.Disqualified));
-            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DNF.Text"), (Int32)StatusAccess.CompetitorStatus.DidNotFinish));
-            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DNS.Text"), (Int32)StatusAccess.CompetitorStatus.DidNotStart));
+            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_ACCEPTED.Text"), Person.CHECKING_STATUS_OK));
+            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DISQUALIFICATION_PROPOSAL_LONG.Text"), Person.CHECKING_STATUS_DISQ_PROPOSAL));
+            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DISQUALIFIED.Text"), Person.CHECKING_STATUS_DISQ));
+            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DNF.Text"), Person.CHECKING_STATUS_DNF));
+            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_DNS.Text"), Person.CHECKING_STATUS_NOT_STARTED));
             // Six items, each holding its text and the competitor status number that
             // GetCheckedStatuses returns.
-            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_OPEN.Text"), (Int32)StatusAccess.CompetitorStatus.Open));
+            rpc_checkedListBoxRelayStatus.Items.Add(new SearchListBoxItem(GetString("STATUS_OPEN.Text"), Person.CHECKING_STATUS_NOT_SET));
         }
         /// <summary>
         /// Gets checked competitor statuses from the UI

@@ -377,7 +377,7 @@ namespace ObriRio.RepairClient.Relay
                 // menus.
                 this[newRow, COLUMN_PENALTY].Editor.EnableEdit = false;
 
-                this[newRow, COLUMN_STATUS].Value = GetStatusTextFromStatus(aPerson.Person.CheckingStatus, false);
+                this[newRow, COLUMN_STATUS].Value = GetStatusTextFromStatus(aPerson.Person.CheckingStatus, false, false);
                 this[newRow, COLUMN_EXPLANATION].Value = aPerson.Person.CheckingDescription;
 
                 // Must come after the Tags are set, because AddLegChangeMenuItems reads category
@@ -473,7 +473,7 @@ namespace ObriRio.RepairClient.Relay
                             TimeSpan starttimeTime = new TimeSpan();
                             // Text that GetTimeFromShortString cannot parse is not accepted, and
                             // the stored start time stays as it was.
-                            if (Utilities.GetTimeFromShortString(this[row, col].Value.ToString(), true, ref starttimeTime))
+                            if (Utilities.GetTimeFromShortString(this[row, col].Value.ToString(), true, out starttimeTime))
                             {
                                 person.StartTime = starttimeTime;
                             }
@@ -515,7 +515,7 @@ namespace ObriRio.RepairClient.Relay
                         }
                         // Writes the standard text for the status back into the cell, so the
                         // displayed text always matches the stored number.
-                        this[row, col].Value = GetStatusTextFromStatus(statusNumber, false);
+                        this[row, col].Value = GetStatusTextFromStatus(statusNumber, false, false);
 
                         // Runs only when the status actually changes to 0 and the person has a
                         // result. The user is asked first.

@@ -17,7 +17,7 @@ using System.Windows.Forms;
 using ObriRio.RepairClient.Relay;
 using ObriRio.DataAccessLayer;
 using ObriRio.UtilityClasses;
-using ObriRio.SPORTidentReader;
+using SPORTidentReader;
 using ObriRio.DrameTra;
 using ObriRio.CommunicationClasses;
 using ObriRio.PrintingEngine;

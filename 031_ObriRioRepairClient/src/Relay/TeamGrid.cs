@@ -18,7 +18,7 @@ using SourceGrid.Cells;
 using ObriRio.UtilityClasses;
 using ObriRio.DataAccessLayer;
 using ObriRio.EmitReader;
-using ObriRio.SPORTidentReader;
+using SPORTidentReader;
 using ObriRio.CalculationManager;
 using ObriRio.DrameTra;
 using ObriRio.CommunicationClasses;
@@ -28,7 +28,7 @@ using Grid = SourceGrid.Grid;
 
 namespace ObriRio.RepairClient.Relay
 {
-    public class TeamGrid : RepairGridBase
+    public partial class TeamGrid : RepairGridBase
     {
         /// <summary>
         /// Column indexes. They must match the AddColumn order in InitializeColumns and the header
@@ -143,6 +143,7 @@ namespace ObriRio.RepairClient.Relay
             // Reset first so the flag reflects only this member list; AutoSizeCells at the end
             // reads it.
             showPenaltyColumn = false;
+            loadedPersons = persons;
             foreach (Person person in persons)
             {
                 int row = AddRow();
