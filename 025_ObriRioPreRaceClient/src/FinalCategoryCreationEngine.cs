@@ -68,9 +68,9 @@ namespace ObriRio.PreRaceClient
 					// fixed slots.
 					if (multiDay) {
 						for (int d = lastDayIndex; d > 0; d--) {
-							time += person.ResultsOfDays[d].Item2;
+							time += person.ResultsOfDays[d];
 						}
-						currentStatus = (int)Competition.PersonStatus.ok;
+						currentStatus = Person.CHECKING_STATUS_OK;
 					}
 					// A previous time of 0 counts as no previous time, so the gap becomes 0.
 					if (firstTime == 0) {
@@ -81,14 +81,14 @@ namespace ObriRio.PreRaceClient
 					// 10:01:40, and the fourth person, past 300 seconds, gets 10:05:00.
 					TimeSpan passed = TimeSpan.FromSeconds(time - firstTime);
 					counting += passed;
-					if ((counting >= nulled && minutes > 0) || (currentStatus != (int)Competition.PersonStatus.ok)) {
+					if ((counting >= nulled && minutes > 0) || (currentStatus != Person.CHECKING_STATUS_OK)) {
 						if (exactInterval) {
 							date += startInterval;
 						} else {
 							// A non-ok person opens the fixed slots at the next whole minute after
 							// the current start, wrapping 23:59 to 00:00; for example, 10:01:40
 							// becomes 10:02:00.
-							if (currentStatus != (int)Competition.PersonStatus.ok) {
+							if (currentStatus != Person.CHECKING_STATUS_OK) {
 								int hour = date.Hours;
 								int minute = date.Minutes;
 								if (minute < 59) {
@@ -272,10 +272,10 @@ namespace ObriRio.PreRaceClient
 			List<Person> nonOkPersons = new List<Person>();
 			
 			foreach (var subCategoryId in subCategoryIdsInOrder) {
-				List<Person> okResult = persons.Where(p => p.SubCategoryId == subCategoryId && p.CheckingStatus == (int)Competition.PersonStatus.ok)
+				List<Person> okResult = persons.Where(p => p.SubCategoryId == subCategoryId && p.CheckingStatus == Person.CHECKING_STATUS_OK)
 										 .OrderBy(p => p.ResultTime).ToList();
 				List<Person> nonOkResult = persons
-										   .Where(p => p.SubCategoryId == subCategoryId && p.CheckingStatus != (int)Competition.PersonStatus.ok)
+										   .Where(p => p.SubCategoryId == subCategoryId && p.CheckingStatus != Person.CHECKING_STATUS_OK)
 										   .OrderBy(p => p.CheckingStatus).ToList();
 				nonOkPersons.AddRange(nonOkResult);
 				okPersonsBySubCategory.Add(okResult);

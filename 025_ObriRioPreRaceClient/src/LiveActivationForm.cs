@@ -6,6 +6,7 @@ using log4net;
 using ObriRio.LiveManager;
 using ObriRio.CommunicationClasses;
 using ObriRio.UtilityClasses;
+using ObriRioLive.API.Models;
 
 namespace ObriRio.PreRaceClient
 {
@@ -19,14 +20,14 @@ namespace ObriRio.PreRaceClient
         /// Null until a competition is received. It is set just before DialogResult becomes OK, so
         /// read it only after the dialog returns OK.
         /// </summary>
-        public ObriRioLive.Web.LiveManagerClasses.LiveManagerCompetitionData LiveData
+        public LiveManagerCompetition LiveData
         {
             get
             {
                 return liveData;
             }
         }
-        ObriRioLive.Web.LiveManagerClasses.LiveManagerCompetitionData liveData = null;
+        LiveManagerCompetition liveData = null;
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label labelActivationId;
@@ -38,6 +39,8 @@ namespace ObriRio.PreRaceClient
         #region Syöttöparametrit
         
         string licenseHash = "";
+        string apiKey = "";
+        ILogProvider log;
 
         #endregion
 
@@ -45,10 +48,12 @@ namespace ObriRio.PreRaceClient
         /// Konstruktori, käyttöliittymäkomponenttien alustus
         /// </summary>
         /// <param name="licenseHash">Käytäjän lisenssi</param>
-        public LiveActivationForm(string licenseHash)
+        public LiveActivationForm(string licenseHash, string apiKey, ILogProvider log)
         {           
             InitializeComponent();
             this.licenseHash = licenseHash;
+            this.apiKey = apiKey;
+            this.log = log;
             // Preset so that closing the dialog any way other than a successful fetch reports
             // Cancel.
             this.DialogResult = DialogResult.Cancel;
@@ -90,7 +95,7 @@ namespace ObriRio.PreRaceClient
             {
                 // The result comes back through this form's ILiveObserver methods, possibly off
                 // the UI thread.
-                LiveHandler serverSend = new LiveHandler(this);
+                ILiveCommunicationService serverSend = LiveService.CreateCommunicationService(this, apiKey);
                 serverSend.GetCompetitionOfLiveId(Convert.ToInt32(textBoxActivationId.Text), licenseHash);
             }
             catch (Exception ex)
@@ -141,7 +146,7 @@ namespace ObriRio.PreRaceClient
         /// <summary>
         /// Marshalled to the UI thread because it touches form state and closes the form.
         /// </summary>
-        public void LiveCompetitionReceived(ObriRioLive.Web.LiveManagerClasses.LiveManagerCompetitionData data)
+        public void LiveCompetitionReceived(LiveManagerCompetition data)
         {
             if (this.InvokeRequired)
             {
@@ -177,7 +182,7 @@ namespace ObriRio.PreRaceClient
         {
         }
 
-        public void IsValidVersionForLive(bool valid)
+        public void IsValidVersionForLive(LiveService.VersionCheckResult checkResult)
         {
         }
         #endregion
@@ -193,7 +198,7 @@ namespace ObriRio.PreRaceClient
         /// <summary>
         /// Used to marshal LiveCompetitionReceived onto the UI thread.
         /// </summary>
-        delegate void DoLiveCompetitionReceived(ObriRioLive.Web.LiveManagerClasses.LiveManagerCompetitionData data);
+        delegate void DoLiveCompetitionReceived(LiveManagerCompetition data);
 
         protected override void Dispose(bool disposing)
         {

@@ -1201,7 +1201,7 @@ namespace ObriRio.PreRaceClient
                 // category tab.
                 if (tabControlSettings.Contains(tabPagobriRio)) {
                     ResultsControl.Reload();
-                    if (!db.DayHasResults()) {
+                    if (!db.CurrentDayHasResults()) {
                         if (tabControlSettings.SelectedTab == tabPagobriRio) {
                             tabControlSettings.SelectedTab = tabPageCategory;
                         }

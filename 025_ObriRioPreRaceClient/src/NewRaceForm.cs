@@ -135,7 +135,7 @@ namespace ObriRio.PreRaceClient
                 case Competition.TimingAccuracy.TenthOfASecond:
                     radioButtonTenthOfASecond.Checked = true;
                     break;
-                case Competition.TimingAccuracy.HundredthOfASecond:
+                case Competition.TimingAccuracy.HundredOfASecond:
                     radioButtonHundredOfASecond.Checked = true;
                     break;
                 case Competition.TimingAccuracy.Second:
@@ -288,7 +288,7 @@ namespace ObriRio.PreRaceClient
             }
             else if (radioButtonHundredOfASecond.Checked)
             {
-                accuracy = Competition.TimingAccuracy.HundredthOfASecond;
+                accuracy = Competition.TimingAccuracy.HundredOfASecond;
             }
             return accuracy;
         }

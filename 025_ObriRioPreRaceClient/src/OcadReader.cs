@@ -354,15 +354,15 @@ namespace ObriRio.PreRaceClient
         //
         private void OnNewCsvLine(object sender, LineEventArgs e) {
             switch (e.EventType) {
-            case LineEventArgs.EventTypes.Exception :
+            case LineEventArgs.EventTypes.EStoppedError :
                 // Reports the read error with zero counts; collected courses are handled only when
                 // the end-of-stream event arrives.
                 progress(e.Exception, new OcadReadingEventArgs(0, 0, 0, 0, false, false));
                 break;
-            case LineEventArgs.EventTypes.Data:
+            case LineEventArgs.EventTypes.ELineContent:
                 CollectCourse(e.Split);
                 break;
-            case LineEventArgs.EventTypes.ReadingStreamEnds:
+            case LineEventArgs.EventTypes.EFinished:
                 // Database changes happen only here, after every line is collected, so courses are
                 // added in file order.
                 HandleCollectedCourses();

@@ -127,8 +127,8 @@ namespace ObriRio.PreRaceClient
 
         private bool IsCompeting(Person p)
         {
-            return p.CheckingStatus != (int)Person.CheckingState.NOT_COMPETING &&
-                   p.CheckingStatus != (int)Person.CheckingState.OPEN;
+            return p.CheckingStatus != (int)Person.CHECKING_STATUS_NOT_STARTED &&
+                   p.CheckingStatus != (int)Person.CHECKING_STATUS_NOT_SET;
         }
 
         /// <summary>
@@ -275,7 +275,7 @@ namespace ObriRio.PreRaceClient
                         report = report + observer.GetLanguageString("NEW_CALCULATED_STATUS.Text") + ": " + GetPersonStatusText(calcResult.NewCheckingStatus) + Utilities.NewLine();
                         // An accepted status is never lowered on save, so the report notes that it
                         // stays.
-                        if (calcResult.OriginalCheckingStatus == (int)Person.CheckingState.ACCEPTED)
+                        if (calcResult.OriginalCheckingStatus == (int)Person.CHECKING_STATUS_OK)
                         {
                             report = report + observer.GetLanguageString("CURRENT_STATUS_IS_KEPT.Text") + Utilities.NewLine();
                         }
@@ -325,9 +325,9 @@ namespace ObriRio.PreRaceClient
                 status = calcResult.NewCheckingStatus;
                 // Keeps an accepted status even when the recalculation gives another one, matching
                 // the note written in the report.
-                if (calcResult.NewCheckingStatus != (int)Person.CheckingState.ACCEPTED && calcResult.OriginalCheckingStatus == (int)Person.CheckingState.ACCEPTED)
+                if (calcResult.NewCheckingStatus != (int)Person.CHECKING_STATUS_OK && calcResult.OriginalCheckingStatus == (int)Person.CHECKING_STATUS_OK)
                 {
-                    status = (int)Person.CheckingState.ACCEPTED;
+                    status = (int)Person.CHECKING_STATUS_OK;
                 }
                 // A failed save for one person does not stop the others; the result is false if
                 // any failed.

@@ -55,8 +55,8 @@ namespace ObriRio.PreRaceClient
                 // for correction and the result stays Cancel; the fields may already hold partly
                 // updated values.
                 if (!int.TryParse(textBoxMinCompNo.Text, out minCompNo)) return;
-                if (!Utilities.TimeSpanTryParse(maskedTextBoxFirstStart.Text, ref firstStart)) return;
-                if (!Utilities.TimeSpanTryParse(maskedTextBoxInterval.Text, ref interval)) return;
+                if (!Utilities.TimeSpanTryParse(maskedTextBoxFirstStart.Text, out firstStart)) return;
+                if (!Utilities.TimeSpanTryParse(maskedTextBoxInterval.Text, out interval)) return;
             }
             catch
             {

@@ -295,6 +295,21 @@ namespace ObriRio.DataAccessLayer
 
         #region Public methods
         /// <summary>
+        /// Gives every control of this course with the given id a new copy of the punch codes
+        /// (called by the pre-race client when a control point's punch codes change).
+        /// </summary>
+        public void UpdatePunchCodes(int controlpointId, List<int> newPunchCodes)
+        {
+            foreach (ControlpointInfo info in controlpointInfos.Values)
+            {
+                if (info.Controlpoint != null && info.Controlpoint.Id == controlpointId)
+                {
+                    info.Controlpoint.Punchcodes = new ArrayList(newPunchCodes);
+                }
+            }
+        }
+
+        /// <summary>
         /// A control point added without details gets split length 0, is not an online point, and
         /// is meaningful.
         /// </summary>

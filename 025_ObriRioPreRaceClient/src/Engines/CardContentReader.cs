@@ -95,7 +95,7 @@ namespace ObriRio.PreRaceClient.Engines
                         _emitReader.BadgeType = form.EmitBadgeType;
                         _emitReader.PortNumber = form.ComPort.Port;
                         _emitReader.CardReadEventListener = CardRead;
-                        _emitReader.Mode = EmitControl.ReadModes.ReadCard;
+                        _emitReader.Mode = EmitControl.ReadModes.FullContent;
                         if (_emitReader.Start(new CalculationManager.CalculationsHandler()) == false)
                         {
                             success = false;

@@ -102,7 +102,7 @@ namespace ObriRio.PreRaceClient.Export
 
                         // Relay events get two extra columns after the interval; an empty stored
                         // time gives an empty column instead of a formatted value.
-                        if (_competitionType == (int)CompetitionType.Relay123) // relay team
+                        if (_competitionType == (int)CompetitionType.Relay) // relay team
                         {
                             if (category.s_LegFinishEndTime == "")
                                 line = line + separator;
@@ -122,7 +122,7 @@ namespace ObriRio.PreRaceClient.Export
                         line = line + category.TimingMode.ToString() + separator;
                         // The same column holds leg count for relay events and vacant place count
                         // otherwise, matching the header choice.
-                        if (_competitionType == (int)CompetitionType.Relay123) // relay team
+                        if (_competitionType == (int)CompetitionType.Relay) // relay team
                         {
                             line = line + category.RelayLegAmount.ToString() + separator;
                         }
@@ -172,7 +172,7 @@ namespace ObriRio.PreRaceClient.Export
             header = header + GetString("COLUMN_MINSTARTNO.Text") + separator;
             header = header + GetString("COLUMN_FIRST_STARTTIME.Text") + separator;
             header = header + GetString("COLUMN_INTERVAL.Text") + separator;
-            if (_competitionType == (int)CompetitionType.Relay123) // relay team
+            if (_competitionType == (int)CompetitionType.Relay) // relay team
             {
                 header = header + GetString("COLUMN_RELAY_CHANGE_CLOSING_TIME.Text") + separator;
                 header = header + GetString("COLUMN_RELAY_MASS_START_TIME.Text") + separator;
@@ -181,7 +181,7 @@ namespace ObriRio.PreRaceClient.Export
             header = header + GetString("COLUMN_LATE_FEE.Text") + separator;
             header = header + GetString("COLUMN_PENALTY.Text") + separator;
             header = header + GetString("COLUMN_TIMING_TYPE.Text") + separator;
-            if (_competitionType == (int)CompetitionType.Relay123) // relay team
+            if (_competitionType == (int)CompetitionType.Relay) // relay team
             {
                 header = header + GetString("COLUMN_RELAY_LEG_AMOUNT.Text") + separator;
             }

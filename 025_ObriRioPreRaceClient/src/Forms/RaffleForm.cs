@@ -113,11 +113,11 @@ namespace ObriRio.PreRaceClient.Forms
             switch (_db.GetCompetition().CompetitionType)
             {
                 case 2:
-                    return (Database.CurrentCompetitionDay.CompetitionDay > 1) ? RaffleViewModel.CompetitionTypes.QUALLIFICATIONSERIES : RaffleViewModel.CompetitionTypes.QUALLIFICATIONSERIES_FIRST_DAY;
+                    return (Database.CurrentCompetitionDay.CompetitionDay > 1) ? RaffleViewModel.CompetitionTypes.EMultiDaySecondOrLaterDay : RaffleViewModel.CompetitionTypes.EMultiDayFirstDay;
                 case 3:
-                    return RaffleViewModel.CompetitionTypes.OTHER;
+                    return RaffleViewModel.CompetitionTypes.ERelay;
                 default:
-                    return RaffleViewModel.CompetitionTypes.NORMAL;
+                    return RaffleViewModel.CompetitionTypes.EOneDay;
             }
         }
 
@@ -260,25 +260,25 @@ namespace ObriRio.PreRaceClient.Forms
         {
             if (raffledOrder.Count < 2)
             {
-                return RaffleBase.ContinueRaffle.YES;
+                return RaffleBase.ContinueRaffle.EContinue;
             }
 
             this.CloseLoadingForm();
 
             DialogResult res = this.ShowRaffleOrderChangeDialog(raffledOrder, category, subCat, lastCategory, hotGroup, course, fixedStartIndex, fixedEndIndex);
 
-            RaffleBase.ContinueRaffle c = RaffleBase.ContinueRaffle.STOP;
+            RaffleBase.ContinueRaffle c = RaffleBase.ContinueRaffle.EStop;
             if (res == DialogResult.OK)
             {
-                c = RaffleBase.ContinueRaffle.YES;
+                c = RaffleBase.ContinueRaffle.EContinue;
             }
             else if (res == DialogResult.No)
             {
-                c = RaffleBase.ContinueRaffle.YES_FOR_EVERYTHING;
+                c = RaffleBase.ContinueRaffle.ENextCategory;
             }
             else
             {
-                c = RaffleBase.ContinueRaffle.STOP;
+                c = RaffleBase.ContinueRaffle.EStop;
             }
 
             this.ShowLoadingForm();
@@ -294,33 +294,33 @@ namespace ObriRio.PreRaceClient.Forms
             
             switch (error)
             {
-                case RaffleBase.RaffleErrors.UNKNOWN:
+                case RaffleBase.RaffleErrors.EException:
                     // Only the UNKNOWN case reads ex; its message is cut to the first 100
                     // characters.
                     errorText += _language.GetString("UNKNOWN_ERROR2.Text") + " : " + new string(ex.Message.Take(100).ToArray());
                     break;
 
-                case RaffleBase.RaffleErrors.NO_COMPETITORS:
+                case RaffleBase.RaffleErrors.ECategoryHasNoCompetitors:
                     errorText += string.Format(_language.GetString("CATEGORY_HAS_NO_COMPETITORS.Text"), category.Name);
                     break;
 
-                case RaffleBase.RaffleErrors.HOTGROUP_SIZE_ERROR:
+                case RaffleBase.RaffleErrors.EHotGroupSizeIsNotGiven:
                     errorText += _language.GetString("SET_HOTGROUP_SIZE.Text");
                     break;
 
-                case RaffleBase.RaffleErrors.NO_RANKING_POINTS:
+                case RaffleBase.RaffleErrors.ENoRankingPointsFoundForCategory:
                     errorText += _language.GetString("COULD_NOT_FIND_RANKING_POINT_FOR_CATEGORY.Text");
                     break;
 
-                case RaffleBase.RaffleErrors.NO_HOT_GROUP:
+                case RaffleBase.RaffleErrors.EHandPickedHotGroupIsEmpty:
                     errorText += _language.GetString("FILL_HOTGROUP.Text");
                     break;
 
-                case RaffleBase.RaffleErrors.TOO_MANY_SUBCATEGORIES:
+                case RaffleBase.RaffleErrors.EMoreSubCategoriesThanCompetitors:
                     errorText += _language.GetString("MORE_SUBCATEGORIES_THAN_COMPETITORS.Text");
                     break;
 
-                case RaffleBase.RaffleErrors.SUBCATEGORIES_NOT_SUPPORTED:
+                case RaffleBase.RaffleErrors.EByCoursesRaffleNotSupportedWithSubCategories:
                     errorText += _language.GetString("SUBCATEGORIES_NOT_SUPPORTED.Text");
                     break;
             }
@@ -335,7 +335,7 @@ namespace ObriRio.PreRaceClient.Forms
             // This default remains when the answer is neither OK nor Yes, which means No in the
             // Yes/No box. OK, from the single-button box for the last category, gives YES, and Yes
             // gives STOP.
-            RaffleBase.ContinueRaffle c = RaffleBase.ContinueRaffle.YES_FOR_EVERYTHING;
+            RaffleBase.ContinueRaffle c = RaffleBase.ContinueRaffle.ENextCategory;
             
             this.CloseLoadingForm();
 
@@ -343,11 +343,11 @@ namespace ObriRio.PreRaceClient.Forms
 
             if (res == System.Windows.Forms.DialogResult.OK)
             {
-                c = RaffleBase.ContinueRaffle.YES;
+                c = RaffleBase.ContinueRaffle.EContinue;
             }
             else if (res == System.Windows.Forms.DialogResult.Yes)
             {
-                c = RaffleBase.ContinueRaffle.STOP;
+                c = RaffleBase.ContinueRaffle.EStop;
             }
             
             this.ShowLoadingForm();
@@ -387,7 +387,7 @@ namespace ObriRio.PreRaceClient.Forms
         {
             if (this.InvokeRequired)
             {
-                this.Invoke(new Action<Exception>(e => (this as IRaffleUiProvider).Error(e)), ex);
+                this.Invoke(new Action<Exception>(e => (this as ICompNoUiProvider).Error(e)), ex);
             }
             else
             {

@@ -45,11 +45,11 @@ namespace ObriRio.PreRaceClient.Forms
 
 			switch (result)
 			{
-				case MessageBoxViewModel.DialogResults.YES:
+				case MessageBoxViewModel.DialogResults.EYes:
                     this.DialogResult = DialogResult.Yes;
 					break;
 
-                case MessageBoxViewModel.DialogResults.NO:
+                case MessageBoxViewModel.DialogResults.ENo:
                     this.DialogResult = DialogResult.No;
                     break;
 			}

@@ -645,7 +645,7 @@ namespace ObriRio.PreRaceClient.Grids
 				persons = db.GetPersonsOfTeam(team.Id);
 				foreach (Person person in persons)
 				{
-					if (person.CheckingStatus != CheckingStatus.Unknown)
+					if (person.CheckingStatus != CheckingStatus.Open)
 					{
 						Utilities.OkMessageBox(GetString("CANNOT_CHANGE_CATEGORY.Text"), MessageBoxIcon.Information);
 						return false;

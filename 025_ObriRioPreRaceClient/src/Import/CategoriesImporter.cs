@@ -306,17 +306,17 @@ namespace ObriRio.PreRaceClient.Import
                 newCat.StartingIntervalTime = TimeHelper.ToTimeOrNull(split[COLUMN_STARTING_INTERVAL + columnNumberAdjustment]).Value;
 
                 offset = 0;
-                if (_competitionType == (int)CompetitionMode.Relay)
+                if (_competitionType == (int)CompetitionType.Relay)
                 {
                     // Example: the fee is read from column 6 in a single-day individual file, from
                     // column 8 in a relay file, and from column 9 in an all-days relay file.
                     offset = 2;
-                    if (Utilities.GetTimeFromShortString(split[COLUMN_RELAY_LEG_FINISH_END_TIME], ref tempTimeSpan))
+                    if (Utilities.GetTimeFromShortString(split[COLUMN_RELAY_LEG_FINISH_END_TIME], out tempTimeSpan))
                     {
                         newCat.LegFinishEndTime = tempTimeSpan;
                         newCat.s_LegFinishEndTime = tempTimeSpan.ToString();
                     }
-                    if (Utilities.GetTimeFromShortString(split[COLUMN_RELAY_MASS_START_TIME], ref tempTimeSpan))
+                    if (Utilities.GetTimeFromShortString(split[COLUMN_RELAY_MASS_START_TIME], out tempTimeSpan))
                     {
                         newCat.RelayMassStartTime = tempTimeSpan;
                         newCat.s_RelayMassStartTime = tempTimeSpan.ToString();
@@ -328,7 +328,7 @@ namespace ObriRio.PreRaceClient.Import
                 // The penalty is given as a time and stored as whole seconds.
                 newCat.Penalty = Convert.ToInt32(TimeHelper.ToTimeOrNull(split[COLUMN_PENALTY + offset + columnNumberAdjustment]).Value.TotalSeconds);
                 newCat.TimingMode = Convert.ToInt32(split[COLUMN_TIMING_MODE + offset + columnNumberAdjustment]);
-                if (_competitionType == (int)CompetitionMode.Relay)
+                if (_competitionType == (int)CompetitionType.Relay)
                 {
                     // Relay classes store the leg count where other classes store the vacant-place
                     // count.

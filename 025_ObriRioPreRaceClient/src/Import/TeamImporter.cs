@@ -260,26 +260,26 @@ namespace ObriRio.PreRaceClient.Import
     {
       switch (args.EventType)
       {
-        case LineEventArgs.EventTypes.Finished:
+        case LineEventArgs.EventTypes.EFinished:
           bool b = ProcessCollectedContent();
           _observer.Finished(_report, b);
           break;
 
-        case LineEventArgs.EventTypes.LineRead:
+        case LineEventArgs.EventTypes.ELineContent:
           _observer.Step();
           ManageLineContent(Trim(args.Split), args.LineNumber);
           break;
 
-        case LineEventArgs.EventTypes.Error:
+        case LineEventArgs.EventTypes.EStoppedError:
           _observer.Error(args.Exception);
           break;
 
-        case LineEventArgs.EventTypes.LineReadWithNullContent:
+        case LineEventArgs.EventTypes.ELineError:
           _observer.Step();
           ManageLineContent(null, args.LineNumber);
           break;
         
-        case LineEventArgs.EventTypes.TotalLineCount:
+        case LineEventArgs.EventTypes.ELineCount:
           _observer.Steps(args.LineCount);
           break;
         

@@ -208,7 +208,7 @@ namespace ObriRio.PreRaceClient.Server
 
                 // The error text is filled by reference, and an empty or whitespace path counts as
                 // failure.
-                string aliasesPath = _firebird.GetAliasesPath(ref error);
+                string aliasesPath = _firebird.GetAliasesPath(out error);
                 if (string.IsNullOrWhiteSpace(aliasesPath))
                 {
                     _firebird.StopFirebird();

@@ -903,15 +903,15 @@ namespace ObriRio.PreRaceClient.Server
                         }
                         else if (message.WakeupType == DataAccessLayer.WakeUpMessagesHelper.WAKEUP_MESSAGE_PERSON_MODIFY)
                         {
-                            int personId, valCategoryId, valSubCategoryId, newCard, newCompNo, newCourseId, startTimeInSeconds, iofId;
-                            bool outside, loanCard;
+                            int personId, card, newCard, outside, newCompNo, newLicense, startTimeInSeconds;
+                            bool loanCard;
                             string newName, newClub;
                             // A message that fails to parse is skipped. A parsed one is queued for
                             // the competitor data and category prints, and its number is recorded
                             // by reading the person back from the database.
-                            if (WakeUpMessagesHelper.GetPersonModifyData(message.WakeupMessageString, out personId, out valCategoryId, out valSubCategoryId, out outside, out loanCard, out newCard, out newCompNo, out newName, out newClub, out startTimeInSeconds))
+                            if (WakeUpMessagesHelper.GetPersonModifyData(message.WakeupMessageString, out personId, out card, out newCard, out loanCard, out outside, out newCompNo, out newLicense, out newName, out newClub, out startTimeInSeconds))
                             {
-                                personModifyList.Add(new PersonModifyWrapper(personId, valCategoryId, valSubCategoryId, outside, loanCard, newCard, newCompNo, newName, newClub, startTimeInSeconds));
+                                personModifyList.Add(new PersonModifyWrapper(personId, card, newCard, loanCard, outside, newCompNo, newLicense, newName, newClub, startTimeInSeconds));
                                 NewCompetitionNumber(personId, db);
                             }
                         }
@@ -920,7 +920,7 @@ namespace ObriRio.PreRaceClient.Server
                             // An added person always triggers a recount, even when the message
                             // cannot be parsed.
                             needRecounting = true;
-                            Person person = new Person();
+                            Person person;
                             if (WakeUpMessagesHelper.GetPersonAddData(message.WakeupMessageString, out person))
                             {
                                 personModifyList.Add(new PersonModifyWrapper(person));
@@ -967,7 +967,7 @@ namespace ObriRio.PreRaceClient.Server
                                 }
                                 else
                                 {
-                                    this.AddLiveEvent(LiveManager.LiveEvent.CreateCriticalError(LiveManager.LiveEvent.LiveEventType.UNKNOWN_ERROR, "Cannot Find Data", _language));
+                                    this.AddLiveEvent(LiveManager.LiveEvent.CreateCriticalError(LiveManager.LiveEvent.LiveEventType.ECompetitionsStartTimesChange, "Cannot Find Data", _language));
                                 }
                             }
                         }
@@ -984,24 +984,24 @@ namespace ObriRio.PreRaceClient.Server
                         }
                         else if (message.WakeupType == DataAccessLayer.WakeUpMessagesHelper.WAKEUP_MESSAGE_RELAY_CATEGORY_MODIFY)
                         {
-                            int categoryId, autoNewCompetitorMode, groupByCourse, courseLock;
-                            string category, course;
-                            if (WakeUpMessagesHelper.GetRelayCategoryModifyData(message.WakeupMessageString, out categoryId, out category, out autoNewCompetitorMode, out groupByCourse, out courseLock, out course))
+                            int categoryId;
+                            string closingTime, massStartTime, firstStartTime;
+                            if (WakeUpMessagesHelper.GetRelayCategoryModifyData(message.WakeupMessageString, out categoryId, out closingTime, out massStartTime, out firstStartTime))
                             {
                                 // Queued for the competitor data update only. The category prints
                                 // are not changed directly by this kind.
-                                relayCategoryList.Add(new CategoryModifyWrapper(categoryId, category, autoNewCompetitorMode, groupByCourse, courseLock, course));
+                                relayCategoryList.Add(new CategoryModifyWrapper(categoryId, closingTime, massStartTime, firstStartTime));
                             }
                         }
                         else if (message.WakeupType == DataAccessLayer.WakeUpMessagesHelper.WAKEUP_MESSAGE_TEAM_MODIFY)
                         {
-                            int teamId, teamCategoryId, startTime, newCourseId, season;
-                            string teamName, courseName, classes;
-                            if (WakeUpMessagesHelper.GetTeamModifyData(message.WakeupMessageString, out teamId, out teamCategoryId, out teamName, out startTime, out newCourseId, out courseName, out season, out classes))
+                            int teamId, teamCategoryId, compNo, teamNo;
+                            string clubName, country;
+                            if (WakeUpMessagesHelper.GetTeamModifyData(message.WakeupMessageString, out teamId, out teamCategoryId, out compNo, out teamNo, out clubName, out country))
                             {
                                 // Queued both for the competitor data update and for the team
                                 // print update below.
-                                teamModifyList.Add(new TeamModifyWrapper(teamId, teamCategoryId, teamName, startTime, newCourseId, courseName, classes));
+                                teamModifyList.Add(new TeamModifyWrapper(teamId, teamCategoryId, compNo, teamNo, clubName, country));
                             }
                         }
                         else if (message.WakeupType == DataAccessLayer.WakeUpMessagesHelper.WAKEUP_MESSAGE_NEW_TEAM_RESULT)
@@ -1169,7 +1169,7 @@ namespace ObriRio.PreRaceClient.Server
                                                 // accepts it. The accepting print supplies the
                                                 // category and subcategory names used in the live
                                                 // event.
-                                                if (curResults.AddNewOpenPerson(personModify.person, ref newCategoryName, ref newSubCategoryName))
+                                                if (curResults.AddNewOpenPerson(personModify.person, out newCategoryName, out newSubCategoryName))
                                                 {
                                                     AddLiveEvent(LiveManager.LiveEvent.CreateNewPerson(personModify.person, newCategoryName, newSubCategoryName, _language));
                                                     break;
@@ -1281,7 +1281,7 @@ namespace ObriRio.PreRaceClient.Server
                                                 // does not hold the person. The scan moves on, and
                                                 // the first print that accepts it sends the live
                                                 // event and ends the scan.
-                                                if (!curResults.ModifyCourse(personModify.personId, db, ref validationMessage))
+                                                if (!curResults.ModifyCourse(personModify.personId, db, out validationMessage))
                                                 {
                                                     continue;
                                                 }
@@ -1293,7 +1293,7 @@ namespace ObriRio.PreRaceClient.Server
                                             else
                                             {
                                                 // SI-card modified?
-                                                if (personModify.newCard != personModify.card && db.GetCompetition().CompetitionType == CompetitionTypes.TEAM_RESULTS)
+                                                if (personModify.newCard != personModify.card && db.GetCompetition().CompetitionType == (int)CompetitionType.Relay)
                                                 {
                                                     // In team result competitions a changed card is also
                                                     // written to the database, on a person record read

@@ -260,7 +260,7 @@ namespace ObriRio.PreRaceClient.Server
 
             // Team results, leg switches and result reloads are applied only to relay
             // competitions. Otherwise their arguments are ignored.
-            if (localDb.competitionType == (int)CompetitionType.RELAY)
+            if (localDb.competitionType == (int)CompetitionType.Relay)
             {
                 if ( (updateTeamsResults != null && updateTeamsResults.Any()) ||
                     (newTeamResults != null && newTeamResults.Any()))

@@ -60,7 +60,7 @@ namespace ObriRio.PreRaceClient.Server
                             // NewResult fills p and pRes through ref, and the live event below
                             // reads them, so that event must follow this call; both variables live
                             // outside the loops and carry over between persons.
-                            r.NewResult(personId, db, ref p, ref pRes);
+                            r.NewResult(personId, db, out p, out pRes);
 
                             // Skapa LiveEvent
                             if (liveSendingManager != null)

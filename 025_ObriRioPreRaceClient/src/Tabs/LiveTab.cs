@@ -686,15 +686,15 @@ namespace ObriRio.PreRaceClient.Tabs
                 UI.Invoke(new DoIsValidVersionForLive(IsValidVersionForLive), new object[] { checkResult });
                 return;
             }
-            if (checkResult == LiveService.VersionCheckResult.Ok)
+            if (checkResult == LiveService.VersionCheckResult.VALID)
             {
                 VersionCheckDone();
             }
-            else if (checkResult == LiveService.VersionCheckResult.NewVersionNeeded)
+            else if (checkResult == LiveService.VersionCheckResult.UNVALID)
             {
                 UI.LabelLiveStatus.Text = UI.GetString("LIVE_NEEDS_NEW_VERSION.Text");
             }
-            else if (checkResult == LiveService.VersionCheckResult.InternalError)
+            else if (checkResult == LiveService.VersionCheckResult.ERROR)
             {
                 UI.LabelLiveStatus.Text = UI.GetString("LIVE_VERSION_CHECK_FAILED.Text");
             }

@@ -201,7 +201,7 @@ namespace ObriRio.PreRaceClient.Tabs
                 // DoPrint may open category choice, yes/no questions or a settings form while the
                 // wait cursor is on, and for a printer check list it shows its own preview and
                 // returns the cancel marker.
-                string retVal = DoPrint(printEngine, PrintingEngine.PrintMedias.PRINTER, true,
+                string retVal = DoPrint(printEngine, PrintingEngine.PrintMedias.EPrinter, true,
                     UI.Db.GetCompetition().GetTimingAccuracy());
                 UI.Cursor = Cursors.Default;
                 if (retVal == CANCEL_PRINT_RETVAL)
@@ -267,7 +267,7 @@ namespace ObriRio.PreRaceClient.Tabs
                 try
                 {
                     UI.Cursor = Cursors.WaitCursor;
-                    retVal = DoPrint(printEngine, PrintingEngine.PrintMedias.HTML, false,
+                    retVal = DoPrint(printEngine, PrintingEngine.PrintMedias.EHtml, false,
                             UI.Db.GetCompetition().GetTimingAccuracy());
                     UI.Cursor = Cursors.Default;
                     if (retVal == CANCEL_PRINT_RETVAL)
@@ -335,7 +335,7 @@ namespace ObriRio.PreRaceClient.Tabs
                 try
                 {
                     UI.Cursor = Cursors.WaitCursor;
-                    string retVal = DoPrint(printEngine, PrintingEngine.PrintMedias.PRINTER, false,
+                    string retVal = DoPrint(printEngine, PrintingEngine.PrintMedias.EPrinter, false,
                         UI.Db.GetCompetition().GetTimingAccuracy());
                     UI.Cursor = Cursors.Default;
                     if (retVal == CANCEL_PRINT_RETVAL)
@@ -608,11 +608,11 @@ namespace ObriRio.PreRaceClient.Tabs
                 // no database or layouts, which is shown here directly. The cancel marker then
                 // keeps the caller from showing the shared engine, which holds nothing for this
                 // job. HTML output uses the shared handler below.
-                if (media == PrintingEngine.PrintMedias.PRINTER)
+                if (media == PrintingEngine.PrintMedias.EPrinter)
                 {
                     // race check list merely use print preview -> fixed page settings
                     var pe1 = PrintingEngine.PrintEngine.CreateManualFixedMarginsA4Engine(Application.StartupPath, 10);
-                    PrintingEngine.PrintHandler ph = new PrintingEngine.PrintHandler(pe1, null, PrintingEngine.PrintMedias.PRINTER,
+                    PrintingEngine.PrintHandler ph = new PrintingEngine.PrintHandler(pe1, null, PrintingEngine.PrintMedias.EPrinter,
                         UI.LanguageCode, Application.StartupPath, null, null, timingAccuracy, false);
                     ph.PrintCheckList();
                     if (preview)
