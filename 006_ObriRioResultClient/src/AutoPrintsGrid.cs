@@ -20,10 +20,8 @@ using ObriRio.SettingsHandler;
 
 using ObriRio.DrameTra;
 
-using ObriRio.CommunicationClasses.DataGeneratorClasses;
 using ObriRio.DataAccessLayer;
 using ObriRio.UtilityClasses;
-using ObriRio.UtilityClasses.Logging;
 
 namespace ObriRio.ResultClient
 {

@@ -40,7 +40,7 @@ namespace ObriRio.ResultClient
             this.competition = competition;
             this.includeOutsidersInResults = includeOutsidersInResults;
             engine = PrintEngine.CreateDirectFixedMarginsA4Engine(Application.StartupPath, 10);
-            printHand = new PrintHandler(engine, null, PrintMedias.RaceControl, languageCode, Application.StartupPath, null, null, competition.GetTimingAccuracy(), false);
+            printHand = new PrintHandler(engine, null, PrintMedias.EPrinter, languageCode, Application.StartupPath, null, null, competition.GetTimingAccuracy(), false);
 
             printedDisqProposals = new List<int>();
 

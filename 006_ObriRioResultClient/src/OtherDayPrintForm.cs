@@ -6,7 +6,8 @@ using ObriRio.UtilityClasses;
 using ObriRio.DataAccessLayer;
 using ObriRio.PrintingEngine;
 using System.IO;
-using ObriRio.LanguageHandler;
+using ObriRio.LanguageHandling;
+using Day = ObriRio.DataAccessLayer.Day;
 using ObriRio.SettingsHandler;
 namespace ObriRio.ResultClient
 {

@@ -667,7 +667,7 @@ namespace ObriRio.ResultClient
             // The online-print flag is passed inverted. The messages string is filled by reference
             // but not read afterwards.
             ph.PrintAllFinished(settings.CatsToPrint, settings.Competition, !settings.OnlinePrint, printFilePath, settings.requireNewPage, false, false, 
-                      settings.includeDns, settings.showReadyForAwards, ref messages,  
+                      settings.includeDns, settings.showReadyForAwards, out messages,  
                       settings.includeOutsiderInResults, settings.outsidersText, null, false, settings.TimeToHtmlPrint,
                       settings.combined);
             printRetVal = DoPrint(settings);
@@ -728,7 +728,7 @@ namespace ObriRio.ResultClient
             {
               String msg = "";
               ph.PrintRelayFinalResults(settings.CatsToPrint, settings.Competition, printFilePath, settings.requireNewPage, settings.includeDns, 
-                        settings.longClubNames, settings.firstNameFirst, false, ref msg);
+                        settings.longClubNames, settings.firstNameFirst, false, out msg);
             }
             else
             {
@@ -745,7 +745,7 @@ namespace ObriRio.ResultClient
             ph.PrintRelayLegResults(settings.CatsToPrint, settings.Competition, printFilePath, 
                         settings.legsToPrint, settings.requireNewPage, settings.includeDns, 
                         settings.longClubNames, settings.firstNameFirst, true, false,
-                        ref msg1);
+                        out msg1);
             printRetVal = DoPrint(settings);
             break;
           case Prints.ERelayLegTimes:
@@ -753,7 +753,7 @@ namespace ObriRio.ResultClient
             ph.PrintRelayLegResults(settings.CatsToPrint, settings.Competition, printFilePath, 
                         settings.legsToPrint, settings.requireNewPage, settings.includeDns, 
                         settings.longClubNames, settings.firstNameFirst, false, false,
-                        ref msg2);
+                        out msg2);
             printRetVal = DoPrint(settings);
             break;
           case Prints.ETwoDaysFinalResults:
@@ -1034,7 +1034,7 @@ namespace ObriRio.ResultClient
       PrintMedias printMedia = 0;
       if (settings.PrintType == PrintObject.PRINT_TYPE_HTML)
       {
-        printMedia = PrintMedias.HTML;
+        printMedia = PrintMedias.EHtml;
       }
       // settings.Competition must not be null here, because its timing accuracy is read when the
       // handler is built.

@@ -19,11 +19,10 @@ using ObriRio.DataAccessLayer;
 using System.Windows.Forms;
 using ObriRio.SettingsHandler;
 using ObriRio.ResultClient.Relay;
-using ObriRio.DanishClubMatch.XmlData;
 using ObriRio.DanishClubMatch;
 using ObriRio.ResultClient.Forms;
 using ObriRio.AreaMatch;
-using ObriRio.PrintingEngine.Data;
+using Day = ObriRio.DataAccessLayer.Day;
 
 namespace ObriRio.ResultClient
 {
@@ -287,7 +286,7 @@ namespace ObriRio.ResultClient
                 else
                     ps.DB = db;
             }
-            if (po.Print == PrintObject.Prints.ERelayStartList || po.Print == PrintObject.Prints.ERelayLegTimes)
+            if (po.Print == PrintObject.Prints.ERelayTimeInChange || po.Print == PrintObject.Prints.ERelayLegTimes)
             {
                 // The leg form's choices override the name options; an empty leg list or any
                 // result other than OK cancels.

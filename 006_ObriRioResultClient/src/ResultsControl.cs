@@ -23,6 +23,7 @@ using ObriRio.DataAccessLayer;
 using ObriRio.PrintingEngine;
 using ObriRio.CommunicationClasses;
 using ObriRio.DanishClubMatch;
+using Day = ObriRio.DataAccessLayer.Day;
 
 namespace ObriRio.ResultClient
 {
@@ -2406,7 +2407,7 @@ namespace ObriRio.ResultClient
 						if (serverDateTime > cw.TimeStamp)
 						{
 							//we have an out-of-date category
-							interesting.Add(new FetchData(DataStatus.Types.CategoryResults, cw.CatName));
+							interesting.Add(new FetchData(DataStatus.Types.ObriRio, cw.CatName));
 						}
 					}
 					else
@@ -2424,7 +2425,7 @@ namespace ObriRio.ResultClient
 
 						foreach (string catName in serverData.Keys)
 						{
-							interesting.Add(new FetchData(DataStatus.Types.CategoryResults, catName));
+							interesting.Add(new FetchData(DataStatus.Types.ObriRio, catName));
 						}
 
 						return interesting.ToArray();
@@ -2440,7 +2441,7 @@ namespace ObriRio.ResultClient
 			// matched is requested.
 			foreach (string catName in serverDataCopy.Keys)
 			{
-				interesting.Add(new FetchData(DataStatus.Types.CategoryResults, catName));
+				interesting.Add(new FetchData(DataStatus.Types.ObriRio, catName));
 			}
 
 			this.Exit("GetInterestingResults");
