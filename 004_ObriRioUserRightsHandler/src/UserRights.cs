@@ -130,6 +130,37 @@ namespace ObriRio.UserRightsHandler
             return returnValue;
         }
 
+        /// <summary>
+        /// Same check as CheckUserRights(out, out), in the ref form the pre-race client calls. The
+        /// licence holds no API key that is known here, so apiKey keeps the value passed in.
+        /// </summary>
+        public bool CheckUserRights(ref string ownerName, ref int level, ref string apiKey)
+        {
+            string owner;
+            int rights;
+            if (!CheckUserRights(out owner, out rights))
+                return false;
+            ownerName = owner;
+            level = rights;
+            return true;
+        }
+
+        /// <summary>
+        /// True when the licence passes CheckUserRights and its version year is the current year
+        /// or later.
+        /// </summary>
+        public bool IsCurrentYearLicense()
+        {
+            string owner;
+            int level;
+            if (!CheckUserRights(out owner, out level))
+                return false;
+            string[] licenseData = Cryptography.DecryptData(GetLicenseHash()).Split('#');
+            int major, minor, bug, year;
+            getVersionInfo(licenseData[2], out major, out minor, out bug, out year);
+            return year >= DateTime.Now.Year;
+        }
+
         public bool installLicenseFile()
         {
             bool returnValue = false;

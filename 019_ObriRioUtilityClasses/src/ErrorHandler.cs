@@ -10,6 +10,10 @@ namespace ObriRio.UtilityClasses
     public class ErrorHandler
     {
 
+        /// <summary>Named error numbers for callers that pass them as (int)ErrorCode.X; the number is a
+        /// free one chosen here, as no message for it is known.</summary>
+        public enum ErrorCode { RaffleError = 169 }
+
         private ErrorHandler()
         { }
 

@@ -71,6 +71,14 @@ namespace ObriRio.UtilityClasses
         public static Color listboxUnfocusColor = Color.Lavender;
 
         /// <summary>
+        /// The client version string, CURRENT_VERSION.
+        /// </summary>
+        public static string GetCompetitionClientVersion()
+        {
+            return CURRENT_VERSION;
+        }
+
+        /// <summary>
         /// Builds the about text from the version and license-year constants. It breaks lines with
         /// "\n" rather than Environment.NewLine.
         /// </summary>

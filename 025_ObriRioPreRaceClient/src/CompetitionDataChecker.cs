@@ -65,7 +65,7 @@ namespace ObriRio.PreRaceClient
             bool teamEvent = (db.GetCompetition().CompetitionType == 3);
 
             int Days = db.GetDayCount();
-            DateTime? compStartTimestamp = db.GetCompetition().StartTime;
+            TimeSpan compStartTimestamp = db.GetCompetition().StartTime;
 
             // Days are numbered from 1 to the count returned by the database. Each day's checks
             // run in full before the next day starts, so findings appear grouped under their day's

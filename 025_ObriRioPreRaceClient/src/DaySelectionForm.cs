@@ -7,6 +7,7 @@ using System;
 using System.Windows.Forms;
 using ObriRio.UtilityClasses;
 using ObriRio.DataAccessLayer;
+using Day = ObriRio.DataAccessLayer.Day;
 using System.Collections.Generic;
 
 namespace ObriRio.PreRaceClient

@@ -1,6 +1,6 @@
 namespace ObriRio.PreRaceClient
 {
-    public enum CompetitionNumberOrderType { startOrder, clubOrder, alphabeticalOrder, keepPreviousDays}
+    public enum CompetitionNumberOrderType { startOrder, clubOrder, alphabeticalOrder, keepPreviousDays, raffle}
 
     /// <summary>
     /// Declared without an access modifier, so visible only within this assembly.

@@ -19,6 +19,14 @@ namespace ObriRio.PreRaceClient
         public const int IMPORT_FROM_CSV_AND_UPDATE = 2;
         public const int EXPORT_TO_CSV = 3;
 
+        /// <summary>
+        /// The choices as CategoryTab reads them; the first four keep the values of the constants
+        /// above, the AllDays ones are offered for multi-day competitions (type 2) only.
+        /// </summary>
+        public enum ImportExportTypes { ImportFromEdb = IMPORT_FROM_EDB, ImportFromCsv = IMPORT_FROM_CSV,
+            ImportFromCsvAndUpdate = IMPORT_FROM_CSV_AND_UPDATE, ExportToCsv = EXPORT_TO_CSV,
+            ImportFromCsvAllDays, ImportFromCsvAllDaysAndUpdate, ExportToCsvAllDays }
+
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.RadioButton radioButtonImportFromObriRioFile;
         private System.Windows.Forms.RadioButton radioButtonImportFromCSV;
@@ -31,12 +39,36 @@ namespace ObriRio.PreRaceClient
         /// Stays -1 until OK is pressed, so after Cancel it remains -1.
         /// </summary>
         int importExportType = -1;
-        public int ImportExportType
+        public ImportExportTypes ImportExportType
         {
             get
             {
-                return this.importExportType;
+                // "All days" turns a CSV choice into its all-days variant.
+                if (checkBoxAllDays.Checked && importExportType == IMPORT_FROM_CSV)
+                    return ImportExportTypes.ImportFromCsvAllDays;
+                if (checkBoxAllDays.Checked && importExportType == IMPORT_FROM_CSV_AND_UPDATE)
+                    return ImportExportTypes.ImportFromCsvAllDaysAndUpdate;
+                if (checkBoxAllDays.Checked && importExportType == EXPORT_TO_CSV)
+                    return ImportExportTypes.ExportToCsvAllDays;
+                return (ImportExportTypes)this.importExportType;
             }
+        }
+
+        private System.Windows.Forms.CheckBox checkBoxAllDays = new System.Windows.Forms.CheckBox();
+
+        /// <summary>
+        /// The "all days" choice is shown below the update check box for multi-day competitions
+        /// (type 2) only.
+        /// </summary>
+        public ImportExportSelectionForm(int competitionType) : this()
+        {
+            checkBoxAllDays.Name = "checkBoxAllDays";
+            checkBoxAllDays.Text = "All days";
+            checkBoxAllDays.AutoSize = true;
+            checkBoxAllDays.Location = new Point(checkBoxUpdateCategoriesInImport.Left,
+                checkBoxUpdateCategoriesInImport.Bottom + 6);
+            checkBoxAllDays.Visible = (competitionType == 2);
+            Controls.Add(checkBoxAllDays);
         }
 
         /// <summary>

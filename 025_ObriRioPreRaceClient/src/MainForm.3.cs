@@ -16,6 +16,7 @@ using System.Drawing;
 using System.IO;
 using System.Collections.Generic;
 using ObriRio.DataAccessLayer;
+using Day = ObriRio.DataAccessLayer.Day;
 using ObriRio.UtilityClasses;
 using ObriRio.ResultClient;
 using ObriRio.SettingsHandler;
@@ -329,7 +330,7 @@ namespace ObriRio.PreRaceClient
 			// userRightsOwner as it is after CheckLicense, and the prints tab and results control
 			// receive that same value.
 			string orgText = Text.Substring(0, Text.IndexOf("  " + userRightsOwner));
-			if (new UserRights().InstallLicenseFile())
+			if (new UserRights().installLicenseFile())
 			{
 				CheckLicense(true);
 				Text = orgText + "  " + userRightsOwner;

@@ -15,6 +15,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using ObriRio.DataAccessLayer;
+using Day = ObriRio.DataAccessLayer.Day;
 using ObriRio.UtilityClasses;
 using ObriRio.DanishClubMatch;
 using System.Security.Cryptography;
@@ -1094,7 +1095,7 @@ namespace ObriRio.PreRaceClient
                 competitorTabEnteredFirstTime = true;
                 // The results control returns a log entry for its day change, which is written to
                 // the form's log.
-                this.Log(ResultsControl.DayChanged());
+                Log(ResultsControl.DayChanged());
             }
             else if (tabControlSettings.SelectedTab == tabPageLive)
             {

@@ -51,6 +51,24 @@ namespace SourceGrid
         public bool Contains(Position p) { return p.Row >= Start.Row && p.Row <= End.Row && p.Column >= Start.Column && p.Column <= End.Column; }
     }
 
+    /// <summary>The selected ranges of a grid, as returned by Selection.GetSelectionRegion().</summary>
+    public class RangeRegion : IEnumerable<Range>
+    {
+        private readonly List<Range> ranges;
+        public RangeRegion(IEnumerable<Range> ranges) { this.ranges = new List<Range>(ranges); }
+        /// <summary>Indexes of the rows the ranges cover, each once and in ascending order.</summary>
+        public int[] GetRowsIndex()
+        {
+            SortedSet<int> rows = new SortedSet<int>();
+            foreach (Range r in ranges) for (int i = r.Start.Row; i <= r.End.Row; i++) if (i >= 0) rows.Add(i);
+            return new List<int>(rows).ToArray();
+        }
+        public Range[] GetRanges() { return ranges.ToArray(); }
+        public static implicit operator Range[](RangeRegion region) { return region.GetRanges(); }
+        public IEnumerator<Range> GetEnumerator() { return ranges.GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return ranges.GetEnumerator(); }
+    }
+
     public interface IRangeLoader { Range GetRange(Grid grid); }
     public class RangeFullGridNoFixedRows : IRangeLoader
     {
@@ -139,6 +157,7 @@ namespace SourceGrid
             while (list.Count < count) Insert(list.Count);
             if (list.Count > count) RemoveRange(count, list.Count - count);
         }
+        public void Clear() { RemoveRange(0, list.Count); }
         public void AutoSizeRow(int row) { }
         public void SetHeight(int row, int height) { list[row].Height = height; grid.StructureChanged(); }
         /// <summary>Exchanges two rows with their cells; the selection is left to the caller.</summary>
@@ -181,6 +200,8 @@ namespace SourceGrid
             while (list.Count < count) Insert(list.Count);
             if (list.Count > count) RemoveRange(count, list.Count - count);
         }
+        public void InsertRange(int index, int count) { for (int i = 0; i < count; i++) Insert(index + i); }
+        public void Clear() { RemoveRange(0, list.Count); }
         public void AutoSizeColumn(int col) { grid.AutoSizeColumn(col); }
         public void SetWidth(int col, int width) { list[col].Width = width; grid.StructureChanged(); }
         public void AutoSize(bool useRowHeight) { for (int i = 0; i < Count; i++) grid.AutoSizeColumn(i); }
@@ -252,7 +273,7 @@ namespace SourceGrid
             foreach (Range r in ranges) for (int i = r.Start.Row; i <= r.End.Row; i++) if (i >= 0 && i < grid.RowsCount) rows.Add(i);
             return new List<int>(rows).ToArray();
         }
-        public Range[] GetSelectionRegion() { return ranges.ToArray(); }
+        public RangeRegion GetSelectionRegion() { return new RangeRegion(ranges); }
     }
 
     /// <summary>
@@ -361,6 +382,7 @@ namespace SourceGrid
         }
 
         public Cell GetCell(Position p) { return this[p.Row, p.Column]; }
+        public void SetCell(int row, int column, Cell cell) { this[row, column] = cell; }
 
         public void Redim(int rows, int cols) { ColumnsCount = cols; RowsCount = rows; }
 
@@ -447,6 +469,17 @@ namespace SourceGrid
             if (rc.Top < fh) s.Y -= fh - rc.Top;
             else if (rc.Bottom > ClientSize.Height) s.Y += rc.Bottom - ClientSize.Height;
             if (s != CustomScrollPosition) CustomScrollPosition = s;
+        }
+
+        /// <summary>ignorePartial true leaves a cell that is already partly in view where it is.</summary>
+        public void ShowCell(Position p, bool ignorePartial)
+        {
+            if (ignorePartial && p.Row >= 0 && p.Row < RowsCount)
+            {
+                Rectangle rc = PositionToRectangle(p);
+                if (rc.Bottom > FixedHeight() && rc.Top < ClientSize.Height) return;
+            }
+            ShowCell(p);
         }
 
         // ---- painting

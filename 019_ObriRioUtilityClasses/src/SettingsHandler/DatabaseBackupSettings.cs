@@ -15,5 +15,13 @@ namespace ObriRio.SettingsHandler
         {
             return new Settings().GetSection(SETTINGS_DATABASE_BACKUP_SECTION).GetEntryValue(SETTINGS_DATABASE_BACKUP_FOLDER, string.Empty);
         }
+
+        /// <summary>
+        /// Stores the backup folder read by GetBackupFolder.
+        /// </summary>
+        public static void SetBackupFolder(string folder)
+        {
+            new Settings().GetSection(SETTINGS_DATABASE_BACKUP_SECTION).SetEntryValue(SETTINGS_DATABASE_BACKUP_FOLDER, folder);
+        }
     }
 }

@@ -107,12 +107,12 @@ namespace ObriRio.PreRaceClient.Export
                             if (category.s_LegFinishEndTime == "")
                                 line = line + separator;
                             else
-                                line = line + category.LegFinishEndTime.GetShortTimeFromTimeSpan() + separator;
+                                line = line + Utilities.GetShortTimeFromTimeSpan(category.LegFinishEndTime) + separator;
 
                             if (category.s_RelayMassStartTime == "")
                                 line = line + separator;
                             else
-                                line = line + category.RelayMassStartTime.GetShortTimeFromTimeSpan() + separator;
+                                line = line + Utilities.GetShortTimeFromTimeSpan(category.RelayMassStartTime) + separator;
                         }
                         // Amounts use two decimals with the current culture's separator, so 12.5
                         // becomes "12.50" or "12,50".

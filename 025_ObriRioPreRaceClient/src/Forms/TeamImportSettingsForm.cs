@@ -33,6 +33,8 @@ namespace ObriRio.PreRaceClient.Forms
         public TeamImportSettingsForm(ILanguageProvider language, ILogProvider log)
         {
             InitializeComponent();
+            checkBoxSetAsLateRegistered.Location = new System.Drawing.Point(checkBoxFirstNameFirst.Left, checkBoxFirstNameFirst.Bottom + 6);
+            Controls.Add(checkBoxSetAsLateRegistered);
             _language = language;
             _log = log;
             // Starting as Cancel means any close other than a successful OK, including the
@@ -54,6 +56,17 @@ namespace ObriRio.PreRaceClient.Forms
             get;
             private set;
         }
+
+        /// <summary>
+        /// True when the "set as late registered" box was ticked; the importer then flags the
+        /// teams it adds as late registered.
+        /// </summary>
+        public bool SetNewTeamsAsLateRegistered
+        {
+            get { return checkBoxSetAsLateRegistered.Checked; }
+        }
+
+        private CheckBox checkBoxSetAsLateRegistered = new CheckBox { Name = "checkBoxSetAsLateRegistered", Text = "Set new teams as late registered", AutoSize = true };
 
         public TeamImporter.ImportTypes ImportType
         {

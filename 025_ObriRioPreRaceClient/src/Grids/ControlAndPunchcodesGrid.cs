@@ -18,6 +18,8 @@ using SourceGrid.Cells.Controllers;
 using ObriRio.DrameTra;
 using SourceGrid.Cells.Editors;
 using System.Collections;
+using TextBox = System.Windows.Forms.TextBox;
+using Day = ObriRio.DataAccessLayer.Day;
 
 
 namespace ObriRio.PreRaceClient.Grids
@@ -169,7 +171,7 @@ namespace ObriRio.PreRaceClient.Grids
 
             foreach (int competitionId in competitionIds)
             {
-                Controlpoint[] controlpoints = db.GetAllControlpointsOfDay(Day.CreateDay(competitionId, competitionId));
+                Controlpoint[] controlpoints = db.GetAllControlpointsOfDay(Day.CreateDay(competitionId, competitionId, null));
 
                 // Codes are compared in lower case, so "a1" on the target day blocks copying "A1";
                 // a null result from the database counts as no existing codes.

@@ -23,6 +23,7 @@ using SourceGrid.Cells;
 using SourceGrid.Cells.Editors;
 using SourceGrid.Cells.Controllers;
 using System.Windows.Forms;
+using Day = ObriRio.DataAccessLayer.Day;
 
 namespace ObriRio.PreRaceClient.Grids
 {

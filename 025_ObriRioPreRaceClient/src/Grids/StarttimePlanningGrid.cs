@@ -118,15 +118,15 @@ namespace ObriRio.PreRaceClient.Grids
             PersonData giver1 = null;
             // A row with no Tag leaves its giver null, which the checks below sort after rows that
             // have one.
-            if (a.Row.Tag != null)
+            if (a.Grid.Rows[a.Row].Tag != null)
             {
-                giver1 = (PersonData)a.Row.Tag;
+                giver1 = (PersonData)a.Grid.Rows[a.Row].Tag;
             }
 
             PersonData giver2 = null;
-            if (b.Row.Tag != null)
+            if (b.Grid.Rows[b.Row].Tag != null)
             {
-                giver2 = (PersonData)b.Row.Tag;
+                giver2 = (PersonData)b.Grid.Rows[b.Row].Tag;
             }
 
             //Megnézzük, hogy a sorok Tag-ei üresek-e, ha igen, akkor azonosak

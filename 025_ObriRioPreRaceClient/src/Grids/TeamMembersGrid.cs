@@ -236,7 +236,7 @@ namespace ObriRio.PreRaceClient.Grids
           return;
         }
 
-        Leg[] legs = db.GetLegsOfTeam(team.Id);
+        Leg[] legs = db.GetLegsOfTeam(team.Id).ToArray();
 
         foreach (Leg leg in legs)
         {

@@ -18,6 +18,7 @@ using ObriRio.DataAccessLayer;
 using ObriRio.DrameTra;
 using ObriRio.LanguageHandling;
 using ObriRio.UtilityClasses;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace ObriRio.PreRaceClient.Grids
 {

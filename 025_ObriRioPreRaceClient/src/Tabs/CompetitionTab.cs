@@ -199,7 +199,7 @@ namespace ObriRio.PreRaceClient.Tabs
                 LanguageProvider = UI,
                 CompetitionServerView = UI.CompetitionServerView,
                 BackupErrorObserver = this,
-                ClientConnectionObserver = _competitionServerUIService
+                ClientConnectionObserver = (ObriRio.CommunicationClasses.Interface.IClientConnectionObserver)_competitionServerUIService
             };
             _competitionManager.StartCompetitionAsync(settings, CompetitionStartFinished);
         }

@@ -17,6 +17,7 @@ using System.Collections.Generic;
 
 using ObriRio.UtilityClasses;
 using ObriRio.DataAccessLayer;
+using Day = ObriRio.DataAccessLayer.Day;
 using ObriRio.UserRightsHandler;
 using ObriRio.SettingsHandler;
 using ObriRio.EmitReader;
@@ -404,7 +405,7 @@ namespace ObriRio.PreRaceClient.Tabs {
 											Category vacantCategory = UI.Db.GetCategoryByNameOfDay(category.Name, lcd);
 											if (vacantCategory != null) {
 												vacant.CategoryId = vacantCategory.Id;
-												UI.Db.AddPersonToDay(lcd, vacant, ref lep, false);
+												UI.Db.AddPersonToDay(lcd, vacant, out lep, false);
 											}
 										}
 									}

@@ -279,7 +279,7 @@ namespace ObriRio.PreRaceClient.Tabs
                     return;
                 }
 
-                Team[] teams = db.GetTeams(0, "");
+                var teams = db.GetTeams(0, "");
                 foreach (Team team in teams)
                 {
                     team.ResultTime = 0;
