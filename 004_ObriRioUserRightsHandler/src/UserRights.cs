@@ -58,7 +58,7 @@ namespace ObriRio.UserRightsHandler
         public UserRights()
         {
             string assemblyPath = Assembly.GetExecutingAssembly().Location;
-            dllPath = assemblyPath.Substring(0, assemblyPath.LastIndexOf("\\"));
+            dllPath = assemblyPath.Substring(0, assemblyPath.LastIndexOf(Path.DirectorySeparatorChar));
         }
 
         public string GetLicenseHash()
