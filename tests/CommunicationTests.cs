@@ -53,16 +53,29 @@ namespace ObriRio.Tests
 
         // The server host and the client of the program talk over loopback: the client connects,
         // the server accepts it and sends its competition status through the callback channel.
-        // Mono's net.tcp channels leave a completed TransactionScope on the thread that opens them,
-        // which would break later Firebird connections of other tests on the runner's thread.
+        // Mono's net.tcp channels leave a completed TransactionScope on the threads that open and
+        // serve them, which would break later Firebird connections of other tests (pool threads
+        // included), so the exchange runs in its own application domain.
         [Fact]
         public void ClientConnectsToServerOnLoopbackAndReceivesCompetitionStatus()
         {
-            Exception failure = null;
-            Thread thread = new Thread(() => { try { ConnectAndReceiveStatus(); } catch (Exception ex) { failure = ex; } });
-            thread.Start();
-            thread.Join();
-            if (failure != null) throw failure;
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
+            AppDomain domain = AppDomain.CreateDomain("communication", null, setup);
+            try
+            {
+                var run = (Run)domain.CreateInstanceAndUnwrap(typeof(Run).Assembly.FullName, typeof(Run).FullName);
+                Assert.Equal("", run.ConnectAndReceiveStatus());
+            }
+            finally { AppDomain.Unload(domain); }
+        }
+
+        public class Run : MarshalByRefObject
+        {
+            public string ConnectAndReceiveStatus()
+            {
+                try { new CommunicationTests().ConnectAndReceiveStatus(); return ""; }
+                catch (Exception ex) { return ex.ToString(); }
+            }
         }
 
         private void ConnectAndReceiveStatus()

@@ -1,6 +1,7 @@
 /*
- * Static helpers that build RestSharp requests for the live results API. Each request targets a
- * fixed base address, uses JSON and carries the API key in the x-functions-key header. Extension
+ * Static helpers that build RestSharp requests for the live results API. Each request targets the
+ * base address from the "LiveApiAddress" application setting (the hosted service when not set),
+ * uses JSON and carries the API key in the x-functions-key header. Extension
  * methods chain bodies, plain parameters and URL segments onto a request.
  */
 using RestSharp;
@@ -13,7 +14,7 @@ namespace ObriRio.LiveManager.ServerCommunication
         {
             // A new client is created on every call, so no client state is shared between
             // requests.
-            return new RestClient("https://live-api.example/api");
+            return new RestClient(System.Configuration.ConfigurationManager.AppSettings["LiveApiAddress"] ?? "https://live-api.example/api");
         }
 
         public static RestRequest Request(string resource, Method method, string apiKey)
