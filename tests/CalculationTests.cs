@@ -10,14 +10,6 @@ using Xunit;
 
 public class CalculationTests
 {
-    private static string Password()
-    {
-        foreach (string line in File.ReadAllLines("/etc/firebird/3.0/SYSDBA.password"))
-            if (line.StartsWith("ISC_PASSWORD="))
-                return line.Substring("ISC_PASSWORD=".Length).Trim('"');
-        return "masterkey";
-    }
-
     // Stores a course (31, 32, 33, finish 100), a category and three runners with their card punches
     // (record 0 = clear, last = status punch 250) through the DAL, recalculates each runner as the
     // repair client does (ResultsRecalculator), saves with AddFinalResults, reads the category back
@@ -25,22 +17,9 @@ public class CalculationTests
     [Fact]
     public void StoredPunchesGivePlacesAndTimes()
     {
-        CompetitionDatabase db = CompetitionDatabaseCreator.Create(Path.Combine(Path.GetTempPath(), "calc_" + Guid.NewGuid().ToString("N") + ".fdb"), Password());
+        CompetitionDatabase db = TestDatabase.Create(Path.Combine(Path.GetTempPath(), "calc_" + Guid.NewGuid().ToString("N") + ".fdb"));
         int day = Database.CurrentCompetitionDay.CompetitionDay;
-        db.AddCompetition(new Competition(day, "Test", "", "", DateTime.Today, 1, new TimeSpan(10, 0, 0), "", 0, 1, 1));
-        Course course = new Course("A", 5.0, 100, day);
-        foreach (int code in new[] { 31, 32, 33, 100 })
-        {
-            Controlpoint cp = new Controlpoint(code.ToString(), code, day);
-            db.AddControlpoint(cp);
-            course.AddControlpoint(cp);
-        }
-        db.AddCourse(course);
-        Category cat = new Category("H21", 0, TimeSpan.FromMinutes(2), 10, 15, 0, "", 1, 0, 99, 1, 0, 0, 0, day, 0, TimeSpan.Zero, TimeSpan.Zero);
-        db.AddCategory(cat);
-        SubCategory sub = new SubCategory("H21", 1, 99, 1, new TimeSpan(10, 0, 0), cat.Id, 1);
-        sub.AddCourseId(course.Id);
-        db.AddSubCategory(cat, sub);
+        SubCategory sub = TestDatabase.AddCourseInCategory(db, out Course course, out Category cat, 31, 32, 33, 100);
 
         // name, start minute, card read (seconds after 10:00), punches (code, time); Slow misses 32
         var runners = new[] {

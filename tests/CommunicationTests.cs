@@ -59,14 +59,7 @@ namespace ObriRio.Tests
         [Fact]
         public void ClientConnectsToServerOnLoopbackAndReceivesCompetitionStatus()
         {
-            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
-            AppDomain domain = AppDomain.CreateDomain("communication", null, setup);
-            try
-            {
-                var run = (Run)domain.CreateInstanceAndUnwrap(typeof(Run).Assembly.FullName, typeof(Run).FullName);
-                Assert.Equal("", run.ConnectAndReceiveStatus());
-            }
-            finally { AppDomain.Unload(domain); }
+            Assert.Equal("", IsolatedDomain.Run<Run>(run => run.ConnectAndReceiveStatus()));
         }
 
         public class Run : MarshalByRefObject

@@ -5,21 +5,11 @@ using Xunit;
 
 public class DataAccessLayerTests
 {
-    // Needs the local Firebird server (service firebird3.0 start); the SYSDBA password is read
-    // from /etc/firebird/3.0/SYSDBA.password.
-    private static string Password()
-    {
-        foreach (string line in File.ReadAllLines("/etc/firebird/3.0/SYSDBA.password"))
-            if (line.StartsWith("ISC_PASSWORD="))
-                return line.Substring("ISC_PASSWORD=".Length).Trim('"');
-        return "masterkey";
-    }
-
     [Fact]
     public void CreateDatabaseAndAddCourseCategoryCompetitor()
     {
         string file = Path.Combine(Path.GetTempPath(), "dal_" + Guid.NewGuid().ToString("N") + ".fdb");
-        CompetitionDatabase db = CompetitionDatabaseCreator.Create(file, Password());
+        CompetitionDatabase db = CompetitionDatabaseCreator.Create(file, TestDatabase.Password());
 
         db.AddCourse(new Course("C1", 4.5, 120, 1));
         Assert.Equal("C1", db.GetCourse("C1").Name);

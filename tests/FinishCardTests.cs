@@ -9,14 +9,6 @@ using Xunit;
 
 public class FinishCardTests
 {
-    private static string Password()
-    {
-        foreach (string line in File.ReadAllLines("/etc/firebird/3.0/SYSDBA.password"))
-            if (line.StartsWith("ISC_PASSWORD="))
-                return line.Substring("ISC_PASSWORD=".Length).Trim('"');
-        return "masterkey";
-    }
-
     // The finish screen's side of a card read: keeps the events DataHandler sends, prints nothing.
     private class Observer : ICardReadObserver
     {
@@ -38,22 +30,9 @@ public class FinishCardTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "finish_" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
-        CompetitionDatabase db = CompetitionDatabaseCreator.Create(dir + ".fdb", Password());
+        CompetitionDatabase db = TestDatabase.Create(dir + ".fdb");
         int day = Database.CurrentCompetitionDay.CompetitionDay;
-        db.AddCompetition(new Competition(day, "Test", "", "", DateTime.Today, 1, new TimeSpan(10, 0, 0), "", 0, 1, 1));
-        Course course = new Course("A", 5.0, 100, day);
-        foreach (int code in new[] { 31, 32, 33, 100 })
-        {
-            Controlpoint cp = new Controlpoint(code.ToString(), code, day);
-            db.AddControlpoint(cp);
-            course.AddControlpoint(cp);
-        }
-        db.AddCourse(course);
-        Category cat = new Category("H21", 0, TimeSpan.FromMinutes(2), 10, 15, 0, "", 1, 0, 99, 1, 0, 0, 0, day, 0, TimeSpan.Zero, TimeSpan.Zero);
-        db.AddCategory(cat);
-        SubCategory sub = new SubCategory("H21", 1, 99, 1, new TimeSpan(10, 0, 0), cat.Id, 1);
-        sub.AddCourseId(course.Id);
-        db.AddSubCategory(cat, sub);
+        SubCategory sub = TestDatabase.AddCourseInCategory(db, out Course course, out Category cat, 31, 32, 33, 100);
         LocalCompetitionData local = new LocalCompetitionData();
         local.categories[cat.Id] = db.GetCategoryByPrimayKey(cat.Id);
         local.courses[course.Id] = db.GetCourseByPrimaryKey(course.Id);

@@ -56,13 +56,6 @@ public class LiveTests
     [Fact]
     public void CompetitionAndResultReachTheLiveServer()
     {
-        var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
-        AppDomain domain = AppDomain.CreateDomain("live", null, setup);
-        try
-        {
-            var run = (Run)domain.CreateInstanceAndUnwrap(typeof(Run).Assembly.FullName, typeof(Run).FullName);
-            Assert.Equal("|http://localhost:48763/api|Rastiviesti|True|Anna Virtanen|3600|1", run.SendCompetitionAndResult());
-        }
-        finally { AppDomain.Unload(domain); }
+        Assert.Equal("|http://localhost:48763/api|Rastiviesti|True|Anna Virtanen|3600|1", IsolatedDomain.Run<Run>(run => run.SendCompetitionAndResult()));
     }
 }

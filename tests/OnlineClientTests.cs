@@ -30,17 +30,9 @@ public class OnlineClientTests
     public void FinishReadBecomesResult()
     {
         string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "online_" + Guid.NewGuid().ToString("N"))).FullName;
-        string pw = File.ReadAllText("/etc/firebird/3.0/SYSDBA.password").Split(new[] { "ISC_PASSWORD=" }, StringSplitOptions.None)[1].Split('\n')[0].Trim('"');
-        CompetitionDatabase db = CompetitionDatabaseCreator.Create(dir + ".fdb", pw);
+        CompetitionDatabase db = TestDatabase.Create(dir + ".fdb");
         int day = Database.CurrentCompetitionDay.CompetitionDay;
-        db.AddCompetition(new Competition(day, "Test", "", "", DateTime.Today, 1, new TimeSpan(10, 0, 0), "", 0, 1, 1));
-        Course course = new Course("A", 5.0, 100, day);
-        Controlpoint finish = new Controlpoint("100", 100, day);
-        db.AddControlpoint(finish); course.AddControlpoint(finish); db.AddCourse(course);
-        Category cat = new Category("H21", 0, TimeSpan.FromMinutes(2), 10, 15, 0, "", 1, 0, 99, 1, 0, 0, 0, day, 0, TimeSpan.Zero, TimeSpan.Zero);
-        db.AddCategory(cat);
-        SubCategory sub = new SubCategory("H21", 1, 99, 1, new TimeSpan(10, 0, 0), cat.Id, 1);
-        sub.AddCourseId(course.Id); db.AddSubCategory(cat, sub);
+        SubCategory sub = TestDatabase.AddCourseInCategory(db, out Course course, out Category cat, 100);
         LocalCompetitionData local = new LocalCompetitionData();
         local.categories[cat.Id] = db.GetCategoryByPrimayKey(cat.Id);
         local.courses[course.Id] = db.GetCourseByPrimaryKey(course.Id);

@@ -10,14 +10,6 @@ using Xunit;
 
 public class PrintingTests
 {
-    private static string Password()
-    {
-        foreach (string line in File.ReadAllLines("/etc/firebird/3.0/SYSDBA.password"))
-            if (line.StartsWith("ISC_PASSWORD="))
-                return line.Substring("ISC_PASSWORD=".Length).Trim('"');
-        return "masterkey";
-    }
-
     // Stores three finished runners and one without a finish through the DAL, reads the category with
     // CategoryPrints and prints the final results to an HTML file as the result client's PrintObject
     // does: a fresh PrintHandler on PrintMedias.EHtml, then PrintFinalResults with the file path. The
@@ -28,7 +20,7 @@ public class PrintingTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "print_" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
-        CompetitionDatabase db = CompetitionDatabaseCreator.Create(dir + ".fdb", Password());
+        CompetitionDatabase db = CompetitionDatabaseCreator.Create(dir + ".fdb", TestDatabase.Password());
         int day = Database.CurrentCompetitionDay.CompetitionDay;
         db.AddCompetition(new Competition(day, "Spring Cup", "Forest", "OK A", DateTime.Today, 1, new TimeSpan(10, 0, 0), "", 0, 1, 1));
         Category cat = new Category("H21", 0, TimeSpan.FromMinutes(2), 10, 15, 0, "", 1, 0, 99, 1, 0, 0, 0, day, 0, TimeSpan.Zero, TimeSpan.Zero);

@@ -10,14 +10,6 @@ using Xunit;
 
 public class RaffleTests
 {
-    private static string Password()
-    {
-        foreach (string line in File.ReadAllLines("/etc/firebird/3.0/SYSDBA.password"))
-            if (line.StartsWith("ISC_PASSWORD="))
-                return line.Substring("ISC_PASSWORD=".Length).Trim('"');
-        return "masterkey";
-    }
-
     // Answers the engine as the raffle form does when the user accepts every drawn order.
     private class AcceptingUi : IRaffleUiProvider
     {
@@ -34,9 +26,8 @@ public class RaffleTests
     [Fact]
     public void BasicDrawGivesEveryoneAStartTimeAtTheCategoryInterval()
     {
-        CompetitionDatabase db = CompetitionDatabaseCreator.Create(Path.Combine(Path.GetTempPath(), "raffle_" + Guid.NewGuid().ToString("N") + ".fdb"), Password());
+        CompetitionDatabase db = TestDatabase.Create(Path.Combine(Path.GetTempPath(), "raffle_" + Guid.NewGuid().ToString("N") + ".fdb"));
         int day = Database.CurrentCompetitionDay.CompetitionDay;
-        db.AddCompetition(new Competition(day, "Test", "", "", DateTime.Today, 1, new TimeSpan(10, 0, 0), "", 0, 1, 1));
         Category cat = new Category("H21", 0, TimeSpan.FromMinutes(2), 10, 15, 0, "", 1, 0, 99, 1, 0, 0, 0, day, 0, TimeSpan.Zero, TimeSpan.Zero);
         db.AddCategory(cat);
         TimeSpan firstStart = new TimeSpan(10, 30, 0);

@@ -8,36 +8,15 @@ using Xunit;
 
 public class SplitTimesTests
 {
-    private static string Password()
-    {
-        foreach (string line in File.ReadAllLines("/etc/firebird/3.0/SYSDBA.password"))
-            if (line.StartsWith("ISC_PASSWORD="))
-                return line.Substring("ISC_PASSWORD=".Length).Trim('"');
-        return "masterkey";
-    }
-
     // Stores a course (31, 32, 33, finish 100) and a runner's card punches (record 0 = clear, last =
     // status punch 250) through the DAL, lets ResultsRecalculator fill the race times and saves them
     // as the repair client does, then reads the punches back and builds the split times table as the
     // repair client's SplitGrid and the receipt printers do (CalculationsHandler.GetSplitTimesTable).
     private static List<List<string>> StoredSplits(int[] card)
     {
-        CompetitionDatabase db = CompetitionDatabaseCreator.Create(Path.Combine(Path.GetTempPath(), "split_" + Guid.NewGuid().ToString("N") + ".fdb"), Password());
+        CompetitionDatabase db = TestDatabase.Create(Path.Combine(Path.GetTempPath(), "split_" + Guid.NewGuid().ToString("N") + ".fdb"));
         int day = Database.CurrentCompetitionDay.CompetitionDay;
-        db.AddCompetition(new Competition(day, "Test", "", "", DateTime.Today, 1, new TimeSpan(10, 0, 0), "", 0, 1, 1));
-        Course course = new Course("A", 5.0, 100, day);
-        foreach (int code in new[] { 31, 32, 33, 100 })
-        {
-            Controlpoint cp = new Controlpoint(code.ToString(), code, day);
-            db.AddControlpoint(cp);
-            course.AddControlpoint(cp);
-        }
-        db.AddCourse(course);
-        Category cat = new Category("H21", 0, TimeSpan.FromMinutes(2), 10, 15, 0, "", 1, 0, 99, 1, 0, 0, 0, day, 0, TimeSpan.Zero, TimeSpan.Zero);
-        db.AddCategory(cat);
-        SubCategory sub = new SubCategory("H21", 1, 99, 1, new TimeSpan(10, 0, 0), cat.Id, 1);
-        sub.AddCourseId(course.Id);
-        db.AddSubCategory(cat, sub);
+        SubCategory sub = TestDatabase.AddCourseInCategory(db, out Course course, out Category cat, 31, 32, 33, 100);
         Person p = new Person(Database.CurrentCompetitionDay) { Name = "Runner", CategoryId = cat.Id, SubCategoryId = sub.Id, StartTime = new TimeSpan(10, 0, 0), CheckingStatus = CheckingStatus.OK };
         db.AddNewPerson(p);
         Results[] punches = Enumerable.Range(0, card.Length / 2).Select(i => new Results(p.Id, i, card[2 * i], card[2 * i + 1], 0, day)).ToArray();
